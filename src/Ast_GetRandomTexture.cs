@@ -1,0 +1,26 @@
+using System;
+using UnityEngine;
+using UnityScript.Lang;
+
+[Serializable]
+public class Ast_GetRandomTexture : MonoBehaviour
+{
+	public virtual void Awake()
+	{
+		// Picks an index from 0 to length-1 scaled by Random.value; an empty array throws.
+		this.rndNr = Mathf.Floor(UnityEngine.Random.value * (float)Extensions.get_length(this.textures));
+		((Component)this).renderer.material.mainTexture = this.textures[(int)this.rndNr];
+	}
+
+	public virtual void Update()
+	{
+	}
+
+	public virtual void Main()
+	{
+	}
+
+	public Texture[] textures;
+
+	private float rndNr;
+}

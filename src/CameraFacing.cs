@@ -1,0 +1,26 @@
+using System;
+using UnityEngine;
+
+[Serializable]
+public class CameraFacing : MonoBehaviour
+{
+	public virtual void Awake()
+	{
+		this.mainCam = GameObject.FindGameObjectWithTag("MainCamera");
+	}
+
+	/// <summary>
+	/// Copies the camera's rotation rather than aiming at it, so the object stays parallel to the
+	/// view.
+	/// </summary>
+	public virtual void Update()
+	{
+		((Component)this).transform.eulerAngles = this.mainCam.transform.eulerAngles;
+	}
+
+	public virtual void Main()
+	{
+	}
+
+	private GameObject mainCam;
+}

@@ -1,0 +1,24 @@
+using System;
+using UnityEngine;
+
+[Serializable]
+public class DestroyTimed : MonoBehaviour
+{
+	public virtual void Update()
+	{
+		// destroytime defaults to zero, so left unset, the object goes after its first frame.
+		this.timeGone += Time.deltaTime;
+		if (this.timeGone > this.destroytime)
+		{
+			UnityEngine.Object.Destroy(((Component)this).gameObject);
+		}
+	}
+
+	public virtual void Main()
+	{
+	}
+
+	public float destroytime;
+
+	private float timeGone;
+}

@@ -1,0 +1,25 @@
+using System;
+using UnityEngine;
+
+[Serializable]
+public class Planet_Rotation : MonoBehaviour
+{
+	public Planet_Rotation()
+	{
+		this.Earth_Rotation_Speed = 5;
+	}
+
+	/// <summary>
+	/// Spins about negative Y at Earth_Rotation_Speed degrees per second.
+	/// </summary>
+	public virtual void Update()
+	{
+		((Component)this).transform.Rotate(new Vector3(0f, -1f, 0f) * Time.deltaTime * (float)this.Earth_Rotation_Speed);
+	}
+
+	public virtual void Main()
+	{
+	}
+
+	public int Earth_Rotation_Speed;
+}

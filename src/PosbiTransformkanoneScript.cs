@@ -1,0 +1,40 @@
+using System;
+using UnityEngine;
+
+/// <summary>
+/// Cycles the textures, advancing one every textureTime seconds.
+/// </summary>
+[Serializable]
+public class PosbiTransformkanoneScript : MonoBehaviour
+{
+	public Texture[] textures;
+
+	public Material material;
+
+	public float textureTime;
+
+	private int textureIndex;
+
+	private float textureTimer;
+
+	public virtual void Start()
+	{
+		((Component)this).renderer.material = new Material(material);
+	}
+
+	public virtual void Update()
+	{
+		textureTimer += Time.deltaTime;
+		if (!(textureTimer <= textureTime))
+		{
+			textureTimer = (float)0;
+			textureIndex++;
+			// Wraps back to the first texture. An empty textures array would throw on indexing.
+			if (textureIndex >= textures.Length)
+			{
+				textureIndex = 0;
+			}
+			((Component)this).renderer.material.mainTexture = textures[textureIndex];
+		}
+	}
+}

@@ -1,0 +1,39 @@
+using System;
+using UnityEngine;
+
+/// <summary>
+/// Rotates at speed degrees per second on each axis.
+/// </summary>
+[Serializable]
+public class RotateGeneric : MonoBehaviour
+{
+	public Vector3 speed = new Vector3((float)0, (float)1, (float)0);
+
+	public bool honorPause = true;
+
+	private GameState gameState;
+
+	public virtual void Awake()
+	{
+		// Works without a main camera. In that case pause is never checked.
+		if ((UnityEngine.Object)Camera.mainCamera)
+		{
+			gameState = (GameState)Camera.mainCamera.GetComponent(typeof(GameState));
+		}
+	}
+
+	public virtual void Update()
+	{
+		if ((UnityEngine.Object)gameState)
+		{
+			if (gameState.gamePaused)
+			{
+				if (honorPause)
+				{
+					return;
+				}
+			}
+		}
+		((Component)this).transform.Rotate(speed.x * Time.deltaTime, speed.y * Time.deltaTime, speed.z * Time.deltaTime);
+	}
+}
