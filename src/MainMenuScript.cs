@@ -23,11 +23,11 @@ public class MainMenuScript : MonoBehaviour {
 	private FontManagerScript fs;
 	private bool showWin=false;
 	private bool callbackSet=false;
-	private CompilerGenerated.p resumeCallback;
+	private System.Action resumeCallback;
 	private float guiOffestX=1024;
 	private bool initGUI=true;
 	private bool exitGUI=false;
-	private CompilerGenerated.p exitGUIFunction;
+	private System.Action exitGUIFunction;
 	private bool levelLoading=false;
 	private int page=1;
 	private int maxPage=13;
@@ -124,7 +124,7 @@ public class MainMenuScript : MonoBehaviour {
 			menuSoundPlayer.PlayOneShot(soundEffektMenuClick,PlayerPrefs.GetFloat("soundVolume",0.8f));
 	}
 
-	public virtual void setCallback(CompilerGenerated.p cb) {
+	public virtual void setCallback(System.Action cb) {
 		resumeCallback=cb;
 		callbackSet=true;
 	}

@@ -224,6 +224,23 @@ public partial class MessageScript : MonoBehaviour
 		textMesh.text = string.Empty;
 	}
 
+	/// <summary>
+	/// Moves the next letter of the pending line into the last message line, one letter every
+	/// messageSpeed calls.
+	/// </summary>
+	public virtual void addLetter()
+	{
+		letterWaitCount++;
+		if (letterWaitCount < messageSpeed)
+		{
+			return;
+		}
+		letterWaitCount = 0;
+		TextMesh textMesh = (TextMesh)messageLines[messageLines.Length - 1].GetComponent(typeof(TextMesh));
+		textMesh.text = textMesh.text + currentnewLine.Substring(0, 1);
+		currentnewLine = currentnewLine.Substring(1);
+	}
+
 	public virtual void dimMessages()
 	{
 		if (!messages.active)

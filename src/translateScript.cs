@@ -35,6 +35,10 @@ public class translateScript : MonoBehaviour {
             op= op.Replace("<CR>", "\n");
           }
         }
+        if (((op).Length > 0))
+        {
+          if (english) stringTableEnglish.Add(key, op); else stringTable.Add(key, op);
+        }
         thisStreamReader.Close();
       }
       catch (Exception ex)

@@ -1,0 +1,41 @@
+/// <summary>
+/// Weapon kinds of a weapon point, in the order WeaponPointScript.Awake sets their values.
+/// </summary>
+public enum WeaponTypes
+{
+    SuperTester,
+    Desintegrator1,
+    Desintegrator2,
+    Desintegrator3,
+    Thermo1,
+    Thermo2,
+    Thermo3,
+    Traktor1,
+    Traktor2,
+    Traktor3,
+    ImpulsE1,
+    ImpulsE2,
+    ImpulsE3,
+    ImpulsEB1,
+    ImpulsE4,
+    ImpulsE5,
+    ImpulsE6,
+    DesintegratorLand1,
+    DesintegratorLand2,
+    DesintegratorLand3,
+    ThermoLand1,
+    ThermoLand2,
+    ThermoLand3,
+    ImpulsLand1,
+    TransformPosbi,
+    Impuls1,
+    Impuls2,
+    Impuls3,
+    ImpulsEB2,
+    ImpulsEB3,
+    Transform1,
+    Transform2,
+    Transform3,
+    Intervall1,
+    Intervall2
+}
