@@ -108,8 +108,42 @@ public static partial class Scenes
         start.starttexture = HudTexture("starttexture", 1024, 768);
     }
 
+    /// <summary>
+    /// The main menu's parts on the main camera, in waking order, and the HelpTexture objects it
+    /// takes its arrows and help icons from.
+    /// </summary>
+    static MainMenuScript MenuParts(GameObject camera, int level)
+    {
+        camera.AddComponent<GameState>().level = level;
+        camera.AddComponent<StatistikScript>();
+        camera.AddComponent<translateScript>();
+        camera.AddComponent<FontManagerScript>();
+        MainMenuScript menu = camera.AddComponent<MainMenuScript>();
+        menu.beendenButton = Application.loadedLevelName == "kampfMenu";
+        HelpTextures();
+        return menu;
+    }
+
+    static void HelpTextures()
+    {
+        string[] arrows = { "menuButton", "prevButton", "nextButton" };
+        for (int i = -3; i < 32; i++)
+        {
+            GUITexture icon = HudTexture(i < 0 ? "h" + (103 + i) : "h" + i, 128, 128, null, "HelpTexture");
+            if (i < 0) icon.texture.name = arrows[i + 3];
+            icon.enabled = false;
+        }
+    }
+
     static void ChapterMenu()
     {
-        MainCamera(Vector3.zero);
+        GameObject camera = MainCamera(new Vector3(0, 5, -40)).gameObject;
+        MenuParts(camera, 0);
+        AudioSource music = Obj("music", camera).AddComponent<AudioSource>();
+        music.loop = true;
+        MenuScript menu = camera.AddComponent<MenuScript>();
+        menu.kapitelText = Text3D("kapitelText", new Vector3(0, -8, 20), camera).gameObject;
+        menu.rotateTarget = new GameObject[9];
+        for (int i = 0; i < 9; i++) menu.rotateTarget[i] = Obj("chapterModel" + (i + 1), new Vector3(i * 40, 0, 0));
     }
 }

@@ -219,6 +219,11 @@ public class MenuScript : MonoBehaviour
 		{
 			return;
 		}
+		// The points table may have loaded another chapter's records into statistik meanwhile.
+		if (statistik.level1index != level)
+		{
+			bHighScoreAvailable = statistik.isHighScoreAvailable(level);
+		}
 		int width = Screen.width;
 		int height = Screen.height;
 		// Uniform scale against a 1024x768 reference, using the smaller axis ratio so the layout

@@ -18,6 +18,12 @@ public abstract class PlayerTest : IDisposable
 
     protected static T OnCamera<T>() where T : Component { return Camera.mainCamera.GetComponent<T>(); }
 
+    protected static GameObject Named(string name)
+    {
+        foreach (GameObject go in Engine.Objects) if (go.name == name) return go;
+        return null;
+    }
+
     protected static bool Drawn(string text) { return Engine.Drawn.Exists(r => r.text == text); }
 
     public void Dispose() { Assert.DoesNotContain(Output, line => line.StartsWith("error:")); }
