@@ -18,6 +18,16 @@ public static partial class Scenes
         {
             case "startscreen": StartScreen(); break;
             case "kampfMenu": ChapterMenu(); break;
+            case "kampf1Intro": Intro1(); break;
+            case "kampf1Intro2": Intro1Part2(); break;
+            case "kampf2Intro": Intro2(); break;
+            case "kampf3Intro": Intro3(); break;
+            case "kampf4Intro": Intro4(); break;
+            case "kampf5Intro": Intro5(); break;
+            case "kampf6Intro": Intro6(); break;
+            case "kampf7Intro": Intro7(); break;
+            case "kampf8Intro": Intro8(); break;
+            case "kampf9Intro": Intro9(); break;
             default: throw new ArgumentException("no scene named " + scene);
         }
         foreach (GameObject go in built)
