@@ -59,11 +59,15 @@ public static class Player
         return new Touch { fingerId = id, position = new Vector2(x, y), phase = phase, deltaPosition = delta };
     }
 
-    /// <summary>A finger touches in one frame and lifts in the next; screen pixels from the bottom-left.</summary>
+    /// <summary>
+    /// A finger touches in one frame and lifts in the next, and one more frame shows what the GUI
+    /// made of it; screen pixels from the bottom-left.
+    /// </summary>
     public static void Tap(float x, float y)
     {
         Engine.Frame(Finger(0, x, y, TouchPhase.Began));
         Engine.Frame(Finger(0, x, y, TouchPhase.Ended));
+        Engine.Frame();
     }
 
     /// <summary>Taps the middle of the last drawn GUI button or texture, or active GUITexture, of that name.</summary>
@@ -108,7 +112,7 @@ public static class Player
         for (int i = 0; i <= Steps + 1; i++)
         {
             TouchPhase phase = i == 0 ? TouchPhase.Began : i > Steps ? TouchPhase.Ended : TouchPhase.Moved;
-            float half = (start + d * Math.Min(i, Steps) / Steps) / 2;
+            float half = (start + d * i / (Steps + 1)) / 2;
             Engine.Frame(Finger(0, cx - half, cy, phase), Finger(1, cx + half, cy, phase));
         }
     }
@@ -149,6 +153,7 @@ public static class Player
             {
                 Transform t = go.transform;
                 report.Append((report.Length > 0 ? "\n" : string.Empty) + go.name + " tag=" + go.tag + " pos=" + t.position + " rot=" + t.eulerAngles + " scale=" + t.localScale);
+                if (go.camera != null) report.Append(" size=" + go.camera.orthographicSize.ToString(Invariant));
             }
         return report.Length > 0 ? report.ToString() : "none: " + word;
     }

@@ -18,6 +18,8 @@ public static partial class Scenes
         {
             case "startscreen": StartScreen(); break;
             case "kampfMenu": ChapterMenu(); break;
+            case "kampfAlmanach": Almanac(); break;
+            case "kampfHelp": Help(); break;
             case "kampf1Intro": Intro1(); break;
             case "kampf1Intro2": Intro1Part2(); break;
             case "kampf2Intro": Intro2(); break;
