@@ -130,7 +130,7 @@ public static partial class Scenes
             intro.traktorStrahl[i] = beam;
         }
         hope.traktorstrahler = intro.traktorStrahl;
-        goodHope.active = false;
+        goodHope.SetActiveRecursively(false);
         intro.hyperJumpSound = Obj("hyperJumpSound");
         intro.hyperJumpSound.AddComponent<AudioSource>();
         intro.hyperJumpSound.active = false;

@@ -154,6 +154,12 @@ public static class Player
                 Transform t = go.transform;
                 report.Append((report.Length > 0 ? "\n" : string.Empty) + go.name + " tag=" + go.tag + " pos=" + t.position + " rot=" + t.eulerAngles + " scale=" + t.localScale);
                 if (go.camera != null) report.Append(" size=" + go.camera.orthographicSize.ToString(Invariant));
+                Camera view = Camera.main;
+                if (view != null && go.camera == null)
+                {
+                    Vector3 screen = view.WorldToScreenPoint(t.position);
+                    report.Append(" screen=(" + screen.x.ToString("F0", Invariant) + ", " + screen.y.ToString("F0", Invariant) + ")");
+                }
             }
         return report.Length > 0 ? report.ToString() : "none: " + word;
     }

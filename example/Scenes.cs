@@ -30,7 +30,10 @@ public static partial class Scenes
             case "kampf7Intro": Intro7(); break;
             case "kampf8Intro": Intro8(); break;
             case "kampf9Intro": Intro9(); break;
-            default: throw new ArgumentException("no scene named " + scene);
+            default:
+                if (scene.Length == 6 && scene.StartsWith("kampf") && char.IsDigit(scene[5])) Battle(scene[5] - '0');
+                else throw new ArgumentException("no scene named " + scene);
+                break;
         }
         foreach (GameObject go in built)
             foreach (Component c in go.GetComponents(typeof(Component))) Placeholders(c);
@@ -102,7 +105,7 @@ public static partial class Scenes
             object value = field.GetValue(c);
             if (IsAsset(type) && !(UnityEngine.Object)value) field.SetValue(c, Placeholder(type, field.Name));
             else if (type == typeof(GUIStyle) && value == null) field.SetValue(c, new GUIStyle());
-            else if (type.IsArray && IsAsset(type.GetElementType()) && (value == null || ((Array)value).Length == 0))
+            else if (type.IsArray && IsAsset(type.GetElementType()) && value == null)
             {
                 Array assets = Array.CreateInstance(type.GetElementType(), 6);
                 for (int i = 0; i < assets.Length; i++) assets.SetValue(Placeholder(type.GetElementType(), field.Name + i), i);

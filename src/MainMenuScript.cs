@@ -558,7 +558,7 @@ public class MainMenuScript : MonoBehaviour {
 
 			if (GUI.Button(new Rect(leftMenu+5*border,topMenu+5*border+5*height+height/3,width/3,height/3*2),"Deutsch")) {
 				playClick();
-				// Records which of the three captions the back button showed, by comparing with
+				// Records which of the four captions the back button showed, by comparing with
 				// the current language, so the same caption can be shown in the new language after
 				// reread.
 				bbutton=0;
@@ -566,6 +566,8 @@ public class MainMenuScript : MonoBehaviour {
 					bbutton=1;
 				else if  (backButtonText.Equals(ts.translate("#again"))) 
 					bbutton=2;
+				else if  (backButtonText.Equals(ts.translate("#retryLevel")))
+					bbutton=3;
 				
 				PlayerPrefs.SetInt("language",2); // 1 = ENG, 2 = GER
 				ts.reread();
@@ -574,8 +576,10 @@ public class MainMenuScript : MonoBehaviour {
 					backButtonText=ts.translate("#back");
 				else if (bbutton==1)
 					backButtonText=ts.translate("#nextLevel");
-				else
+				else if (bbutton==2)
 					backButtonText=ts.translate("#again");
+				else
+					backButtonText=ts.translate("#retryLevel");
 			}
 			if (GUI.Button(new Rect(leftMenu+5*border+2*width/3,topMenu+5*border+5*height+height/3,width/3,height/3*2),"English")) {
 				playClick();
@@ -584,6 +588,8 @@ public class MainMenuScript : MonoBehaviour {
 					bbutton=1;
 				else if  (backButtonText.Equals(ts.translate("#again")))
 					bbutton=2;
+				else if  (backButtonText.Equals(ts.translate("#retryLevel")))
+					bbutton=3;
 				
 				PlayerPrefs.SetInt("language",1); // 1 = ENG, 2 = GER
 				ts.reread();
@@ -592,8 +598,10 @@ public class MainMenuScript : MonoBehaviour {
 					backButtonText=ts.translate("#back");
 				else if (bbutton==1)
 					backButtonText=ts.translate("#nextLevel");
-				else
+				else if (bbutton==2)
 					backButtonText=ts.translate("#again");
+				else
+					backButtonText=ts.translate("#retryLevel");
 			}
 		}
 	}

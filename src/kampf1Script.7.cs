@@ -526,6 +526,7 @@ public partial class kampf1Script : MonoBehaviour {
 	
 		playspeed = 1;
 		Time.timeScale = 1;
+		uilayout.setSpeed(playspeed);
 	}
 	
 	/// <summary>

@@ -729,6 +729,8 @@ public partial class kampf1Script : MonoBehaviour
                         }
                         else
                         {
+                            // cancelBuild refunds only a pending placement.
+                            placeMarker = buttonPressed + 1;
                             cancelBuild();
                         }
                     }
