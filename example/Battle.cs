@@ -83,7 +83,7 @@ public static partial class Scenes
     }
 
     /// <summary>A player's unit: ShipScript, shield, weapon points for three levels, collider.</summary>
-    static ShipScript Unit(string name, int price, WeaponTypes[] weapons, GameObject beam, GameObject explosion, GameObject debris, float hull)
+    static ShipScript Unit(string name, int price, WeaponTypes[] weapons, GameObject beam, Kit kit, float hull)
     {
         GameObject ship = Obj(name);
         ShipScript unit = ship.AddComponent<ShipScript>();
@@ -99,8 +99,8 @@ public static partial class Scenes
         unit.weaponPointsLevel1 = Points(ship, "L1", beam, true, weapons[0]);
         unit.weaponPointsLevel2 = Points(ship, "L2", beam, true, weapons[1]);
         unit.weaponPointsLevel3 = Points(ship, "L3", beam, true, weapons[2]);
-        unit.explosion = explosion;
-        unit.debris = debris;
+        unit.explosion = kit.explosion;
+        unit.debris = kit.debris;
         unit.rotateable = true;
         unit.enableBanking = true;
         unit.hitPointTemplate = HitPointBar(name + "HitPoints");
@@ -123,18 +123,18 @@ public static partial class Scenes
         return flame;
     }
 
-    static ShipScript Gladiator(GameObject beam, GameObject explosion, GameObject debris)
+    static ShipScript Gladiator(Kit kit)
     {
-        ShipScript unit = Unit("Gladiator", 300, new[] { WeaponTypes.Desintegrator1, WeaponTypes.Desintegrator2, WeaponTypes.Desintegrator3 }, beam, explosion, debris, 1000);
+        ShipScript unit = Unit("Gladiator", 300, new[] { WeaponTypes.Desintegrator1, WeaponTypes.Desintegrator2, WeaponTypes.Desintegrator3 }, kit.beam, kit, 1000);
         unit.engineMaxLevel = 3;
         unit.minEngineLevelForFlying = 2;
         unit.gameObject.AddComponent<GladiatorMotor>().Triebwerk = Flames(unit.gameObject, "Triebwerk");
         return unit;
     }
 
-    static ShipScript Korvette(GameObject beam, GameObject explosion, GameObject debris)
+    static ShipScript Korvette(Kit kit)
     {
-        ShipScript unit = Unit("Korvette", 500, new[] { WeaponTypes.Impuls1, WeaponTypes.Impuls2, WeaponTypes.Impuls3 }, beam, explosion, debris, 800);
+        ShipScript unit = Unit("Korvette", 500, new[] { WeaponTypes.Impuls1, WeaponTypes.Impuls2, WeaponTypes.Impuls3 }, kit.beam, kit, 800);
         unit.engineMaxLevel = 2;
         unit.minEngineLevelForFlying = 1;
         KorvetteMotor motor = unit.gameObject.AddComponent<KorvetteMotor>();
@@ -147,13 +147,70 @@ public static partial class Scenes
         return unit;
     }
 
-    static ShipScript Tarah(GameObject tractor, GameObject explosion, GameObject debris)
+    static ShipScript Tarah(Kit kit)
     {
-        ShipScript unit = Unit("Tarah", 800, new[] { WeaponTypes.Traktor1, WeaponTypes.Traktor2, WeaponTypes.Traktor3 }, tractor, explosion, debris, 2500);
+        ShipScript unit = Unit("Tarah", 800, new[] { WeaponTypes.Traktor1, WeaponTypes.Traktor2, WeaponTypes.Traktor3 }, kit.tractor, kit, 2500);
         unit.engineMaxLevel = 2;
         unit.minEngineLevelForFlying = 1;
         unit.gameObject.AddComponent<TarahMotor>().Triebwerk = Flames(unit.gameObject, "Triebwerk");
         return unit;
+    }
+
+    static ShipScript Waffenplattform(Kit kit)
+    {
+        ShipScript unit = Unit("Waffenplattform", 600, new[] { WeaponTypes.ThermoLand1, WeaponTypes.ThermoLand2, WeaponTypes.ThermoLand3 }, kit.beam, kit, 1500);
+        unit.engineMaxLevel = 2;
+        unit.minEngineLevelForFlying = 2;
+        WaffenplatformMotor motor = unit.gameObject.AddComponent<WaffenplatformMotor>();
+        motor.Triebwerk1 = Flames(unit.gameObject, "Triebwerk1");
+        motor.Triebwerk2 = Flames(unit.gameObject, "Triebwerk2");
+        return unit;
+    }
+
+    static ShipScript SpaceJet(Kit kit)
+    {
+        ShipScript unit = Unit("SpaceJet", 400, new[] { WeaponTypes.ImpulsE1, WeaponTypes.ImpulsE2, WeaponTypes.ImpulsE3 }, kit.beam, kit, 600);
+        unit.engineMaxLevel = 2;
+        unit.minEngineLevelForFlying = 1;
+        SpaceJetMotorScript motor = unit.gameObject.AddComponent<SpaceJetMotorScript>();
+        motor.TriebwerkLevel1 = new[] { Flames(unit.gameObject, "TriebwerkA") };
+        motor.TriebwerkLevel2 = new[] { Flames(unit.gameObject, "TriebwerkB"), Flames(unit.gameObject, "TriebwerkC") };
+        return unit;
+    }
+
+    static ShipScript LightningJet(Kit kit)
+    {
+        ShipScript unit = Unit("LightningJet", 700, new[] { WeaponTypes.ImpulsE4, WeaponTypes.ImpulsE5, WeaponTypes.ImpulsE6 }, kit.beam, kit, 800);
+        unit.engineMaxLevel = 3;
+        unit.minEngineLevelForFlying = 1;
+        LightningJetMotorScript motor = unit.gameObject.AddComponent<LightningJetMotorScript>();
+        motor.TriebwerkLevel1 = new[] { Flames(unit.gameObject, "TriebwerkA") };
+        motor.TriebwerkLevel2 = new[] { Flames(unit.gameObject, "TriebwerkB") };
+        motor.TriebwerkLevel3 = new[] { Flames(unit.gameObject, "TriebwerkC") };
+        return unit;
+    }
+
+    /// <summary>The flagship with the transform gun; it is slow.</summary>
+    static ShipScript GoodHope(Kit kit)
+    {
+        ShipScript unit = Unit("GoodHope", 1500, new[] { WeaponTypes.Transform1, WeaponTypes.Transform2, WeaponTypes.Transform3 }, kit.beam, kit, 5000);
+        unit.engineMaxLevel = 1;
+        unit.minEngineLevelForFlying = 1;
+        WaffenplatformMotor motor = unit.gameObject.AddComponent<WaffenplatformMotor>();
+        motor.Triebwerk1 = Flames(unit.gameObject, "Triebwerk1");
+        motor.Triebwerk2 = Flames(unit.gameObject, "Triebwerk2");
+        return unit;
+    }
+
+    /// <summary>A mother ship that stays where it is; destroying every one wins the chapter.</summary>
+    static EnemyScript MotherShip(Kit kit, GameObject go, string name)
+    {
+        go.name = name;
+        go.tag = "Enemy";
+        EnemyScript mother = Enemy(go, 3000, 2000, 2000, kit.beam, kit.explosion, null, WeaponTypes.Thermo2);
+        mother.canFly = false;
+        mother.shieldAlwaysOn = true;
+        return mother;
     }
 
     /// <summary>An enemy: EnemyScript, shield, turret weapon points, collider on the enemy layer.</summary>
@@ -172,6 +229,14 @@ public static partial class Scenes
         enemy.hitPointTemplate = HitPointBar(go.name + "HitPoints");
         Collider(go, 5, EnemyLayer);
         return enemy;
+    }
+
+    /// <summary>An enemy template for the waves; maxV sets how fast it flies from field to field.</summary>
+    static GameObject EnemyKind(Kit kit, string name, float hull, float shield, int worth, float maxV, params WeaponTypes[] weapons)
+    {
+        GameObject go = Obj(name);
+        Enemy(go, hull, shield, worth, kit.beam, kit.explosion, kit.debris, weapons).maxV = maxV;
+        return go;
     }
 
     static void Hud(UILayout ui, GameObject camera)
@@ -236,6 +301,13 @@ public static partial class Scenes
         return markers;
     }
 
+    /// <summary>What every chapter's battle shares: the script, its camera and the effect prefabs.</summary>
+    sealed class Kit
+    {
+        public kampf1Script k;
+        public GameObject cam, explosion, debris, beam, tractor;
+    }
+
     static void Battle(int level)
     {
         Camera camera = MainCamera(MapOrigin + new Vector3(0, 100, 0));
@@ -269,58 +341,84 @@ public static partial class Scenes
         k.testlog = Prefab(Obj("testlog"));
         Text3D("testlogText", Vector3.zero, k.testlog);
         k.specialMessage = HudText("specialMessage", ui.disableWhileInMenu);
+        k.frameratesave = Obj("frameratesave");
         k.enemyMessages = new AudioClip[3];
         k.enemyMessagesEn = new AudioClip[3];
         k.thoraMessages = new AudioClip[0];
         k.thoraMessagesEn = new AudioClip[0];
-        k.enemyBase1 = new GameObject[0];
-        k.enemyBase2 = new GameObject[0];
-        k.enemyBase3 = new GameObject[0];
-        k.enemyBase4 = new GameObject[0];
-        k.enemyBase5 = new GameObject[0];
-        k.enemyBase6 = new GameObject[0];
+        k.enemyBase1 = k.enemyBase2 = k.enemyBase3 = k.enemyBase4 = k.enemyBase5 = k.enemyBase6 = new GameObject[0];
         k.enemyWaypoints = new GameObject[0];
         k.homeBase = new GameObject[0];
         k.bauselektorObj = new GameObject[0];
+        k.researchObjects = new GameObject[0];
+        k.aetronFires = new GameObject[0];
 
-        GameObject explosion = Explosion("explosion");
-        GameObject debris = Wreck("debris", explosion);
-        GameObject beam = Beam("waffenStrahl", false);
-        GameObject tractor = Beam("traktorStrahl", true);
-        Obj("specialEffects", new Vector3(0, -500, 0), null, "specialeffectroot");
-        k.buildObjects = new[] { Gladiator(beam, explosion, debris).gameObject, Korvette(beam, explosion, debris).gameObject, Tarah(tractor, explosion, debris).gameObject };
-        foreach (GameObject unit in k.buildObjects) Prefab(unit);
-
-        GameObject raider = Obj("Topsider-Jaeger");
-        Enemy(raider, 150, 0, 150, beam, explosion, debris, WeaponTypes.Thermo1).maxV = 4;
-        GameObject cruiser = Obj("Topsider-Kreuzer");
-        Enemy(cruiser, 400, 100, 300, beam, explosion, debris, WeaponTypes.Thermo2).maxV = 3;
-        k.enemyShipTemplate = new[] { Prefab(raider), Prefab(cruiser) };
-
-        k.enemyMain1 = Obj("Topsider-Mutterschiff", Cell(14, 52, 1.5f), null, "Enemy");
+        var kit = new Kit { k = k, cam = cam, explosion = Explosion("explosion") };
+        kit.debris = Wreck("debris", kit.explosion);
+        kit.beam = Beam("waffenStrahl", false);
+        kit.tractor = Beam("traktorStrahl", true);
+        GameObject effects = Obj("specialEffects", new Vector3(0, -500, 0), null, "specialeffectroot");
+        foreach (string effect in new[] { "desintegratoreffect", "thermostrahleffect", "impulsstrahleffect" })
+            Obj("trail", Obj(effect, effects)).AddComponent<TrailRenderer>();
+        k.enemyMain1 = Obj("enemyMain1", Cell(14, 52, 1.5f));
         k.enemyMain1.AddComponent<AudioSource>();
-        EnemyScript mother = Enemy(k.enemyMain1, 3000, 2000, 2000, beam, explosion, null, WeaponTypes.Thermo2);
-        mother.canFly = false;
-        mother.shieldAlwaysOn = true;
-        k.enemyBase1 = CellMarkers("enemyBase", 14, 50, 14, 52, 14, 54);
-
-        Level1(k, cam, explosion);
+        k.enemyMain1.AddComponent<RotateGeneric>().speed = new Vector3(0, 5, 0);
+        if (level != 3) k.@base = HomeBase(kit, Cell(12, 20, 1.5f));
+        switch (level)
+        {
+            case 1: Level1(kit); break;
+            case 2: Level2(kit); break;
+            case 3: Level3(kit); break;
+            case 4: Level4(kit); break;
+            case 5: Level5(kit); break;
+            case 6: Level6(kit); break;
+            case 7: Level7(kit); break;
+            case 8: Level8(kit); break;
+            default: Level9(kit); break;
+        }
+        foreach (GameObject unit in k.buildObjects) Prefab(unit);
+        foreach (GameObject unit in k.bauselektorObj) Prefab(unit);
+        foreach (GameObject enemy in k.enemyShipTemplate) Prefab(enemy);
     }
 
-    static void Level1(kampf1Script k, GameObject cam, GameObject explosion)
+    /// <summary>The player's base: a unit that cannot move, build plates around it.</summary>
+    static GameObject HomeBase(Kit kit, Vector3 position)
     {
+        GameObject home = Obj("base", position, null, "Friend");
+        home.AddComponent<AudioSource>();
+        ShipScript script = home.AddComponent<ShipScript>();
+        script.hullMaxPoints = 3000;
+        script.shieldMaxPoints = new float[] { 0 };
+        script.shieldRecoveryRate = new float[] { 0 };
+        script.engineUprades = script.weaponUpgrades = new GameObject[0];
+        script.weaponPointsLevel1 = script.weaponPointsLevel2 = script.weaponPointsLevel3 = new GameObject[0];
+        script.sellable = false;
+        script.isBuildBase = true;
+        script.explosion = kit.explosion;
+        script.hitPointTemplate = HitPointBar("baseHitPoints");
+        Collider(home, 5, FriendlyUnits);
+        return home;
+    }
+
+    static GameObject[] Research(Kit kit, int count)
+    {
+        var objects = new GameObject[count];
+        for (int i = 0; i < count; i++)
+        {
+            objects[i] = Obj("researchObject" + i, new Vector3(0, 0, 20), kit.cam);
+            objects[i].AddComponent<RotateGeneric>().speed = new Vector3(0, 30, 0);
+        }
+        return objects;
+    }
+
+    static void Level1(Kit kit)
+    {
+        kampf1Script k = kit.k;
         k.waveDefinition = new[] { "11", "111", "112", "1112", "1122", "11122", "11222", "12222", "112222", "122222", "222222", "1122222", "1222222", "2222222" };
-        k.@base = Obj("base", Cell(12, 20, 1.5f), null, "Friend");
-        k.@base.AddComponent<AudioSource>();
-        ShipScript home = k.@base.AddComponent<ShipScript>();
-        home.hullMaxPoints = 3000;
-        home.shieldMaxPoints = new float[] { 0 };
-        home.shieldRecoveryRate = new float[] { 0 };
-        home.engineUprades = home.weaponUpgrades = new GameObject[0];
-        home.weaponPointsLevel1 = home.weaponPointsLevel2 = home.weaponPointsLevel3 = new GameObject[0];
-        home.sellable = false;
-        home.explosion = explosion;
-        Collider(k.@base, 5, FriendlyUnits);
+        k.buildObjects = new[] { Gladiator(kit).gameObject, Korvette(kit).gameObject, Tarah(kit).gameObject };
+        k.enemyShipTemplate = new[] { EnemyKind(kit, "Topsider-Jaeger", 150, 0, 150, 4, WeaponTypes.Thermo1), EnemyKind(kit, "Topsider-Kreuzer", 400, 100, 300, 3, WeaponTypes.Thermo2) };
+        MotherShip(kit, k.enemyMain1, "Topsider-Mutterschiff");
+        k.enemyBase1 = CellMarkers("enemyBase", 14, 50, 14, 52, 14, 54);
         k.aetronFires = new GameObject[3];
         for (int i = 0; i < 3; i++)
         {
@@ -329,12 +427,7 @@ public static partial class Scenes
             k.aetronFires[i].AddComponent<Animation>();
         }
         k.aetronDeletedFire = Explosion("aetronDeletedFire");
-        k.researchObjects = new GameObject[3];
-        for (int i = 0; i < 3; i++)
-        {
-            k.researchObjects[i] = Obj("researchObject" + i, new Vector3(0, 0, 20), cam);
-            k.researchObjects[i].AddComponent<RotateGeneric>().speed = new Vector3(0, 30, 0);
-        }
+        k.researchObjects = Research(kit, 3);
         CellMarkers("Unit1", 14, 22);
         Asteroids(4, 40);
     }
