@@ -40,7 +40,7 @@ public static partial class Scenes
         k.earth.AddComponent<Planet_Rotation>();
         CellMarkers("Unit1", 10, 20);
         CellMarkers("Unit2", 14, 20);
-        CellMarkers("Unit3", 12, 16);
+        CellMarkers("Unit3", 12, 18);
     }
 
     /// <summary>A storage hall: roof, sinking door, robots inside and a trigger field in front.</summary>

@@ -45,6 +45,18 @@ public abstract class BattleTest : PlayerTest
         return string.Join("\n", Engine.Objects.Where(go => go.name.StartsWith("messageInterfaceLine")).Select(go => go.GetComponent<TextMesh>().text));
     }
 
+    /// <summary>Runs frames until the condition holds, for at most the given seconds.</summary>
+    protected static bool WaitUntil(System.Func<bool> condition, float seconds)
+    {
+        for (float waited = 0; waited < seconds && !condition(); waited += 0.1f) Player.Wait(0.1f);
+        return condition();
+    }
+
+    protected static List<EnemyScript> Enemies()
+    {
+        return Tagged("Enemy").Select(go => go.GetComponent<EnemyScript>()).Where(e => e).ToList();
+    }
+
     /// <summary>Runs frames until the message panel has revealed the text, for at most the given seconds.</summary>
     protected static bool WaitForMessage(string text, float seconds = 15)
     {
