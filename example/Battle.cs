@@ -28,12 +28,16 @@ public static partial class Scenes
 
     static GameObject Explosion(string name)
     {
-        GameObject boom = Prefab(Obj(name));
+        GameObject boom = Obj(name);
         boom.AddComponent<AudioSource>();
         boom.AddComponent<Ast_destroyThisTimed>().destroyTime = 1.5f;
         boom.AddComponent<SM_animSpeedRandomizer>();
         boom.AddComponent<Animation>().clip = new AnimationClip { name = "explode" };
-        return boom;
+        boom.AddComponent<EnableTimed>().enabletime = 0.5f;
+        Obj("smoke", boom).active = false;
+        Ast_moveThisAdvanced fragment = Obj("fragment", boom).AddComponent<Ast_moveThisAdvanced>();
+        fragment.forceXRnd = fragment.forceZRnd = 4;
+        return Prefab(boom);
     }
 
     static GameObject Wreck(string name, GameObject explosion)
@@ -258,7 +262,7 @@ public static partial class Scenes
         ui.uitopenemycount = HudText("uitopenemycount", hud);
         ui.uitoppoints = HudText("uitoppoints", hud);
         ui.uitoptime = HudText("uitoptime", hud);
-        GameObject fps = Obj("fps", new Vector3(0.9f, 0.05f, 0), hud);
+        GameObject fps = Obj("fps", new Vector3(0.9f, 0.05f, 0));
         fps.AddComponent<GUIText>();
         fps.AddComponent<FPS>();
         ui.zoomInButton = HudTexture("zoomInButton", 96, 96);
@@ -337,7 +341,9 @@ public static partial class Scenes
         k.waveDisplay = HudText("waveDisplay", ui.disableWhileInMenu);
         k.menuSoundPlayer = Obj("menuSoundPlayer").AddComponent<AudioSource>();
         k.menuSoundPlayer.playOnAwake = false;
-        k.updateEffet = Explosion("updateEffect");
+        k.updateEffet = Prefab(Obj("updateEffect"));
+        k.updateEffet.transform.localScale = new Vector3(6, 6, 6);
+        k.updateEffet.AddComponent<AnimateDestinationCursor>().speed = 6;
         k.testlog = Prefab(Obj("testlog"));
         Text3D("testlogText", Vector3.zero, k.testlog);
         k.specialMessage = HudText("specialMessage", ui.disableWhileInMenu);
@@ -406,7 +412,9 @@ public static partial class Scenes
         for (int i = 0; i < count; i++)
         {
             objects[i] = Obj("researchObject" + i, new Vector3(0, 0, 20), kit.cam);
-            objects[i].AddComponent<RotateGeneric>().speed = new Vector3(0, 30, 0);
+            RotateGeneric turn = objects[i].AddComponent<RotateGeneric>();
+            turn.speed = new Vector3(0, 30, 0);
+            turn.honorPause = false;
         }
         return objects;
     }
@@ -425,6 +433,7 @@ public static partial class Scenes
             k.aetronFires[i] = Obj("aetronFire" + i, Cell(12, 20, 3) + new Vector3(i - 1, 0, 0));
             k.aetronFires[i].AddComponent<SM_animRandomizer>();
             k.aetronFires[i].AddComponent<Animation>();
+            k.aetronFires[i].AddComponent<CameraFacing>();
         }
         k.aetronDeletedFire = Explosion("aetronDeletedFire");
         k.researchObjects = Research(kit, 3);
@@ -440,6 +449,8 @@ public static partial class Scenes
         {
             GameObject rock = Obj("asteroid" + i, Cell(x + dx[i], y + dy[i], 1) + new Vector3(1, 0, 1));
             rock.AddComponent<Ast_rotateThis>();
+            rock.AddComponent<MeshRenderer>();
+            rock.AddComponent<Ast_GetRandomTexture>();
             Obj("obstacle", rock, "ObstacleField");
         }
     }

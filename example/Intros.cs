@@ -102,10 +102,11 @@ public static partial class Scenes
             intro.explosionen[i] = Obj("explosionPoint" + i, new Vector3(i * 8 - 16, 0, 0), intro.aetron);
             intro.explosionen[i].active = false;
         }
-        intro.explosionTemplate = Prefab(Obj("explosion"));
-        intro.explosionTemplate.AddComponent<Ast_destroyThisTimed>().destroyTime = 1.5f;
+        intro.explosionTemplate = Explosion("explosion");
         intro.megaExplosion = Obj("megaExplosion", new Vector3(0, 0, 40));
         intro.megaExplosion.AddComponent<SM_destroyThisTimed>().destroyTime = 3;
+        intro.megaExplosion.AddComponent<MeshRenderer>();
+        intro.megaExplosion.AddComponent<SM_TransRimShaderFader>();
         intro.megaExplosion.active = false;
 
         GameObject goodHope = Obj("goodHope", new Vector3(-60, 0, -20));
@@ -133,8 +134,10 @@ public static partial class Scenes
         goodHope.SetActiveRecursively(false);
         intro.hyperJumpSound = Obj("hyperJumpSound");
         intro.hyperJumpSound.AddComponent<AudioSource>();
+        intro.hyperJumpSound.AddComponent<AudioSourceVolumeAdjust>().damping = 2;
         intro.hyperJumpSound.active = false;
         intro.hyperJumpEffect1 = Obj("hyperJumpEffect1", new Vector3(-20, 0, 10));
+        intro.hyperJumpEffect1.AddComponent<DisableTimed>().disabletime = 1;
         intro.hyperJumpEffect1.active = false;
         intro.hyperJumpTarget = Obj("hyperJumpTarget", new Vector3(493, 0, 730));
         intro.hyperJumpTarget.active = false;

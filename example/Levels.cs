@@ -172,6 +172,7 @@ public static partial class Scenes
         molkex.GetComponent<DebrisScript>().moneyWorth = 100;
         k.bluesDebris = Wreck("bluesDebris", kit.explosion);
         k.bluesMolkexGone = Explosion("bluesMolkexGone");
+        k.bluesMolkexGone.AddComponent<molkexHyperfly>();
         k.enemyShipTemplate = new[] { Blues(kit, "Blues-Level1", molkex), Blues(kit, "Blues-Level2", molkex) };
         k.waveDefinition = new[] { "1", "11", "12", "112", "122", "1122", "1222", "2222" };
         MotherShip(kit, k.enemyMain1, "Blues-Mutterschiff");

@@ -20,6 +20,7 @@ public static partial class Scenes
             case "kampfMenu": ChapterMenu(); break;
             case "kampfAlmanach": Almanac(); break;
             case "kampfHelp": Help(); break;
+            case "main": MainScene(); break;
             case "kampf1Intro": Intro1(); break;
             case "kampf1Intro2": Intro1Part2(); break;
             case "kampf2Intro": Intro2(); break;
@@ -159,6 +160,13 @@ public static partial class Scenes
         MenuScript menu = camera.AddComponent<MenuScript>();
         menu.kapitelText = Text3D("kapitelText", new Vector3(0, -8, 20), camera).gameObject;
         menu.rotateTarget = new GameObject[9];
-        for (int i = 0; i < 9; i++) menu.rotateTarget[i] = Obj("chapterModel" + (i + 1), new Vector3(i * 40, 0, 0));
+        for (int i = 0; i < 9; i++)
+        {
+            menu.rotateTarget[i] = Obj("chapterModel" + (i + 1), new Vector3(i * 40, 0, 0));
+            Obj("chapterPlanet" + (i + 1), new Vector3(8, -3, 10), menu.rotateTarget[i]).AddComponent<RotateObjectScript>();
+        }
+        Ast_moveThis stars = Obj("stars", new Vector3(0, 0, 200)).AddComponent<Ast_moveThis>();
+        stars.translationSpeedY = 0;
+        stars.translationSpeedX = 0.5f;
     }
 }

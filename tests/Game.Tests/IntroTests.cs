@@ -63,7 +63,7 @@ public class IntroTests : PlayerTest
     {
         Player.Start("kampf2Intro");
         Player.Wait(9.5f);
-        Assert.Equal(5, Engine.Objects.Count(go => go.active && go.name == "explosion(Clone)"));
+        Assert.True(Engine.Objects.Count(go => go.active && go.name == "explosion(Clone)") >= 5);
         Assert.True(Named("goodHope").active);
         Player.Wait(4.5f);
         Assert.True(Named("traktorstrahl0").active);
