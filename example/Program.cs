@@ -8,7 +8,15 @@ public static class Program
     public static void Main(string[] args)
     {
         PlayerPrefs.UseFile(Path.Combine(AppContext.BaseDirectory, "PlayerPrefs.txt"));
-        Player.Start(args.Length > 0 ? args[0] : "startscreen");
+        try
+        {
+            Player.Start(args.Length > 0 ? args[0] : "startscreen");
+        }
+        catch (ArgumentException ex)
+        {
+            Console.WriteLine("error: " + ex.Message);
+            return;
+        }
         for (string line = Console.ReadLine(); line != null && !Engine.QuitRequested; line = Console.ReadLine())
         {
             string reply = Player.Command(line);

@@ -59,10 +59,10 @@ namespace UnityEngine
             doomed.Clear();
             routines.Clear();
             Application.loadedLevelName = level;
-            Output("scene: " + level);
             building = true;
             try { BuildScene(level); }
             finally { building = false; }
+            Output("scene: " + level);
             foreach (GameObject go in scene.ToArray()) if (go.activeSelf) Wake(go);
         }
 
