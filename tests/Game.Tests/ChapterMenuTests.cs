@@ -53,4 +53,17 @@ public class ChapterMenuTests : PlayerTest
         Assert.True(Drawn("Start"));
         Assert.Equal(testing, PlayerPrefs.GetInt("testing", 0));
     }
+
+    [Fact]
+    public void StartSavesTheChapterAndLoadsItsIntro()
+    {
+        PlayerPrefs.SetInt("levelavailable", 3);
+        PlayerPrefs.SetInt("currentlevel", 2);
+        Player.Start("kampfMenu");
+        Player.Press("levelNext");
+        Player.Wait(1);
+        Player.Press("Start");
+        Assert.Equal(3, PlayerPrefs.GetInt("currentlevel", 0));
+        Assert.Equal("kampf3Intro", Application.loadedLevelName);
+    }
 }

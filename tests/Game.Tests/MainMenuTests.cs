@@ -110,4 +110,35 @@ public class MainMenuTests : PlayerTest
         Player.Wait(1.5f);
         Assert.True(Drawn("Bob: 900"));
     }
+
+    [Fact]
+    public void AlmanacButtonRemembersTheMenuAndOpensTheAlmanac()
+    {
+        Open();
+        Player.Press("Almanac");
+        Assert.Equal(1, PlayerPrefs.GetInt("almanachbacktomenu", 0));
+        Assert.Equal("kampfAlmanach", Application.loadedLevelName);
+    }
+
+    [Fact]
+    public void HelpPagesWrapAroundThirteenPages()
+    {
+        Player.Start("kampf1Intro");
+        Player.Press("menuButton");
+        Player.Wait(1);
+        Player.Press("Help");
+        Player.Wait(1.5f);
+        Assert.True(Drawn("Your mission"));
+        Assert.True(Drawn("Money pays for new units, upgrades and repairs."));
+        Assert.True(Drawn("h2"));
+        Player.Press("prevButton");
+        Assert.True(Drawn("Chapters"));
+        Assert.True(Drawn("Harder settings cost more but score more points."));
+        Assert.DoesNotContain(Engine.Drawn, r => r.kind == "texture" && r.text.StartsWith("h"));
+        Player.Press("nextButton");
+        Player.Press("nextButton");
+        Assert.True(Drawn("Building units"));
+        Player.Press("menuButton");
+        Assert.True(Drawn("Help"));
+    }
 }
