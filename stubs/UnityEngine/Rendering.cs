@@ -132,7 +132,6 @@ namespace UnityEngine
         public void SetColor(string property, Color value) { colors[property] = value; }
         public float GetFloat(string property) { return floats.TryGetValue(property, out float f) ? f : 0; }
         public void SetFloat(string property, float value) { floats[property] = value; }
-        public Vector2 GetTextureOffset(string property) { return offsets.TryGetValue(property, out Vector2 v) ? v : new Vector2(0, 0); }
         public void SetTextureOffset(string property, Vector2 offset) { offsets[property] = offset; }
     }
 
@@ -156,10 +155,7 @@ namespace UnityEngine
         public Material material = new Material((Shader)null);
     }
 
-    public class Light : Behaviour
-    {
-        public float intensity = 1f;
-    }
+    public class Light : Behaviour { }
 
     public class TextMesh : Component
     {
@@ -180,12 +176,11 @@ namespace UnityEngine
         public bool playOnAwake = true;
         public int priority = 128;
         [NonSerialized] float playedAt = -1;
-        [NonSerialized] public AudioClip lastOneShot;
 
         public bool isPlaying { get { return playedAt >= 0 && clip != null && (loop || Engine.RealTime - playedAt < clip.length); } }
         public void Play() { playedAt = Engine.RealTime; }
         public void Stop() { playedAt = -1; }
-        public void PlayOneShot(AudioClip oneShot, float volumeScale) { lastOneShot = oneShot; }
+        public void PlayOneShot(AudioClip oneShot, float volumeScale) { }
     }
 
     public class AnimationClip : Object { }
@@ -199,7 +194,6 @@ namespace UnityEngine
     {
         public AnimationClip clip;
         [NonSerialized] readonly Dictionary<string, AnimationState> states = new Dictionary<string, AnimationState>();
-        [NonSerialized] public string playing;
 
         public AnimationState this[string clipName]
         {
@@ -210,10 +204,6 @@ namespace UnityEngine
             }
         }
 
-        public bool Play(string clipName)
-        {
-            playing = clipName;
-            return true;
-        }
+        public bool Play(string clipName) { return true; }
     }
 }
