@@ -87,13 +87,15 @@ public static partial class Scenes
     }
 
     /// <summary>A player's unit: ShipScript, shield, weapon points for three levels, collider.</summary>
-    static ShipScript Unit(string name, int price, WeaponTypes[] weapons, GameObject beam, Kit kit, float hull)
+    static ShipScript Unit(string name, int price, WeaponTypes[] weapons, GameObject beam, Kit kit, float hull, int engineMaxLevel, int flyingFrom)
     {
         GameObject ship = Obj(name);
         ShipScript unit = ship.AddComponent<ShipScript>();
         ship.AddComponent<AudioSource>();
         unit.price = price;
         unit.hullMaxPoints = hull;
+        unit.engineMaxLevel = engineMaxLevel;
+        unit.minEngineLevelForFlying = flyingFrom;
         unit.shield = Obj("shield", ship);
         unit.shield.AddComponent<MeshRenderer>();
         unit.shieldMaxPoints = new float[] { 200, 400, 700 };
@@ -129,18 +131,14 @@ public static partial class Scenes
 
     static ShipScript Gladiator(Kit kit)
     {
-        ShipScript unit = Unit("Gladiator", 300, new[] { WeaponTypes.Desintegrator1, WeaponTypes.Desintegrator2, WeaponTypes.Desintegrator3 }, kit.beam, kit, 1000);
-        unit.engineMaxLevel = 3;
-        unit.minEngineLevelForFlying = 2;
+        ShipScript unit = Unit("Gladiator", 300, new[] { WeaponTypes.Desintegrator1, WeaponTypes.Desintegrator2, WeaponTypes.Desintegrator3 }, kit.beam, kit, 1000, 3, 2);
         unit.gameObject.AddComponent<GladiatorMotor>().Triebwerk = Flames(unit.gameObject, "Triebwerk");
         return unit;
     }
 
     static ShipScript Korvette(Kit kit)
     {
-        ShipScript unit = Unit("Korvette", 500, new[] { WeaponTypes.Impuls1, WeaponTypes.Impuls2, WeaponTypes.Impuls3 }, kit.beam, kit, 800);
-        unit.engineMaxLevel = 2;
-        unit.minEngineLevelForFlying = 1;
+        ShipScript unit = Unit("Korvette", 500, new[] { WeaponTypes.Impuls1, WeaponTypes.Impuls2, WeaponTypes.Impuls3 }, kit.beam, kit, 800, 2, 1);
         KorvetteMotor motor = unit.gameObject.AddComponent<KorvetteMotor>();
         motor.Triebwerk1 = Flames(unit.gameObject, "Triebwerk1");
         motor.Triebwerk2 = Flames(unit.gameObject, "Triebwerk2");
@@ -153,18 +151,14 @@ public static partial class Scenes
 
     static ShipScript Tarah(Kit kit)
     {
-        ShipScript unit = Unit("Tarah", 800, new[] { WeaponTypes.Traktor1, WeaponTypes.Traktor2, WeaponTypes.Traktor3 }, kit.tractor, kit, 2500);
-        unit.engineMaxLevel = 2;
-        unit.minEngineLevelForFlying = 1;
+        ShipScript unit = Unit("Tarah", 800, new[] { WeaponTypes.Traktor1, WeaponTypes.Traktor2, WeaponTypes.Traktor3 }, kit.tractor, kit, 2500, 2, 1);
         unit.gameObject.AddComponent<TarahMotor>().Triebwerk = Flames(unit.gameObject, "Triebwerk");
         return unit;
     }
 
     static ShipScript Waffenplattform(Kit kit)
     {
-        ShipScript unit = Unit("Waffenplattform", 600, new[] { WeaponTypes.ThermoLand1, WeaponTypes.ThermoLand2, WeaponTypes.ThermoLand3 }, kit.beam, kit, 1500);
-        unit.engineMaxLevel = 2;
-        unit.minEngineLevelForFlying = 2;
+        ShipScript unit = Unit("Waffenplattform", 600, new[] { WeaponTypes.ThermoLand1, WeaponTypes.ThermoLand2, WeaponTypes.ThermoLand3 }, kit.beam, kit, 1500, 2, 2);
         WaffenplatformMotor motor = unit.gameObject.AddComponent<WaffenplatformMotor>();
         motor.Triebwerk1 = Flames(unit.gameObject, "Triebwerk1");
         motor.Triebwerk2 = Flames(unit.gameObject, "Triebwerk2");
@@ -173,9 +167,7 @@ public static partial class Scenes
 
     static ShipScript SpaceJet(Kit kit)
     {
-        ShipScript unit = Unit("SpaceJet", 400, new[] { WeaponTypes.ImpulsE1, WeaponTypes.ImpulsE2, WeaponTypes.ImpulsE3 }, kit.beam, kit, 600);
-        unit.engineMaxLevel = 2;
-        unit.minEngineLevelForFlying = 1;
+        ShipScript unit = Unit("SpaceJet", 400, new[] { WeaponTypes.ImpulsE1, WeaponTypes.ImpulsE2, WeaponTypes.ImpulsE3 }, kit.beam, kit, 600, 2, 1);
         SpaceJetMotorScript motor = unit.gameObject.AddComponent<SpaceJetMotorScript>();
         motor.TriebwerkLevel1 = new[] { Flames(unit.gameObject, "TriebwerkA") };
         motor.TriebwerkLevel2 = new[] { Flames(unit.gameObject, "TriebwerkB"), Flames(unit.gameObject, "TriebwerkC") };
@@ -184,9 +176,7 @@ public static partial class Scenes
 
     static ShipScript LightningJet(Kit kit)
     {
-        ShipScript unit = Unit("LightningJet", 700, new[] { WeaponTypes.ImpulsE4, WeaponTypes.ImpulsE5, WeaponTypes.ImpulsE6 }, kit.beam, kit, 800);
-        unit.engineMaxLevel = 3;
-        unit.minEngineLevelForFlying = 1;
+        ShipScript unit = Unit("LightningJet", 700, new[] { WeaponTypes.ImpulsE4, WeaponTypes.ImpulsE5, WeaponTypes.ImpulsE6 }, kit.beam, kit, 800, 3, 1);
         LightningJetMotorScript motor = unit.gameObject.AddComponent<LightningJetMotorScript>();
         motor.TriebwerkLevel1 = new[] { Flames(unit.gameObject, "TriebwerkA") };
         motor.TriebwerkLevel2 = new[] { Flames(unit.gameObject, "TriebwerkB") };
@@ -197,9 +187,7 @@ public static partial class Scenes
     /// <summary>The flagship with the transform gun; it is slow.</summary>
     static ShipScript GoodHope(Kit kit)
     {
-        ShipScript unit = Unit("GoodHope", 1500, new[] { WeaponTypes.Transform1, WeaponTypes.Transform2, WeaponTypes.Transform3 }, kit.beam, kit, 5000);
-        unit.engineMaxLevel = 1;
-        unit.minEngineLevelForFlying = 1;
+        ShipScript unit = Unit("GoodHope", 1500, new[] { WeaponTypes.Transform1, WeaponTypes.Transform2, WeaponTypes.Transform3 }, kit.beam, kit, 5000, 1, 1);
         WaffenplatformMotor motor = unit.gameObject.AddComponent<WaffenplatformMotor>();
         motor.Triebwerk1 = Flames(unit.gameObject, "Triebwerk1");
         motor.Triebwerk2 = Flames(unit.gameObject, "Triebwerk2");

@@ -224,41 +224,30 @@ public static partial class Scenes
         intro.phase1target = Obj("phase1target", new Vector3(-25, -20, 172));
     }
 
-    /// <summary>Intros 6 to 9 switch to a second camera at the target.</summary>
-    static GameObject TargetCamera(Vector3 position)
+    /// <summary>Intros 6 to 9: the rig with the ship pushed ahead, and a second camera at the target.</summary>
+    static dynamic TargetIntro<T>(int level, float planetDistance, Vector3 source, Vector3 target) where T : MonoBehaviour, new()
     {
-        GameObject target = Obj("zielCamera", position);
-        target.AddComponent<Camera>();
-        target.active = false;
-        return target;
-    }
-
-    static void Intro6()
-    {
-        GameObject camera = Rig(6, out GameObject goodHope, true);
-        kampf6IntroScript intro = camera.AddComponent<kampf6IntroScript>();
+        GameObject camera = Rig(level, out GameObject goodHope, true);
+        dynamic intro = camera.AddComponent<T>();
         intro.goodHope = goodHope;
         intro.messageInterface = IntroMessages(camera);
-        intro.zielPlanet = Planet("zielPlanet", new Vector3(0, 0, 300));
+        intro.zielPlanet = Planet("zielPlanet", new Vector3(0, 0, planetDistance));
         intro.triebwerke = Engines(goodHope, 3);
         intro.wisch = Wipe();
-        intro.zielCamera = TargetCamera(new Vector3(0, 20, 150));
-        intro.phase1source = Obj("phase1source", new Vector3(-20, 10, 180));
-        intro.phase1target = Obj("phase1target", new Vector3(0, 10, 190));
+        GameObject view = Obj("zielCamera", new Vector3(0, 20, 150));
+        view.AddComponent<Camera>();
+        view.active = false;
+        intro.zielCamera = view;
+        intro.phase1source = Obj("phase1source", source);
+        intro.phase1target = Obj("phase1target", target);
+        return intro;
     }
+
+    static void Intro6() { TargetIntro<kampf6IntroScript>(6, 300, new Vector3(-20, 10, 180), new Vector3(0, 10, 190)); }
 
     static void Intro7()
     {
-        GameObject camera = Rig(7, out GameObject goodHope, true);
-        kampf7IntroScript intro = camera.AddComponent<kampf7IntroScript>();
-        intro.goodHope = goodHope;
-        intro.messageInterface = IntroMessages(camera);
-        intro.zielPlanet = Planet("zielPlanet", new Vector3(0, 0, 300));
-        intro.triebwerke = Engines(goodHope, 3);
-        intro.wisch = Wipe();
-        intro.zielCamera = TargetCamera(new Vector3(0, 20, 150));
-        intro.phase1source = Obj("phase1source", new Vector3(-60, 10, 200));
-        intro.phase1target = Obj("phase1target", new Vector3(0, 10, 200));
+        TargetIntro<kampf7IntroScript>(7, 300, new Vector3(-60, 10, 200), new Vector3(0, 10, 200));
         GameObject fleet = Obj("druufFleet", new Vector3(0, 0, 250));
         for (int i = 0; i < 3; i++)
         {
@@ -271,32 +260,13 @@ public static partial class Scenes
 
     static void Intro8()
     {
-        GameObject camera = Rig(8, out GameObject goodHope, true);
-        kampf8IntroScript intro = camera.AddComponent<kampf8IntroScript>();
-        intro.goodHope = goodHope;
-        intro.messageInterface = IntroMessages(camera);
-        intro.zielPlanet = Planet("zielPlanet", new Vector3(0, 0, 250));
-        intro.triebwerke = Engines(goodHope, 3);
-        intro.wisch = Wipe();
-        intro.zielCamera = TargetCamera(new Vector3(0, 20, 150));
-        intro.miniSonne = Obj("miniSonne", new Vector3(30, 30, 250));
-        intro.phase1source = Obj("phase1source", new Vector3(-20, 10, 180));
-        intro.phase1target = Obj("phase1target", new Vector3(0, 10, 190));
+        TargetIntro<kampf8IntroScript>(8, 250, new Vector3(-20, 10, 180), new Vector3(0, 10, 190)).miniSonne = Obj("miniSonne", new Vector3(30, 30, 250));
     }
 
     static void Intro9()
     {
-        GameObject camera = Rig(9, out GameObject goodHope, true);
-        kampf9IntroScript intro = camera.AddComponent<kampf9IntroScript>();
-        intro.goodHope = goodHope;
-        intro.messageInterface = IntroMessages(camera);
-        intro.zielPlanet = Planet("zielPlanet", new Vector3(0, 0, 250));
-        intro.triebwerke = Engines(goodHope, 3);
-        intro.wisch = Wipe();
-        intro.zielCamera = TargetCamera(new Vector3(0, 20, 150));
+        dynamic intro = TargetIntro<kampf9IntroScript>(9, 250, new Vector3(-40, 10, 180), new Vector3(0, 10, 190));
         intro.miniSonne = Obj("miniSonne", new Vector3(30, 30, 250));
-        intro.phase1source = Obj("phase1source", new Vector3(-40, 10, 180));
-        intro.phase1target = Obj("phase1target", new Vector3(0, 10, 190));
         intro.fantan = Obj("fantan", new Vector3(5, 10, 195));
         intro.topsider = Obj("topsider", new Vector3(-5, 10, 195));
     }
