@@ -395,7 +395,7 @@ public partial class kampf1Script : UnityEngine.MonoBehaviour
             uilayout.setDocButton(3, cost.ToString(), HUDbtFire, true, true);
         }
         if (gameState.level == 3) uilayout.setDocButton(3, string.Empty, HUDbtMoveAll, true, true);
-        if (gameState.level == 4)
+        if (gameState.level == 4 && @base)
         {
             shipTemp = (ShipScript)@base.GetComponent(typeof(ShipScript));
             int cost = getRepairCost(shipTemp);

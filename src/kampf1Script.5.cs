@@ -513,7 +513,7 @@ public partial class kampf1Script : MonoBehaviour
                         this.uilayout.setDocButton(5, recycleReturn.ToString(), this.HUDbtRecycle, true, true);
                 }
             }
-            else if (this.gameState.level == 4)
+            else if (this.gameState.level == 4 && (bool)this.@base)
             {
                 ShipScript ss2 = (ShipScript)((MonoBehaviour)this.@base.GetComponent(typeof(ShipScript)));
                 int repairCost2 = this.getRepairCost(ss2);

@@ -783,7 +783,7 @@ public partial class kampf1Script : MonoBehaviour
                     }
                     ((messageInterface)).addMessage(((ts)).translate("#moveallactive"));
                 }
-                if ((((buttonPressed == 3) && (((gameState)).level == 4))))
+                if ((((buttonPressed == 3) && (((gameState)).level == 4) && (bool)@base)))
                 {
                     sh = (ShipScript)(((@base)).GetComponent(typeof(ShipScript)));
                     var repairCost = getRepairCost(sh);

@@ -118,6 +118,15 @@ public class ChapterRuleTests : BattleTest
     }
 
     [Fact]
+    public void Chapter4IsLostWhenTheBaseIsGone()
+    {
+        ChooseForChapter4();
+        Battle.@base.GetComponent<ShipScript>().doDamage(99999, 0, null);
+        Player.Wait(5.5f);
+        Assert.StartsWith("The base or the whole fleet is lost.", Named("introText").GetComponent<TextMesh>().text);
+    }
+
+    [Fact]
     public void Chapter5HidesEnemiesUntilTappedOrDetected()
     {
         StartBattle(5, "Easy");
