@@ -387,6 +387,7 @@ public static partial class Scenes
         script.engineUprades = script.weaponUpgrades = new GameObject[0];
         script.weaponPointsLevel1 = script.weaponPointsLevel2 = script.weaponPointsLevel3 = new GameObject[0];
         script.sellable = false;
+        script.shieldMaxLevel = script.weaponMaxLevel = 1;
         script.isBuildBase = true;
         script.explosion = kit.explosion;
         script.hitPointTemplate = HitPointBar("baseHitPoints");
