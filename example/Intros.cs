@@ -73,13 +73,13 @@ public static partial class Scenes
         intro.stardust.AddComponent<Rigidbody>();
         intro.Triebwerk = Obj("Triebwerk", new Vector3(0, 0, -2), intro.stardust);
         intro.Triebwerk.AddComponent<Script_Thruster>();
-        float[] along = { 20, 50, 80, 110, 140, 170, 200, 230, 235 };
-        intro.waypoints = new GameObject[along.Length];
-        for (int i = 0; i < along.Length; i++) intro.waypoints[i] = Obj("waypoint" + i, new Vector3(0, 0, along[i]));
-        intro.aetron = Obj("aetron", new Vector3(60, -20, 240));
+        float[] x = { 0, 8, 20, 38, 58, 66, 62, 52, 46 }, z = { 20, 50, 75, 95, 140, 165, 185, 200, 215 };
+        intro.waypoints = new GameObject[x.Length];
+        for (int i = 0; i < x.Length; i++) intro.waypoints[i] = Obj("waypoint" + i, new Vector3(x[i], 0, z[i]));
+        intro.aetron = Obj("aetron", new Vector3(46, -20, 228));
         intro.aetron.AddComponent<AetronScript>();
         intro.aetron.active = false;
-        intro.aetronExplosion = Obj("aetronExplosion", new Vector3(40, -10, 230));
+        intro.aetronExplosion = Obj("aetronExplosion", new Vector3(52, -10, 190));
         intro.aetronExplosion.AddComponent<SelfDeactivate>().time = 2;
         intro.aetronExplosion.active = false;
     }
@@ -139,7 +139,7 @@ public static partial class Scenes
         intro.hyperJumpEffect1 = Obj("hyperJumpEffect1", new Vector3(-20, 0, 10));
         intro.hyperJumpEffect1.AddComponent<DisableTimed>().disabletime = 1;
         intro.hyperJumpEffect1.active = false;
-        intro.hyperJumpTarget = Obj("hyperJumpTarget", new Vector3(493, 0, 730));
+        intro.hyperJumpTarget = Obj("hyperJumpTarget", new Vector3(490, 0, 670));
         intro.hyperJumpTarget.active = false;
         intro.ausfaelle = new[] { Obj("ausfall0", new Vector3(0, 5, 40)), Obj("ausfall1", new Vector3(10, 5, 40)) };
     }
@@ -203,8 +203,8 @@ public static partial class Scenes
         intro.wisch = Wipe();
         intro.posbiFlotte = Obj("posbiFlotte", new Vector3(10, 0, 200));
         intro.posbiFlotte.active = false;
-        intro.phase1target = Obj("phase1target", new Vector3(-15, -10, 170));
-        intro.traktorstrahl = Obj("traktorstrahl", new Vector3(-15, -10, 170));
+        intro.phase1target = Obj("phase1target", new Vector3(36.5f, 13.6f, 152.7f));
+        intro.traktorstrahl = Obj("traktorstrahl", new Vector3(36.5f, 13.6f, 152.7f));
         intro.traktorstrahl.active = false;
     }
 
@@ -221,7 +221,7 @@ public static partial class Scenes
         intro.wisch = Wipe();
         intro.zielFlotte = Obj("zielFlotte", new Vector3(20, 0, 210));
         intro.zielFlotte.active = false;
-        intro.phase1target = Obj("phase1target", new Vector3(-25, -20, 172));
+        intro.phase1target = Obj("phase1target", new Vector3(38.9f, 12.5f, 154.2f));
     }
 
     /// <summary>Intros 6 to 9: the rig with the ship pushed ahead, and a second camera at the target.</summary>
@@ -243,11 +243,11 @@ public static partial class Scenes
         return intro;
     }
 
-    static void Intro6() { TargetIntro<kampf6IntroScript>(6, 300, new Vector3(-20, 10, 180), new Vector3(0, 10, 190)); }
+    static void Intro6() { TargetIntro<kampf6IntroScript>(6, 300, new Vector3(-12, 10, 184), new Vector3(0, 10, 190)); }
 
     static void Intro7()
     {
-        TargetIntro<kampf7IntroScript>(7, 300, new Vector3(-60, 10, 200), new Vector3(0, 10, 200));
+        TargetIntro<kampf7IntroScript>(7, 300, new Vector3(-45, 10, 200), new Vector3(0, 10, 200));
         GameObject fleet = Obj("druufFleet", new Vector3(0, 0, 250));
         for (int i = 0; i < 3; i++)
         {
@@ -260,7 +260,7 @@ public static partial class Scenes
 
     static void Intro8()
     {
-        TargetIntro<kampf8IntroScript>(8, 250, new Vector3(-20, 10, 180), new Vector3(0, 10, 190)).miniSonne = Obj("miniSonne", new Vector3(30, 30, 250));
+        TargetIntro<kampf8IntroScript>(8, 250, new Vector3(-40, 10, 170), new Vector3(0, 10, 190)).miniSonne = Obj("miniSonne", new Vector3(30, 30, 250));
     }
 
     static void Intro9()

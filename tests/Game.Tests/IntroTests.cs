@@ -52,9 +52,9 @@ public class IntroTests : PlayerTest
         Assert.True(Named("aetron").active);
         Assert.True(Camera.main.orthographicSize > 20);
         Assert.Equal("Scanner log", Line("assemblerInterfaceLine8"));
-        Player.Wait(12);
+        Player.Wait(14);
         Assert.False(thruster.isActive);
-        Player.Wait(13);
+        Player.Wait(15);
         Assert.Equal("kampf1", Application.loadedLevelName);
     }
 
