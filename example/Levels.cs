@@ -64,7 +64,7 @@ public static partial class Scenes
         kampf1Script k = kit.k;
         kit.cam.transform.position = Cell(8, 12, 100);
         k.buildObjects = new[] { Gladiator(kit).gameObject, Korvette(kit).gameObject };
-        k.researchObjects = Research(kit, 1);
+        k.researchObjects = Research(kit, 2);
         GameObject tower = EnemyKind(kit, "Waffenturm", 400, 200, 300, 0, WeaponTypes.DesintegratorLand1);
         tower.GetComponent<EnemyScript>().canFly = false;
         k.enemyShipTemplate = new[] { EnemyKind(kit, "Roboter", 150, 0, 150, 3, WeaponTypes.Impuls1), tower, EnemyKind(kit, "Kampfroboter", 300, 100, 250, 2, WeaponTypes.Thermo1) };
@@ -116,6 +116,9 @@ public static partial class Scenes
         k.enemyShipTemplate = new[] { fragment, EnemyKind(kit, "Posbi-Wuerfel", 800, 400, 500, 2, WeaponTypes.Intervall2) };
         k.waveDefinition = new[] { "1", "11", "12", "112" };
         k.homeBase = CellMarkers("homeBase", 12, 24, 11, 23, 13, 23);
+        k.enemyBase1 = CellMarkers("enemyBase", 10, 52, 12, 54, 14, 52);
+        k.spawnTimedbased = true;
+        k.spawnTime = 300;
         CellMarkers("EnemySpawnField", 6, 40, 18, 40, 12, 46);
         CellMarkers("EnemyUnit1", 8, 36);
         GameObject pull = Obj("posbiTraktorstrahl", Cell(12, 50));
@@ -149,6 +152,8 @@ public static partial class Scenes
         k.waveDefinition = new[] { "1", "11", "12", "112", "122", "1122", "1222", "2222", "11222", "12222" };
         MotherShip(kit, k.enemyMain1, "Laurin-Mutterschiff");
         k.enemyBase1 = CellMarkers("enemyBase", 14, 50, 14, 52, 14, 54);
+        k.spawnTimedbased = true;
+        k.spawnTime = 300;
         CellMarkers("Unit1", 14, 22);
     }
 
@@ -181,12 +186,27 @@ public static partial class Scenes
         CellMarkers("Unit2", 10, 22);
     }
 
+    /// <summary>Gives an enemy a linear drive: it jumps several fields at once, showing its drive effect.</summary>
+    static GameObject LinearDrive(GameObject go)
+    {
+        EnemyScript enemy = go.GetComponent<EnemyScript>();
+        enemy.hasLineardrive = true;
+        enemy.linearDriveEffect = Obj("linearDriveEffect", go);
+        enemy.linearDriveEffect.AddComponent<AudioSource>();
+        enemy.linearDriveEffect.active = false;
+        return go;
+    }
+
+    static GameObject DruufShip(Kit kit) { return LinearDrive(EnemyKind(kit, "Druuf-Schiff", 300, 100, 250, 3, WeaponTypes.Impuls2)); }
+
+    static GameObject DruufCruiser(Kit kit) { return LinearDrive(EnemyKind(kit, "Druuf-Kreuzer", 700, 300, 450, 2, WeaponTypes.Thermo2)); }
+
     /// <summary>The strangers: enemies that, at their goal, pick a random unit of the player's.</summary>
     static void Level7(Kit kit)
     {
         kampf1Script k = kit.k;
         k.buildObjects = new[] { Gladiator(kit).gameObject, Korvette(kit).gameObject, LightningJet(kit).gameObject };
-        k.enemyShipTemplate = new[] { EnemyKind(kit, "Druuf-Schiff", 300, 100, 250, 3, WeaponTypes.Impuls2), EnemyKind(kit, "Druuf-Kreuzer", 700, 300, 450, 2, WeaponTypes.Thermo2) };
+        k.enemyShipTemplate = new[] { DruufShip(kit), DruufCruiser(kit) };
         k.waveDefinition = new[] { "11", "111", "112", "1122", "11222", "12222" };
         MotherShip(kit, k.enemyMain1, "Druuf-Portal");
         k.enemyBase1 = CellMarkers("enemyBase", 14, 50, 14, 52, 14, 54);
@@ -205,7 +225,7 @@ public static partial class Scenes
     {
         kampf1Script k = kit.k;
         Choices(kit);
-        k.enemyShipTemplate = new[] { EnemyKind(kit, "Topsider-Jaeger", 200, 100, 200, 4, WeaponTypes.Thermo1), EnemyKind(kit, "Druuf-Kreuzer", 700, 300, 450, 2, WeaponTypes.Thermo2) };
+        k.enemyShipTemplate = new[] { EnemyKind(kit, "Topsider-Jaeger", 200, 100, 200, 4, WeaponTypes.Thermo1), DruufCruiser(kit) };
         k.waveDefinition = new[] { "11", "112", "1122", "11222", "12222" };
         MotherShip(kit, k.enemyMain1, "Druuf-Portal");
         k.enemyBase1 = CellMarkers("enemyBase", 14, 50, 14, 52, 14, 54);
@@ -213,7 +233,22 @@ public static partial class Scenes
         CellMarkers("Unit2", 10, 22);
     }
 
-    /// <summary>The last stand: six enemy bases, each sending its own kind of ship.</summary>
+    /// <summary>
+    /// A mother ship that travels: from waypoint to waypoint, or with a linear drive from jump to
+    /// jump. It faces south, and its three fields (head, itself, tail) move and turn with it.
+    /// </summary>
+    static GameObject[] Travelling(GameObject main, bool linearDrive)
+    {
+        EnemyScript mother = main.GetComponent<EnemyScript>();
+        mother.canFly = mother.isWayPointDriven = true;
+        if (linearDrive) LinearDrive(main);
+        main.transform.rotation = Quaternion.Euler(0, 180, 0);
+        var fields = new GameObject[3];
+        for (int i = 0; i < 3; i++) fields[i] = Obj(main.name + "Field" + i, new Vector3(0, -1.5f, Pitch * (1 - i)), main);
+        return fields;
+    }
+
+    /// <summary>The last stand: six enemy bases, each sending its own kind of ship; two of them travel.</summary>
     static void Level9(Kit kit)
     {
         kampf1Script k = kit.k;
@@ -223,7 +258,7 @@ public static partial class Scenes
         k.bluesMolkexGone = Explosion("bluesMolkexGone");
         GameObject haluter = EnemyKind(kit, "Haluter-Level1", 1500, 500, 800, 3, WeaponTypes.Intervall2);
         GameObject laurin = Invisible(kit, "Laurin-Jaeger", false);
-        GameObject druuf = EnemyKind(kit, "Druuf-Schiff", 300, 100, 250, 3, WeaponTypes.Impuls2);
+        GameObject druuf = DruufShip(kit);
         GameObject topsider = EnemyKind(kit, "Topsider-Jaeger", 200, 100, 200, 4, WeaponTypes.Thermo1);
         k.enemyShipTemplate = new[] { topsider, topsider, topsider, EnemyKind(kit, "Fantan-Schiff", 250, 0, 200, 3), laurin, laurin, laurin, haluter, Blues(kit, "Blues-Level9", molkex), druuf, druuf, druuf };
         k.waveDefinition = new[] { "14", "158", "19A", "1459", "58AB", "149C" };
@@ -235,8 +270,9 @@ public static partial class Scenes
         {
             mains[i] = i == 0 ? At(k.enemyMain1, columns[i], 52) : Obj(names[i], Cell(columns[i], 52, 1.5f), null, "Enemy");
             MotherShip(kit, mains[i], names[i]);
-            bases[i] = CellMarkers("enemyBase" + i + "_", columns[i], 50, columns[i], 52, columns[i], 54);
+            bases[i] = i == 2 || i == 3 ? Travelling(mains[i], i == 3) : CellMarkers("enemyBase" + i + "_", columns[i], 50, columns[i], 52, columns[i], 54);
         }
+        k.enemyWaypoints = CellMarkers("enemyWaypoint", 11, 40, 19, 36, 11, 30);
         k.enemyMain2 = mains[1];
         k.enemyMain3 = mains[2];
         k.enemyMain4 = mains[3];

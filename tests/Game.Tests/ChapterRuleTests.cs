@@ -93,7 +93,7 @@ public class ChapterRuleTests : BattleTest
         gunship.GetComponent<ShipScript>().setAggressor();
         Assert.True(WaitUntil(() => Named("posbiCounter0").active, 2));
         Assert.True(WaitUntil(() => !gunship, 35));
-        Assert.True(WaitUntil(() => Tagged("Enemy").Count == 2, 5));
+        Assert.True(WaitUntil(() => Tagged("Enemy").Count == 3, 5));
         ShipScript home = Battle.@base.GetComponent<ShipScript>();
         home.hullPoints = 2000;
         Player.Wait(1.1f);

@@ -43,6 +43,26 @@ public class WaveTests : BattleTest
     }
 
     [Fact]
+    public void ShipsWithALinearDriveJumpSeveralFields()
+    {
+        StartBattle(7, "Easy");
+        Assert.True(WaitUntil(() => Enemies().Any(e => e.linearDriveEffect && e.linearDriveEffect.active && Mathf.Abs(e.destMapX - e.startMapX) + Mathf.Abs(e.destMapY - e.startMapY) > 2), 15));
+    }
+
+    [Fact]
+    public void AWaypointDrivenMotherShipTravelsFromWaypointToWaypointWithItsFields()
+    {
+        StartBattle(9, "Easy", 1);
+        for (int i = 0; i < 3; i++) Player.Press("bauselektorButton" + i);
+        EnemyScript mother = Battle.enemyMain3.GetComponent<EnemyScript>();
+        Assert.True(OnCell(Battle.enemyWaypoints[0], mother.finalX, mother.finalY));
+        Assert.True(WaitUntil(() => OnCell(Battle.enemyWaypoints[1], mother.finalX, mother.finalY), 20));
+        Assert.True(OnCell(Battle.enemyBase3[1], Battle.getXPosFromGameObject(mother.gameObject), Battle.getYPosFromGameObject(mother.gameObject)));
+    }
+
+    static bool OnCell(GameObject go, int x, int y) { return Battle.getXPosFromGameObject(go) == x && Battle.getYPosFromGameObject(go) == y; }
+
+    [Fact]
     public void ResearchAfterTheFourthWaveUnlocksTheNextDesign()
     {
         StartBattle(1);
