@@ -369,7 +369,7 @@ public partial class kampf1Script : MonoBehaviour {
 	private bool bZoom;
 	private bool bSingleTap;
 	private Plane plane = new Plane(Vector3.up, new Vector3(0, 0, 0));
-	private int currentZoomLevel;
+	private float currentZoomLevel;
 	
 	private bool initialStart = true;
 	

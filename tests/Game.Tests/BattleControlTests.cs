@@ -23,6 +23,8 @@ public class BattleControlTests : BattleTest
         Player.Press("zoomOutButton");
         Player.Wait(0.5f);
         Assert.Equal(10, Camera.main.orthographicSize);
+        Player.Pinch(-300);
+        Assert.True(Camera.main.orthographicSize > 10);
     }
 
     [Fact]
