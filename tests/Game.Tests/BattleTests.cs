@@ -53,6 +53,16 @@ public class BattleTests : BattleTest
     }
 
     [Fact]
+    public void BuildWithNoFreePlateRefundsThePrice()
+    {
+        StartBattle(5);
+        Battle.@base.GetComponent<ShipScript>().isBuildBase = false;
+        Player.Press("HUDbtBuild0");
+        Assert.Empty(Tagged("BuildField"));
+        Assert.Equal(750, Money());
+    }
+
+    [Fact]
     public void BuildPlatesLieTwoRingsAroundTheBase()
     {
         StartBattle(1, "Easy");

@@ -9,6 +9,7 @@ public class EndOfBattleTests : BattleTest
     [Fact]
     public void DestroyingTheMotherShipWinsAndTheScoreLeadsToTheNextChapter()
     {
+        string before = System.DateTime.Now.ToString("2036.MM.dd.hh.mm");
         StartBattle(1, "Hard");
         Player.Wait(1);
         GameObject mother = Battle.enemyMain1;
@@ -19,7 +20,8 @@ public class EndOfBattleTests : BattleTest
         Assert.StartsWith("The mother ship is destroyed.", Named("introText").GetComponent<TextMesh>().text);
         Assert.Equal(2, PlayerPrefs.GetInt("levelavailable", 1));
         Player.Press("fingerPrintBack");
-        Assert.True(Drawn("Chapter 1: The wreck - " + System.DateTime.Now.ToString("2036.MM.dd.hh.mm")));
+        string after = System.DateTime.Now.ToString("2036.MM.dd.hh.mm");
+        Assert.True(Drawn("Chapter 1: The wreck - " + before) || Drawn("Chapter 1: The wreck - " + after));
         Assert.True(Drawn("3000 Points"));
         Player.Press("...");
         Player.Wait(0.1f);
@@ -52,6 +54,23 @@ public class EndOfBattleTests : BattleTest
         Player.Wait(1.5f);
         Assert.Equal("kampf1", Application.loadedLevelName);
         Assert.True(Drawn("Easy"));
+    }
+
+    [Fact]
+    public void RetryKeepsItsCaptionAfterALanguageSwitch()
+    {
+        StartBattle(1);
+        Battle.@base.GetComponent<ShipScript>().doDamage(99999, 0, null);
+        Player.Wait(5.5f);
+        Player.Press("fingerPrintBack");
+        Player.Wait(1);
+        Player.Press("Settings");
+        Player.Wait(1.5f);
+        Player.Press("Deutsch");
+        Player.Wait(0.1f);
+        Player.Press("Zurück");
+        Player.Wait(1.5f);
+        Assert.True(Drawn("Nochmal versuchen"));
     }
 
     [Fact]
