@@ -271,7 +271,7 @@ namespace UnityEngine
             for (Type type = source.GetType(); type != typeof(Object); type = type.BaseType)
                 foreach (FieldInfo field in type.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                 {
-                    bool serialized = field.IsPublic || type.Assembly == typeof(Engine).Assembly || field.IsDefined(typeof(SerializeField), false);
+                    bool serialized = field.IsPublic || type.Assembly == typeof(Engine).Assembly;
                     if (!serialized || field.IsDefined(typeof(NonSerializedAttribute), false) || field.IsInitOnly || typeof(Delegate).IsAssignableFrom(field.FieldType)) continue;
                     field.SetValue(target, Remap(field.GetValue(source), map));
                 }
@@ -303,9 +303,6 @@ namespace UnityEngine
         }
     }
 
-    [AttributeUsage(AttributeTargets.Field)]
-    public sealed class SerializeField : Attribute { }
-
     public static class Time
     {
         public static float deltaTime { get; internal set; }
@@ -313,7 +310,7 @@ namespace UnityEngine
         public static float timeScale = 1f;
     }
 
-    public enum SystemLanguage { English, German, French, Unknown }
+    public enum SystemLanguage { English, German, Unknown }
 
     public static class Application
     {
@@ -337,14 +334,13 @@ namespace UnityEngine
                     case "en":
                     case "iv": return SystemLanguage.English;
                     case "de": return SystemLanguage.German;
-                    case "fr": return SystemLanguage.French;
                     default: return SystemLanguage.Unknown;
                 }
             }
         }
     }
 
-    public enum SleepTimeout { NeverSleep = -1, SystemSetting = -2 }
+    public enum SleepTimeout { NeverSleep = -1 }
 
     public static class Screen
     {
@@ -353,7 +349,7 @@ namespace UnityEngine
         public static SleepTimeout sleepTimeout;
     }
 
-    public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
+    public enum TouchPhase { Began, Moved, Ended }
 
     public struct Touch
     {
@@ -446,7 +442,6 @@ namespace UnityEngine
         static T Get<T>(string key, T defaultValue) { return values.TryGetValue(key, out object v) && v is T t ? t : defaultValue; }
 
         public static int GetInt(string key, int defaultValue) { return Get(key, defaultValue); }
-        public static int GetInt(string key) { return Get(key, 0); }
         public static float GetFloat(string key, float defaultValue) { return Get(key, defaultValue); }
         public static string GetString(string key, string defaultValue) { return Get(key, defaultValue); }
         public static void SetInt(string key, int value) { Set(key, value); }
@@ -466,7 +461,6 @@ namespace UnityEngine
         public WWW(string url) { }
         public bool isDone { get { return true; } }
         public string text { get { return string.Empty; } }
-        public string error { get { return "refused"; } }
         public static string EscapeURL(string s) { return Uri.EscapeDataString(s); }
     }
 }

@@ -4,11 +4,11 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    public enum ScaleMode { StretchToFill, ScaleAndCrop, ScaleToFit }
+    public enum ScaleMode { StretchToFill, ScaleToFit }
 
-    public enum TextAnchor { UpperLeft, UpperCenter, UpperRight, MiddleLeft, MiddleCenter, MiddleRight, LowerLeft, LowerCenter, LowerRight }
+    public enum TextAnchor { UpperLeft, UpperCenter, MiddleLeft, MiddleCenter, MiddleRight }
 
-    public enum EventType { MouseDown, MouseUp, KeyDown, KeyUp, Repaint, Layout }
+    public enum EventType { KeyUp, Repaint }
 
     public enum KeyCode { None, Return }
 
@@ -102,7 +102,6 @@ namespace UnityEngine
         }
 
         public static bool Button(Rect position, string text) { return Click(Place("button", text, position), out _); }
-        public static bool Button(Rect position, string text, GUIStyle style) { return Button(position, text); }
         public static bool Button(Rect position, Texture image) { return Button(position, image == null ? string.Empty : image.name); }
         public static bool Button(Rect position, Texture image, GUIStyle style) { return Button(position, image); }
 
@@ -110,7 +109,6 @@ namespace UnityEngine
         public static void Label(Rect position, string text, GUIStyle style) { Label(position, text); }
 
         public static void DrawTexture(Rect position, Texture image) { Place("texture", image == null ? string.Empty : image.name, position); }
-        public static void DrawTexture(Rect position, Texture image, ScaleMode scaleMode) { DrawTexture(position, image); }
         public static void DrawTexture(Rect position, Texture image, ScaleMode scaleMode, bool alphaBlend) { DrawTexture(position, image); }
         public static void DrawTexture(Rect position, Texture image, ScaleMode scaleMode, bool alphaBlend, float imageAspect) { DrawTexture(position, image); }
 

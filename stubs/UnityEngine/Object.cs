@@ -62,7 +62,6 @@ namespace UnityEngine
         internal GameObject(string name, bool prefab) { this.name = name; isPrefab = prefab; }
 
         public Transform transform { get { return (Transform)components[0]; } }
-        public GameObject gameObject { get { return this; } }
 
         public string tag
         {

@@ -15,7 +15,6 @@ namespace UnityEngine
 
     public class BoxCollider : Collider
     {
-        public Vector3 center;
         public Vector3 size = Vector3.one;
 
         internal override float Hit(Ray ray)
@@ -23,7 +22,7 @@ namespace UnityEngine
             // In the box's own space the ray stays a straight line with the same parameter.
             Transform t = transform;
             Vector3 s = t.lossyScale;
-            Vector3 o = t.InverseTransformPoint(ray.origin) - center;
+            Vector3 o = t.InverseTransformPoint(ray.origin);
             Vector3 d = Quaternion.Inverse(t.rotation) * ray.direction;
             d = new Vector3(s.x == 0 ? 0 : d.x / s.x, s.y == 0 ? 0 : d.y / s.y, s.z == 0 ? 0 : d.z / s.z);
             float near = float.NegativeInfinity, far = float.PositiveInfinity;
@@ -48,8 +47,6 @@ namespace UnityEngine
     {
         public Collider collider;
         public Vector3 point;
-        public float distance;
-        public Transform transform { get { return collider.transform; } }
     }
 
     public static class Physics
@@ -80,7 +77,7 @@ namespace UnityEngine
                         if (d >= 0 && d <= best)
                         {
                             best = d;
-                            hit = new RaycastHit { collider = collider, distance = d, point = ray.GetPoint(d) };
+                            hit = new RaycastHit { collider = collider, point = ray.GetPoint(d) };
                         }
                     }
             }
@@ -96,7 +93,7 @@ namespace UnityEngine
                 Rigidbody body = go.rigidbody;
                 if (body == null || body.isKinematic) continue;
                 ConstantForce push = go.constantForce;
-                if (push != null && push.enabled) body.velocity = body.velocity + (push.force + go.transform.rotation * push.relativeForce) * (Time.deltaTime / body.mass);
+                if (push != null && push.enabled) body.velocity = body.velocity + (push.force + go.transform.rotation * push.relativeForce) * Time.deltaTime;
                 go.transform.position = go.transform.position + body.velocity * Time.deltaTime;
                 float spin = body.angularVelocity.magnitude;
                 if (spin > 0) go.transform.rotation = Quaternion.AngleAxis(spin * Mathf.Rad2Deg * Time.deltaTime, body.angularVelocity) * go.transform.rotation;
@@ -110,7 +107,6 @@ namespace UnityEngine
         /// <summary>Radians per second.</summary>
         public Vector3 angularVelocity;
         public bool isKinematic;
-        public float mass = 1f;
         public Quaternion rotation { get { return transform.rotation; } set { transform.rotation = value; } }
     }
 
