@@ -111,9 +111,9 @@ public static partial class Scenes
         k.bauselektorPreselected = 0;
         k.buildObjects = new[] { k.bauselektorObj[0], k.bauselektorObj[1], k.bauselektorObj[2] };
         GameObject fragment = EnemyKind(kit, "Posbi-Fragment", 400, 200, 300, 3, WeaponTypes.Intervall1);
-        fragment.GetComponent<EnemyScript>().waitForAttack = true;
         fragment.AddComponent<PosbiTrudel>();
         k.enemyShipTemplate = new[] { fragment, EnemyKind(kit, "Posbi-Wuerfel", 800, 400, 500, 2, WeaponTypes.Intervall2) };
+        foreach (GameObject machine in k.enemyShipTemplate) machine.GetComponent<EnemyScript>().waitForAttack = true;
         k.waveDefinition = new[] { "1", "11", "12", "112" };
         k.homeBase = CellMarkers("homeBase", 12, 24, 11, 23, 13, 23);
         k.enemyBase1 = CellMarkers("enemyBase", 10, 52, 12, 54, 14, 52);

@@ -118,6 +118,18 @@ public class ChapterRuleTests : BattleTest
     }
 
     [Fact]
+    public void Chapter4MachinesOfEachKindStayPutUntilAttacked()
+    {
+        ChooseForChapter4();
+        GameObject[] machines = { Battle.createEnemy(6, 30, 0), Battle.createEnemy(18, 30, 1) };
+        Vector3[] start = machines.Select(m => m.transform.position).ToArray();
+        Player.Wait(60);
+        Assert.Equal(start, machines.Select(m => m.transform.position));
+        foreach (GameObject machine in machines) machine.GetComponent<EnemyScript>().doDamage(1, 0, First("Gladiator"));
+        Assert.True(WaitUntil(() => machines[0].transform.position != start[0] && machines[1].transform.position != start[1], 10));
+    }
+
+    [Fact]
     public void Chapter4IsLostWhenTheBaseIsGone()
     {
         ChooseForChapter4();
