@@ -192,7 +192,7 @@ public class MainMenuScript : MonoBehaviour {
 		float leftMenu=(Screen.width-menuWidth)/2;
 		float topMenu=(Screen.height-menuHeight)/2;
 
-		if (initGUI && guiOffestX>0) {
+		if (initGUI && !exitGUI && guiOffestX>0) {
 			// Slides at 1500 scaled pixels per second; at scale 1 a 1024 wide screen takes about
 			// 0.68 s to cover.
 			guiOffestX-=1500*Time.deltaTime*scale;

@@ -138,7 +138,7 @@ public partial class MessageScript : MonoBehaviour
 						}
 						else
 						{
-							uilayout.setTempCommander(speakerPicture[i], currentDialogTimer);
+							uilayout.setTempCommander(speakerPicture[i], waitTime);
 						}
 						break;
 					}

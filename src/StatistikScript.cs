@@ -55,13 +55,13 @@ public class StatistikScript : MonoBehaviour
 	private bool editing = false;
 	    
 	/// <summary>
-	/// Record format is timestamp!points!difficulty!levelIndex!seconds!name; a '!' in the player
-	/// name would shift the fields for anyone reading them back.
+	/// Record format is timestamp!points!difficulty!levelIndex!seconds!name; readers split it into
+	/// at most six fields, so a '!' in the player name stays part of the name.
 	/// </summary>
 	public virtual string serialize()
 	{
 			string str = null;
-            timeStamp=System.DateTime.Now.ToString("2036.MM.dd.hh.mm");
+            timeStamp=System.DateTime.Now.ToString("yyyy.MM.dd.hh.mm");
             level0index = gameState.level-1;
             difficulty = gameState.difficulty;
             // Level index is stored zero-based; the PlayerPrefs keys use the one-based level.
@@ -89,7 +89,7 @@ public class StatistikScript : MonoBehaviour
 	/// </summary>
 	public virtual void deserialize(string score)
 	{
-	    string[] values=score.Split("!"[0]);
+	    string[] values=score.Split("!"[0], 6);
 	    timeStamp=values[0];
 	    punkte=UnityScript.Lang.UnityBuiltins.parseInt(values[1]);
 	    difficulty=UnityScript.Lang.UnityBuiltins.parseInt(values[2]);
@@ -107,7 +107,7 @@ public class StatistikScript : MonoBehaviour
 		this.uilayout=(UILayout)Camera.main.GetComponent(typeof(UILayout));
 		level0index = gameState.level-1;
 		resetStats();
-		timeStamp=System.DateTime.Now.ToString("2036.MM.dd.hh.mm");
+		timeStamp=System.DateTime.Now.ToString("yyyy.MM.dd.hh.mm");
 		guiOffestX=UnityEngine.Screen.width/2;
 		if(uilayout)
 		{
@@ -182,7 +182,7 @@ public class StatistikScript : MonoBehaviour
                 // A missing record reads as an empty string, which splits into one field, so the
                 // index of field 1 throws.
                 savedData = UnityEngine.PlayerPrefs.GetString("savedData"+version+this.level1index+"."+(index+1),string.Empty);
-                string[] scoreValues = savedData.Split("!"[0]);
+                string[] scoreValues = savedData.Split("!"[0], 6);
                 this.scoreLineTimeStamp[index] = scoreValues[0];
                 this.scoreLinePunkte[index] = UnityScript.Lang.UnityBuiltins.parseInt(scoreValues[1]);
                 this.scoreLineDifficulty[index] = UnityScript.Lang.UnityBuiltins.parseInt(scoreValues[2]);

@@ -281,11 +281,15 @@ public class kampfAlmanachScript : MonoBehaviour {
 	
 	virtual public void adjustCameraZoom() {
 		// Maps a continuous pinch size back to the nearest lower zoomSize step, so the buttons
-		// stay consistent.
+		// stay consistent; above the closest step the message cameras are on again.
 		if(currentZoomLevel<10) zoomLevel=0; //7
 		else if(currentZoomLevel<15) zoomLevel=1; //10
 		else if(currentZoomLevel<30) zoomLevel=2; //15
 		else zoomLevel=3; //30
+		if(zoomLevel>0) {
+			MessageCamera.enabled=true;
+			MessageCamera2.enabled=true;
+		}
 	}
 	
 	/// <summary>
@@ -403,7 +407,7 @@ public class kampfAlmanachScript : MonoBehaviour {
 			if(GUI.Button(new Rect(Screen.width-nextButton.width*camScale*0.8f,Screen.height-nextButton.height*camScale,nextButton.width*camScale,nextButton.height*camScale),"")) {
 				mainMenu.playClick();
 				page++;
-				// Paging wraps between 1 and Length-1, so pageObjects[0] is never shown this way.
+				// Paging wraps between 1 and Length-1, so the last entry of pageObjects is never shown.
 				if(page>pageObjects.Length-1) page=1;
 				showPage();
 				

@@ -9,7 +9,7 @@ public class EndOfBattleTests : BattleTest
     [Fact]
     public void DestroyingTheMotherShipWinsAndTheScoreLeadsToTheNextChapter()
     {
-        string before = System.DateTime.Now.ToString("2036.MM.dd.hh.mm");
+        string before = System.DateTime.Now.ToString("yyyy.MM.dd.hh.mm");
         StartBattle(1, "Hard");
         Player.Wait(1);
         GameObject mother = Battle.enemyMain1;
@@ -20,7 +20,7 @@ public class EndOfBattleTests : BattleTest
         Assert.StartsWith("The mother ship is destroyed.", Named("introText").GetComponent<TextMesh>().text);
         Assert.Equal(2, PlayerPrefs.GetInt("levelavailable", 1));
         Player.Press("fingerPrintBack");
-        string after = System.DateTime.Now.ToString("2036.MM.dd.hh.mm");
+        string after = System.DateTime.Now.ToString("yyyy.MM.dd.hh.mm");
         Assert.True(Drawn("Chapter 1: The wreck - " + before) || Drawn("Chapter 1: The wreck - " + after));
         Assert.True(Drawn("3000 Points"));
         Player.Press("...");

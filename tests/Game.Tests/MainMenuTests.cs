@@ -31,6 +31,17 @@ public class MainMenuTests : PlayerTest
     }
 
     [Fact]
+    public void AButtonTappedWhileTheMenuSlidesInStillRunsItsAction()
+    {
+        Player.Start("kampfMenu");
+        Player.Press("menuButton");
+        Player.Wait(0.45f);
+        Player.Tap(770, 553);
+        Player.Wait(1);
+        Assert.True(Drawn("Music volume"));
+    }
+
+    [Fact]
     public void SlidersSaveVolumesAndGamma()
     {
         Open();
