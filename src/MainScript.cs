@@ -190,9 +190,9 @@ public class MainScript : MonoBehaviour
 			nextBuildItems[i-1] = nextBuildItems[i];
 				
 		nextBuildItems[i-1] = 0;
-		// Progress is reset even when a queued item behind the head is cancelled, so the item
-		// under construction restarts from 0%.
-		currentBuildProgress=0;
+		// Only cancelling the head resets the progress; the item behind it starts from 0%.
+		if (index == 0)
+			currentBuildProgress=0;
 		
 		return;
 	}
@@ -344,6 +344,7 @@ public class MainScript : MonoBehaviour
 		
 		if (newState == 8)
 		{
+			tapAllowed = true;
 		}
 		
 		if (newState == 12)
@@ -411,8 +412,7 @@ public class MainScript : MonoBehaviour
 
 		if (newState == 16)
 		{
-			// The build queue is only created here, so states 9 and 16 draw and advance the queue
-			// only after this reset has run.
+			// The build queue starts empty here; Awake creates it for state 9.
 			resetBuild();
 			stardust.tag = "Friend";
 			selectedObject = null;
@@ -453,6 +453,8 @@ public class MainScript : MonoBehaviour
 		gameCenterActive = false;
 		
 		gameCenterAvailable = false;
+		
+		resetBuild();
 		
 		// The translation helper must sit on the main camera; every menu label goes through it.
 		ts = Camera.mainCamera.GetComponent<translateScript>();
@@ -499,7 +501,7 @@ public class MainScript : MonoBehaviour
 			if (fadeInStatus == 1)
 			{
 				// Fade-out drops volume by 0.01 per fixed tick, then switches to nextMusicTrack
-				// and fades in up to musicVolume/100.
+				// and fades in up to musicVolume.
 				backgroundPlayer.volume-=0.01f;
 				if (backgroundPlayer.volume <= 0)
 				{
@@ -517,9 +519,9 @@ public class MainScript : MonoBehaviour
 			else
 			{
 				backgroundPlayer.volume+=0.01f;
-				if (backgroundPlayer.volume >= (musicVolume/100))
+				if (backgroundPlayer.volume >= musicVolume)
 				{
-					backgroundPlayer.volume = musicVolume/100;
+					backgroundPlayer.volume = musicVolume;
 					fadeInStatus = 0;
 				}
 			}
@@ -668,6 +670,7 @@ public class MainScript : MonoBehaviour
 			pos.x-=touchDeltaPos.x;
 			pos.z-=touchDeltaPos.y;
 			transform.position = pos;
+			touchDeltaPos = new Vector2(0,0);
 		}
 		
 		if (bTap == true)
@@ -748,8 +751,10 @@ public class MainScript : MonoBehaviour
 			}
 		}
 		
-		// The tap is consumed every frame whether it was handled or not.
-		bTap = false;
+		// The tap is consumed every frame whether it was handled or not; state 8 keeps it for
+		// FixedUpdate, which starts the game with it.
+		if (applicationState != 8)
+			bTap = false;
 		
 		return;
 	}
@@ -1179,13 +1184,12 @@ public class MainScript : MonoBehaviour
 				GUI.Label(new Rect(posX+border+buttonW/3,posY+4*border+buttonH,buttonW/2,buttonH), ts.translate("#music"));
 				musicVolume = GUI.HorizontalSlider (new Rect(posX+3*border, posY+5*border+buttonH+buttonH/2, buttonW-4*border, buttonH), music, 0.0f, 1.0f);
 				
-				// The sliders run from 0 to 1, so the "< 1.0" test disables the player everywhere
-				// except at the maximum.
+				// The sliders run from 0 to 1; below 0.01 the player is turned off.
 				if (soundVolume!=sound)
 				{
 					PlayerPrefs.SetFloat("soundVolume",soundVolume);
 					menuSoundPlayer.volume = soundVolume;
-					if (soundVolume<1.0f)
+					if (soundVolume<0.01f)
 						menuSoundPlayer.enabled = false;
 					else
 						menuSoundPlayer.enabled = true;
@@ -1195,7 +1199,7 @@ public class MainScript : MonoBehaviour
 				{
 					PlayerPrefs.SetFloat("musicVolume",musicVolume);
 					backgroundPlayer.volume = musicVolume;
-					if (musicVolume<1.0f)
+					if (musicVolume<0.01f)
 						backgroundPlayer.enabled = false;
 					else
 					{

@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -71,6 +72,41 @@ public class EffectTests : PlayerTest
         Assert.True(Drawn("Back to main"));
         Player.Press("Back to main");
         Assert.True(Engine.QuitRequested);
+    }
+
+    [Fact]
+    public void MainResumesIntoTheGameScreenAndRetryStartsAfterATap()
+    {
+        Player.Start("main");
+        MainScript main = OnCamera<MainScript>();
+        main.switchAppState(0);
+        Player.Wait(0.1f);
+        Assert.True(Player.Press("Resume game"));
+        Assert.True(Drawn("1000"));
+        main.switchAppState(4);
+        Player.Wait(0.1f);
+        Assert.True(Player.Press("Retry"));
+        Assert.False(Drawn("1000"));
+        Player.Tap(512, 384);
+        Player.Wait(0.1f);
+        Assert.True(Drawn("1000"));
+    }
+
+    [Fact]
+    public void MainVolumesBelowTheMaximumStillPlayAndMusicFadesBackToItsVolume()
+    {
+        Player.Start("main");
+        OnCamera<MainScript>().switchAppState(2);
+        Player.Wait(0.1f);
+        List<GUIRecord> sliders = Engine.Drawn.FindAll(r => r.kind == "slider");
+        foreach (float fraction in new[] { 0f, 0.5f })
+            foreach (GUIRecord slider in sliders)
+                Player.Tap(slider.rect.x + slider.rect.width * fraction, Screen.height - slider.rect.y - slider.rect.height / 2);
+        Player.Wait(3);
+        Assert.True(Named("menuSoundPlayer").GetComponent<AudioSource>().enabled);
+        AudioSource music = Named("backgroundPlayer").GetComponent<AudioSource>();
+        Assert.True(music.enabled);
+        Assert.Equal(0.5f, music.volume, 2);
     }
 }
 
