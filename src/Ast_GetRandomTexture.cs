@@ -7,8 +7,8 @@ public class Ast_GetRandomTexture : MonoBehaviour
 {
 	public virtual void Awake()
 	{
-		// Picks an index from 0 to length-1 scaled by Random.value; an empty array throws.
-		this.rndNr = Mathf.Floor(UnityEngine.Random.value * (float)Extensions.get_length(this.textures));
+		// Picks an index from 0 to length-1; an empty array throws.
+		this.rndNr = UnityEngine.Random.Range(0, Extensions.get_length(this.textures));
 		((Component)this).renderer.material.mainTexture = this.textures[(int)this.rndNr];
 	}
 

@@ -44,7 +44,7 @@ public class DebrisScript : MonoBehaviour
 			AudioSource audioSource = (AudioSource)explosionObject.GetComponent(typeof(AudioSource));
 			if ((UnityEngine.Object)audioSource)
 			{
-				audioSource.volume = PlayerPrefs.GetFloat("soundVolume", 80f);
+				audioSource.volume = PlayerPrefs.GetFloat("soundVolume", 0.8f);
 			}
 		}
 		kampf1Script battleScript = (kampf1Script)((Component)Camera.mainCamera).GetComponent(typeof(kampf1Script));

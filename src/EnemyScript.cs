@@ -245,7 +245,7 @@ public class EnemyScript : MonoBehaviour
             linearDriveEffect.SetActiveRecursively(true);
             audioSource = (AudioSource)linearDriveEffect.GetComponent(typeof(AudioSource));
             if (audioSource)
-                audioSource.volume = PlayerPrefs.GetFloat("soundVolume", 80f) * 0.3f;
+                audioSource.volume = PlayerPrefs.GetFloat("soundVolume", 0.8f) * 0.3f;
         }
         StartThrust();
     }
@@ -320,7 +320,7 @@ public class EnemyScript : MonoBehaviour
                 var explosionObject = (GameObject)Instantiate(explosion, base.transform.position, Quaternion.Euler(0, 0, 0));
                 var audioSource = (AudioSource)explosionObject.GetComponent(typeof(AudioSource));
                 if (audioSource)
-                    audioSource.volume = PlayerPrefs.GetFloat("soundVolume", 80f);
+                    audioSource.volume = PlayerPrefs.GetFloat("soundVolume", 0.8f);
                 if (hitPoint)
                     Destroy(hitPoint);
                 if (destroyedCallbackSet)

@@ -874,7 +874,7 @@ public partial class kampf1Script : MonoBehaviour {
 		}
 
 		// This is also reached when the start and the target are the same cell.
-		if (unit == selectedUnit)
+		if (unit == selectedUnit && shipScript)
 			uilayout.setDocButton(4, "", HUDbtRotate, shipScript.rotateable, shipScript.rotateable);
 	}
 }

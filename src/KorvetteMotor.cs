@@ -126,7 +126,7 @@ public class KorvetteMotor : MonoBehaviour
 
                 // If this step did not bring the ship closer, it has overshot the target, which
                 // counts as arrival instead of oscillating around it.
-                if ((shipScript.target - transform.position).magnitude >= toTarget.magnitude)
+                if ((shipScript.target - transform.position).magnitude > toTarget.magnitude)
                 {
                     if (shipScript.target == shipScript.finalTarget)
                         StopThrust();

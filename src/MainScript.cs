@@ -437,9 +437,9 @@ public class MainScript : MonoBehaviour
 		RenderSettings.ambientLight = new Color(0.7f, 0.7f, 0.7f, 1.0f);	
 		
 		// Volumes from PlayerPrefs are written by the settings sliders, which use the range 0 to
-		// 1, while the defaults here are 80.
-		soundVolume = PlayerPrefs.GetFloat("soundVolume",80.0f);
-		musicVolume = PlayerPrefs.GetFloat("musicVolume",80.0f);
+		// 1, as do the defaults here.
+		soundVolume = PlayerPrefs.GetFloat("soundVolume",0.8f);
+		musicVolume = PlayerPrefs.GetFloat("musicVolume",0.8f);
 		
 		menuSoundPlayer.volume = soundVolume;
 		

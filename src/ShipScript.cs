@@ -440,6 +440,10 @@ public class ShipScript : MonoBehaviour
         {
             this.shieldPoints = this.shieldMaxPoints[this.shieldLevel - 1];
         }
+        else
+        {
+            this.shieldPoints = 0;
+        }
     }
 
     /// <summary>
@@ -1053,8 +1057,8 @@ public class ShipScript : MonoBehaviour
 
         var exp = (GameObject)Instantiate(this.explosion, this.transform.position, Quaternion.Euler(0, 0, 0));
         var audio = (AudioSource)exp.GetComponent(typeof(AudioSource));
-        // The volume falls back to 80 when no preference is stored.
-        audio.volume = PlayerPrefs.GetFloat("soundVolume", 80);
+        // The volume falls back to 0.8 when no preference is stored.
+        audio.volume = PlayerPrefs.GetFloat("soundVolume", 0.8f);
         if (this.hitPoint)
         {
             Destroy(this.hitPoint);
@@ -1097,7 +1101,7 @@ public class ShipScript : MonoBehaviour
 
                 var exp = (GameObject)Instantiate(this.explosion, this.transform.position, Quaternion.Euler(0, 0, 0));
                 var audio = (AudioSource)exp.GetComponent(typeof(AudioSource));
-                audio.volume = PlayerPrefs.GetFloat("soundVolume", 80);
+                audio.volume = PlayerPrefs.GetFloat("soundVolume", 0.8f);
                 if (this.hitPoint)
                 {
                     Destroy(this.hitPoint);

@@ -529,8 +529,6 @@ using UnityScript.Lang;
                     docText[i].font = fs.getFontsLabelBig();
                     docText[i].material = docText[i].font.material;
                 }
-                // Every doc button starts disabled until setDocButton enables it.
-                docButtonEnabled = new bool[docButton.Length];
                 // Without a next button, the message list is placed beside the commander screen
                 // instead, using itself as the reference.
                 if (MessageListe)
@@ -544,6 +542,8 @@ using UnityScript.Lang;
                                  MessageListe,
                                  comScreen.pixelInset.width + 10,
                                  Screen.height - 20);
+            // Every doc button starts disabled until setDocButton enables it.
+            docButtonEnabled = new bool[docButton.Length];
         }
 
         public GameObject MessageListe;

@@ -493,13 +493,11 @@ public class WeaponPointScript : MonoBehaviour
     {
         if(distance <= maxRange)
         {
-            if(maxAngle >= 360)
-                return true;
-        
             // The enemy position is flattened to the mount's height, so only the horizontal angle
             // is compared.
             Quaternion enemyPosition = Quaternion.LookRotation(new Vector3(enemy.transform.position.x, transform.position.y, enemy.transform.position.z) - transform.position, Vector3.up);
             float winkel = Quaternion.Angle(transform.rotation, enemyPosition);
+            // The angle is at most 180, so rotating and angle-ignoring mounts (360) always pass.
 
             if (winkel > maxAngle)
                 return false;

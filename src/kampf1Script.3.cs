@@ -336,9 +336,8 @@ public partial class kampf1Script : MonoBehaviour
 						if(basefieldsX != null)
 						{
 							// Random.Range with ints excludes the upper bound, so random-1 covers
-							// 0..Length-2; the last base field is never chosen, and a single field
-							// gives index 0.
-							int random = UnityEngine.Random.Range(1,basefieldsX.Length);
+							// 0..Length-1, and a single field gives index 0.
+							int random = UnityEngine.Random.Range(1,basefieldsX.Length+1);
 							sc.setFinalDestination(basefieldsX[random-1], basefieldsY[random-1]);
 						}
 						else sc.setFinalDestination(getXPosFromGameObject(@base),getYPosFromGameObject(@base));
@@ -347,7 +346,7 @@ public partial class kampf1Script : MonoBehaviour
 					{
 						if(basefieldsX != null)
 						{
-							int random = UnityEngine.Random.Range(1,basefieldsX.Length);
+							int random = UnityEngine.Random.Range(1,basefieldsX.Length+1);
 							sc.setFinalDestination(basefieldsX[random-1], basefieldsY[random-1]);	
 							
 						}
@@ -399,7 +398,7 @@ public partial class kampf1Script : MonoBehaviour
 				{
 					// Draws a new random base field on every call, so the distance for one cell
 					// can differ between calls.
-					int random = UnityEngine.Random.Range(1,basefieldsX.Length);
+					int random = UnityEngine.Random.Range(1,basefieldsX.Length+1);
 					float distanceSquared = (basefieldsX[random-1] - x) * (basefieldsX[random-1] - x) + (basefieldsY[random-1] - y) * (basefieldsY[random-1] - y);
 					return Mathf.Sqrt(distanceSquared);
 				}
@@ -410,7 +409,7 @@ public partial class kampf1Script : MonoBehaviour
 				
 				if(basefieldsX != null)
 				{
-					int random = UnityEngine.Random.Range(1,basefieldsX.Length);
+					int random = UnityEngine.Random.Range(1,basefieldsX.Length+1);
 					float distanceSquared = (basefieldsX[random-1] - x) * (basefieldsX[random-1] - x) + (basefieldsY[random-1] - y) * (basefieldsY[random-1] - y);
 					return Mathf.Sqrt(distanceSquared);
 				}
@@ -432,7 +431,7 @@ public partial class kampf1Script : MonoBehaviour
 					int xpos = getXPosFromGameObject(enemyShip) + neighborDeltaX[f];
 					int ypos = getYPosFromGameObject(enemyShip) + neighborDeltaY[f];
 					// Only empty cells get 5, so enemyShieldGone clears just fields still holding
-					// 5; cells set by other enemies are also cleared.
+					// 5 where no other enemy stands.
 					if(fieldEmptyForAI(xpos, ypos))
 						gameMap[xpos + ypos * gameWidth] = 5;
 				}
@@ -441,11 +440,16 @@ public partial class kampf1Script : MonoBehaviour
 	}
 	public virtual void enemyShieldGone(GameObject enemyShip)
 	{
+		GameObject[] enemies = GameObject.FindGameObjectsWithTag("Enemy");
 		for(int f=0; f<6; f++)
 		{
 			int xpos = getXPosFromGameObject(enemyShip) + neighborDeltaX[f];
 			int ypos = getYPosFromGameObject(enemyShip) + neighborDeltaY[f];
-			if(fieldOccupiedByEnemy(xpos, ypos))
+			bool enemyStands = false;
+			foreach(GameObject other in enemies)
+				if(!other.transform.parent && getXPosFromGameObject(other) == xpos && getYPosFromGameObject(other) == ypos)
+					enemyStands = true;
+			if(fieldOccupiedByEnemy(xpos, ypos) && !enemyStands)
 				gameMap[xpos + ypos * gameWidth] = 0;
 		}
 	}

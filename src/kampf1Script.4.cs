@@ -45,11 +45,11 @@ public partial class kampf1Script : MonoBehaviour
 		if ((this.gameState.level == 2))
 		{
 			// Level 2: near the spawn waypoint (squared distance under 30) the ship gets a random
-			// base field as goal. Random.Range(1, n) gives 1..n-1, so after z - 1 the last
-			// basefields entry is never chosen.
+			// base field as goal. Random.Range(1, n + 1) gives 1..n, so z - 1 covers every
+			// basefields entry.
 			if (((this.spawnWaypoint && (distance < 30)) && (destX == this.getXPosFromGameObject(this.spawnWaypoint)) && (destY == this.getYPosFromGameObject(this.spawnWaypoint))))
 			{
-				int z = UnityEngine.Random.Range(1, this.basefieldsX.Length);
+				int z = UnityEngine.Random.Range(1, this.basefieldsX.Length + 1);
 				es.setFinalDestination(this.basefieldsX[(z - 1)], this.basefieldsY[(z - 1)]);
 			}
 			else if (((destX == playerX) && (destY == playerY)))

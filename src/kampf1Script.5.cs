@@ -285,7 +285,7 @@ public partial class kampf1Script : MonoBehaviour
                     WeaponPointScript wpscript = (WeaponPointScript)((MonoBehaviour)this.posbiWeaponPoint.GetComponent(typeof(WeaponPointScript)));
                     // j counts down over the aggressors in list order, and fires at the one where
                     // it reaches 0.
-                    int j = UnityEngine.Random.Range(1, aggresor);
+                    int j = UnityEngine.Random.Range(1, aggresor + 1);
                     foreach (GameObject ship3 in ships)
                     {
                         ss = (ShipScript)((MonoBehaviour)ship3.GetComponent(typeof(ShipScript)));

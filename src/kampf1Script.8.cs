@@ -151,6 +151,7 @@ public partial class kampf1Script : MonoBehaviour
                             if ((blinkDocButtonCounter > 0))
                             {
                                 ((uilayout)).setDocButtonVisible(blinkDocButtonIndex, true);
+                                blinkDocButtonCounter = 0;
                             }
                             // Each acknowledged research result unlocks one more build slot.
                             // processButtons uses this count to decide which build buttons are

@@ -146,8 +146,11 @@ public class ChapterRuleTests : BattleTest
         Assert.True(WaitUntil(() => Enemies().Any(e => e.isInvisible && e.transform.position.z < -70), 40));
         EnemyScript hidden = Enemies().First(e => e.isInvisible && e.name.StartsWith("Laurin-Jaeger"));
         Assert.Equal("materialInvisble", hidden.rendererVisible.sharedMaterial.name);
+        WeaponPointScript turret = First("Gladiator").GetComponentInChildren<WeaponPointScript>();
+        Assert.False(turret.isHitable(1, hidden.gameObject));
         TapOn(hidden.gameObject);
         Assert.False(hidden.isInvisible);
+        Assert.True(turret.isHitable(1, hidden.gameObject));
         Assert.Equal("materialVisible", hidden.rendererVisible.sharedMaterial.name);
         Player.Wait(3.5f);
         Assert.True(hidden.isInvisible);
