@@ -1,4 +1,3 @@
-using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -98,10 +97,9 @@ public class EffectTests : PlayerTest
         Player.Start("main");
         OnCamera<MainScript>().switchAppState(2);
         Player.Wait(0.1f);
-        List<GUIRecord> sliders = Engine.Drawn.FindAll(r => r.kind == "slider");
         foreach (float fraction in new[] { 0f, 0.5f })
-            foreach (GUIRecord slider in sliders)
-                Player.Tap(slider.rect.x + slider.rect.width * fraction, Screen.height - slider.rect.y - slider.rect.height / 2);
+            for (int i = 0; i < 2; i++)
+                TapSlider(i, fraction);
         Player.Wait(3);
         Assert.True(Named("menuSoundPlayer").GetComponent<AudioSource>().enabled);
         AudioSource music = Named("backgroundPlayer").GetComponent<AudioSource>();

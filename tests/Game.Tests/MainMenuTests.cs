@@ -10,12 +10,6 @@ public class MainMenuTests : PlayerTest
         Player.Wait(1);
     }
 
-    static void TapSlider(int index, float fraction)
-    {
-        GUIRecord slider = Engine.Drawn.FindAll(r => r.kind == "slider")[index];
-        Player.Tap(slider.rect.x + slider.rect.width * fraction, Screen.height - slider.rect.y - slider.rect.height / 2);
-    }
-
     [Fact]
     public void MenuButtonOpensTheMenuAndBackClosesIt()
     {

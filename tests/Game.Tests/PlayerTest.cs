@@ -26,5 +26,11 @@ public abstract class PlayerTest : IDisposable
 
     protected static bool Drawn(string text) { return Engine.Drawn.Exists(r => r.text == text); }
 
+    protected static void TapSlider(int index, float fraction)
+    {
+        GUIRecord slider = Engine.Drawn.FindAll(r => r.kind == "slider")[index];
+        Player.Tap(slider.rect.x + slider.rect.width * fraction, Screen.height - slider.rect.y - slider.rect.height / 2);
+    }
+
     public void Dispose() { Assert.DoesNotContain(Output, line => line.StartsWith("error:")); }
 }
