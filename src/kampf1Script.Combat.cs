@@ -13,7 +13,7 @@ public partial class kampf1Script : MonoBehaviour
         // on the map if the door is open.
         if (enemyShip.transform.parent)
         {
-            LagerhalleScript fabrik = (LagerhalleScript)((MonoBehaviour)enemyShip.transform.parent.gameObject.GetComponent(typeof(LagerhalleScript)));
+            LagerhalleScript fabrik = (LagerhalleScript)enemyShip.transform.parent.gameObject.GetComponent(typeof(LagerhalleScript));
             if (fabrik)
             {
                 fabrik.towerBlown();
@@ -46,7 +46,7 @@ public partial class kampf1Script : MonoBehaviour
             }
             this.gameMap[startX + startY * this.gameWidth] = 0;
         }
-        EnemyScript ss = (EnemyScript)((MonoBehaviour)enemyShip.GetComponent(typeof(EnemyScript)));
+        EnemyScript ss = (EnemyScript)enemyShip.GetComponent(typeof(EnemyScript));
         GameObject newDebris = null;
         if (ss && ss.debris != null)
         {
@@ -55,10 +55,10 @@ public partial class kampf1Script : MonoBehaviour
             // share down.
             Vector3 debrisPosition = new Vector3(getXPlaneFromGameX(x), 0.5f, getYPlaneFromGameY(y));
             newDebris = (GameObject)GameObject.Instantiate(ss.debris, debrisPosition, enemyShip.transform.rotation);
-            DebrisScript debrisScript = (DebrisScript)((MonoBehaviour)newDebris.GetComponent(typeof(DebrisScript)));
+            DebrisScript debrisScript = (DebrisScript)newDebris.GetComponent(typeof(DebrisScript));
             if (debrisScript)
             {
-                debrisScript.moneyWorth = (int)(worth / 3);
+                debrisScript.moneyWorth = worth / 3;
                 worth -= debrisScript.moneyWorth;
             }
         }
@@ -75,10 +75,10 @@ public partial class kampf1Script : MonoBehaviour
         if (newDebris != null)
             this.gameMap[this.getXPosFromGameObject(newDebris) + this.getYPosFromGameObject(newDebris) * this.gameWidth] = -1;
         GameObject.Destroy(enemyShip);
-        if ((bool)killer)
+        if (killer)
         {
-            ShipScript ss2 = (ShipScript)((MonoBehaviour)killer.GetComponent(typeof(ShipScript)));
-            if ((bool)ss2 && (bool)ss2.soundEffektUnitKilledEnemy)
+            ShipScript ss2 = (ShipScript)killer.GetComponent(typeof(ShipScript));
+            if (ss2 && ss2.soundEffektUnitKilledEnemy)
                 this.menuSoundPlayer.PlayOneShot(ss2.soundEffektUnitKilledEnemy, PlayerPrefs.GetFloat("soundVolume", 0.8f));
         }
     }
@@ -224,47 +224,47 @@ public partial class kampf1Script : MonoBehaviour
             GameObject[] enemys = GameObject.FindGameObjectsWithTag("Enemy");
             EnemyScript es = null;
             ShipScript ss = null;
-            int aggresor = 0;
+            int aggressorCount = 0;
             this.currentEnemyCount = enemys.Length;
-            foreach (GameObject ship2 in ships)
+            foreach (GameObject ship in ships)
             {
-                foreach (GameObject enemy2 in enemys)
+                foreach (GameObject enemy in enemys)
                 {
-                    es = (EnemyScript)((MonoBehaviour)enemy2.GetComponent(typeof(EnemyScript)));
-                    ss = (ShipScript)((MonoBehaviour)ship2.GetComponent(typeof(ShipScript)));
-                    if ((bool)es)
-                        es.checkThisEnemy(ship2);
+                    es = (EnemyScript)enemy.GetComponent(typeof(EnemyScript));
+                    ss = (ShipScript)ship.GetComponent(typeof(ShipScript));
+                    if (es)
+                        es.checkThisEnemy(ship);
                     // Invisible enemies can still target ships, but ships cannot target them.
-                    if ((bool)ss)
-                        if (!(bool)es)
-                            ss.checkThisEnemy(enemy2);
+                    if (ss)
+                        if (!es)
+                            ss.checkThisEnemy(enemy);
                         else
                             if (!es.isInvisible)
-                                ss.checkThisEnemy(enemy2);
+                                ss.checkThisEnemy(enemy);
                 }
             }
-            foreach (GameObject ship2 in ships)
+            foreach (GameObject ship in ships)
             {
-                ss = (ShipScript)((MonoBehaviour)ship2.GetComponent(typeof(ShipScript)));
-                if ((bool)ss)
+                ss = (ShipScript)ship.GetComponent(typeof(ShipScript));
+                if (ss)
                 {
                     ss.fire();
                     if (ss.isAggressor)
-                        aggresor++;
+                        aggressorCount++;
                 }
             }
             this.waffenturmCount = 0;
             this.haluterCount = 0;
-            foreach (GameObject enemy2 in enemys)
+            foreach (GameObject enemy in enemys)
             {
-                es = (EnemyScript)((MonoBehaviour)enemy2.GetComponent(typeof(EnemyScript)));
-                if ((bool)es)
+                es = (EnemyScript)enemy.GetComponent(typeof(EnemyScript));
+                if (es)
                     es.fire();
                 // Turrets are counted so that checkForNewSpawn can leave them out of the living
                 // enemy count.
-                if (enemy2.name.StartsWith("Waffenturm"))
+                if (enemy.name.StartsWith("Waffenturm"))
                     this.waffenturmCount++;
-                if (enemy2.name.StartsWith("Haluter-Level"))
+                if (enemy.name.StartsWith("Haluter-Level"))
                     this.haluterCount++;
             }
             // posbi weapon
@@ -273,7 +273,7 @@ public partial class kampf1Script : MonoBehaviour
                 float posbiFireTime = 30.0f;
                 // On level 4, the posbi weapon fires at a random aggressor every 30 s. With no
                 // aggressors, the countdown is held at zero.
-                if (aggresor < 1)
+                if (aggressorCount < 1)
                 {
                     this.posbiCounter[0].active = false;
                     this.posbiCounter[1].active = false;
@@ -282,18 +282,18 @@ public partial class kampf1Script : MonoBehaviour
                 else if ((Time.time - this.lastPosbiFire) > posbiFireTime)
                 {
                     this.lastPosbiFire = Time.time;
-                    WeaponPointScript wpscript = (WeaponPointScript)((MonoBehaviour)this.posbiWeaponPoint.GetComponent(typeof(WeaponPointScript)));
+                    WeaponPointScript wpscript = (WeaponPointScript)this.posbiWeaponPoint.GetComponent(typeof(WeaponPointScript));
                     // j counts down over the aggressors in list order, and fires at the one where
                     // it reaches 0.
-                    int j = UnityEngine.Random.Range(1, aggresor + 1);
-                    foreach (GameObject ship3 in ships)
+                    int j = UnityEngine.Random.Range(1, aggressorCount + 1);
+                    foreach (GameObject ship in ships)
                     {
-                        ss = (ShipScript)((MonoBehaviour)ship3.GetComponent(typeof(ShipScript)));
-                        if ((bool)ss && ss.isAggressor)
+                        ss = (ShipScript)ship.GetComponent(typeof(ShipScript));
+                        if (ss && ss.isAggressor)
                             j--;
                         if (j <= 0)
                         {
-                            wpscript.manualfire(ship3);
+                            wpscript.manualfire(ship);
                             break;
                         }
                     }
@@ -470,7 +470,7 @@ public partial class kampf1Script : MonoBehaviour
             return;
         // Each check with too many slow frames lowers quality one step. Only at the lowest level
         // is the frameratesave object switched off for good.
-        if ((bool)this.frameratesave && this.frameratesave.active && this.gameState.belowMinFrame > 3)
+        if (this.frameratesave && this.frameratesave.active && this.gameState.belowMinFrame > 3)
             if (QualitySettings.GetQualityLevel() > 0)
                 QualitySettings.DecreaseLevel(true);
             else
@@ -493,8 +493,8 @@ public partial class kampf1Script : MonoBehaviour
             }
             if (this.selectedUnit != null)
             {
-                ShipScript ss = (ShipScript)((MonoBehaviour)this.selectedUnit.GetComponent(typeof(ShipScript)));
-                if ((bool)ss && this.currentDockIndex == 2)
+                ShipScript ss = (ShipScript)this.selectedUnit.GetComponent(typeof(ShipScript));
+                if (ss && this.currentDockIndex == 2)
                 {
                     // While the unit still has shields its hull counts as full, so the repair cost
                     // below is calculated against an undamaged hull.
@@ -504,7 +504,7 @@ public partial class kampf1Script : MonoBehaviour
                     this.uilayout.setDocButton(3, repairCost.ToString(), this.HUDbtRepair, repairCost > 0, true);
                     // The shield upgrade price also includes the pending repair. For example, a
                     // cost of 100 at multiplier 1.5 plus a repair of 20 gives 170.
-                    float val = (float)ss.shieldUpdateCost * this.gameState.difficultyMultiplier[this.gameState.difficulty] + repairCost;
+                    float val = ss.shieldUpdateCost * this.gameState.difficultyMultiplier[this.gameState.difficulty] + repairCost;
                     this.uilayout.setDocButton(1, val.ToString(), this.HUDbtShieldUpgrade[ss.shieldLevel - 1], ss.shieldLevel < ss.shieldMaxLevel, true);
                     // Recycling pays half of the worth after repairs. A worth of 200 with a repair
                     // of 40 returns 80.
@@ -513,9 +513,9 @@ public partial class kampf1Script : MonoBehaviour
                         this.uilayout.setDocButton(5, recycleReturn.ToString(), this.HUDbtRecycle, true, true);
                 }
             }
-            else if (this.gameState.level == 4 && (bool)this.@base)
+            else if (this.gameState.level == 4 && this.@base)
             {
-                ShipScript ss2 = (ShipScript)((MonoBehaviour)this.@base.GetComponent(typeof(ShipScript)));
+                ShipScript ss2 = (ShipScript)this.@base.GetComponent(typeof(ShipScript));
                 int repairCost2 = this.getRepairCost(ss2);
                 this.uilayout.setDocButton(3, repairCost2.ToString(), this.HUDbtRepair, repairCost2 > 0, true);
             }
@@ -535,7 +535,7 @@ public partial class kampf1Script : MonoBehaviour
                     if (GameObject.FindWithTag("Friend") == null)
                         this.verloren();
         }
-        if ((bool)this.currentSelectorField && (bool)this.selectedUnit)
+        if (this.currentSelectorField && this.selectedUnit)
         {
             Vector3 scale = this.currentSelectorField.transform.localScale;
             scale.x = scale.x + Time.deltaTime * 20 / Time.timeScale;
@@ -563,10 +563,10 @@ public partial class kampf1Script : MonoBehaviour
             this.aetronDamageTimer += Time.deltaTime;
             // On level 1 each active fire does 1 damage per second to the base. The panic messages
             // below go up in steps below 90%, 50% and 25% of the hull, and each is sent only once.
-            if (this.aetronDamageTimer > 1f && (bool)this.baseScript)
+            if (this.aetronDamageTimer > 1f && this.baseScript)
             {
                 if (this.activeFires > 0)
-                    this.baseScript.doDamage((float)this.activeFires, (float)this.activeFires, null);
+                    this.baseScript.doDamage(this.activeFires, this.activeFires, null);
                 this.aetronDamageTimer = 0;
                 // The checks go from the most severe down. Once a message level is sent,
                 // panikMessageSend stops lower levels from repeating it.
@@ -578,9 +578,9 @@ public partial class kampf1Script : MonoBehaviour
                         this.messageInterface.addMessage(this.ts.translate("#aetronpanik3"));
                         if (this.ts.getCurrentLanguage() == 1)
                         {
-                            if (this.soundEffektAetronPanik.Length >= 3 && (bool)this.soundEffektAetronPanik[2])
+                            if (this.soundEffektAetronPanik.Length >= 3 && this.soundEffektAetronPanik[2])
                                 this.playOwnSound(this.soundEffektAetronPanik[2]);
-                        } else if (this.soundEffektAetronPanikEn.Length >= 3 && (bool)this.soundEffektAetronPanikEn[2])
+                        } else if (this.soundEffektAetronPanikEn.Length >= 3 && this.soundEffektAetronPanikEn[2])
                                 this.playOwnSound(this.soundEffektAetronPanikEn[2]);
                     }
                 }
@@ -592,10 +592,10 @@ public partial class kampf1Script : MonoBehaviour
                         this.messageInterface.addMessage(this.ts.translate("#aetronpanik2"));
                         if (this.ts.getCurrentLanguage() == 1)
                         {
-                            if (this.soundEffektAetronPanik.Length >= 2 && (bool)this.soundEffektAetronPanik[1])
+                            if (this.soundEffektAetronPanik.Length >= 2 && this.soundEffektAetronPanik[1])
                                 this.playOwnSound(this.soundEffektAetronPanik[1]);
                         }
-                        else if (this.soundEffektAetronPanikEn.Length >= 2 && (bool)this.soundEffektAetronPanikEn[1])
+                        else if (this.soundEffektAetronPanikEn.Length >= 2 && this.soundEffektAetronPanikEn[1])
                                 this.playOwnSound(this.soundEffektAetronPanikEn[1]);
                     }
                 }
@@ -605,9 +605,9 @@ public partial class kampf1Script : MonoBehaviour
                     this.messageInterface.addMessage(this.ts.translate("#aetronpanik1"));
                     if (this.ts.getCurrentLanguage() == 1)
                     {
-                        if (this.soundEffektAetronPanik.Length >= 1 && (bool)this.soundEffektAetronPanik[0])
+                        if (this.soundEffektAetronPanik.Length >= 1 && this.soundEffektAetronPanik[0])
                             this.playOwnSound(this.soundEffektAetronPanik[0]);
-                    } else if (this.soundEffektAetronPanikEn.Length >= 1 && (bool)this.soundEffektAetronPanikEn[0])
+                    } else if (this.soundEffektAetronPanikEn.Length >= 1 && this.soundEffektAetronPanikEn[0])
                             this.playOwnSound(this.soundEffektAetronPanikEn[0]);
                 }
                 // The second message only follows the first, which enemyDestroyed sends in wave 4,
