@@ -1,7 +1,5 @@
 using System;
-using UnityScript.Lang;
 using UnityEngine;
-using Boo.Lang;
 
 /// <summary>
 /// Shared state read by the units: pause, zoom, level and the measured frame rate that switches
@@ -44,7 +42,7 @@ public class GameState : MonoBehaviour
         timeleft -= Time.deltaTime;
         accum += Time.timeScale / Time.deltaTime;
         frames += 1;
-        if (!(timeleft > 0))
+        if (timeleft <= 0)
         {
             // Recomputed once a second; belowMinFrame counts the seconds below minFramerate, and
             // currentMinFramerate holds the lowest value seen.
@@ -52,9 +50,9 @@ public class GameState : MonoBehaviour
             timeleft = 1f;
             accum = 0;
             frames = 0;
-            if (!(framerate >= minFramerate))
+            if (framerate < minFramerate)
                 belowMinFrame++;
-            if (!(framerate >= currentMinFramerate))
+            if (framerate < currentMinFramerate)
                 currentMinFramerate = framerate;
         }
     }

@@ -3,7 +3,6 @@ using System;
 
 public partial class kampf1Script : MonoBehaviour
 {
-	//Overrides
 	public virtual bool buildfieldblocked(int x,int y)
 	{
 		if(gameState.level == 4)
@@ -11,9 +10,9 @@ public partial class kampf1Script : MonoBehaviour
 			GameObject[] respawnField = GameObject.FindGameObjectsWithTag ("EnemySpawnField");
 			for(int f = 0; f < respawnField.Length; f++)
 			{
-				int way = getXPosFromGameObject(respawnField[f]);
-				int yay = getYPosFromGameObject(respawnField[f]);
-				if(way == x && yay == y)
+				int fieldX = getXPosFromGameObject(respawnField[f]);
+				int fieldY = getYPosFromGameObject(respawnField[f]);
+				if(fieldX == x && fieldY == y)
 				{
 					return true;
 				}
@@ -22,7 +21,7 @@ public partial class kampf1Script : MonoBehaviour
 		return false;
 	}
 
-	public virtual void markTheseBuildPlates(int x,int y, int way, int max)
+	public virtual void markTheseBuildPlates(int x,int y, int ring, int max)
 	{
 		if(x < 0 || x >= gameWidth || y < 0 || y >= gameHeight)
 			return;
@@ -36,9 +35,9 @@ public partial class kampf1Script : MonoBehaviour
 		{
 			int xn = x + neighborDeltaX[n];
 			int yn = y + neighborDeltaY[n];
-			// way starts at 1 with max 2, so marking reaches two hex rings around each base.
-			if(way < max)
-				markTheseBuildPlates(xn,yn,way+1,max);
+			// ring starts at 1 with max 2, so marking reaches two hex rings around each base.
+			if(ring < max)
+				markTheseBuildPlates(xn,yn,ring+1,max);
 		}
 	}
 	
@@ -91,9 +90,9 @@ public partial class kampf1Script : MonoBehaviour
 		GameObject[] buildPlates = GameObject.FindGameObjectsWithTag ("BuildField");
 		for(int f = 0; f < buildPlates.Length; f++)
 		{
-			int way = getXPosFromGameObject(buildPlates[f]);
-			int yay = getYPosFromGameObject(buildPlates[f]);
-			if(way == x && yay == y)
+			int fieldX = getXPosFromGameObject(buildPlates[f]);
+			int fieldY = getYPosFromGameObject(buildPlates[f]);
+			if(fieldX == x && fieldY == y)
 			{
 				// Removing the last plate ends building through cancelBuild instead of leaving
 				// zero plates.
@@ -231,9 +230,7 @@ public partial class kampf1Script : MonoBehaviour
 				}
 			}
 		}
-		// Both conditions test jx; jy is set together with jx, so only jx decides whether a corner
-		// was found.
-		if(jx == -1 && jx == -1)
+		if(jx == -1 && jy == -1)
 		{
 			//Random
 			for(int f=0; f<100; f++)
@@ -325,12 +322,12 @@ public partial class kampf1Script : MonoBehaviour
 					//Play Conquest attack your ships
 					if(gameState.level == 3)
 					{
-						GameObject[] friendshipsLove = GameObject.FindGameObjectsWithTag ("Friend");
+						GameObject[] friendShips = GameObject.FindGameObjectsWithTag ("Friend");
 						// With no friendly ships Range(0,0) returns 0 and the index is unused
 						// because of the length check below.
-						int dude = UnityEngine.Random.Range(0,friendshipsLove.Length);
-						if(friendshipsLove.Length > 0)
-							sc.setFinalDestination(getXPosFromGameObject(friendshipsLove[dude]),getYPosFromGameObject(friendshipsLove[dude]));
+						int targetIndex = UnityEngine.Random.Range(0,friendShips.Length);
+						if(friendShips.Length > 0)
+							sc.setFinalDestination(getXPosFromGameObject(friendShips[targetIndex]),getYPosFromGameObject(friendShips[targetIndex]));
 					
 						else
 						if(basefieldsX != null)
@@ -387,12 +384,12 @@ public partial class kampf1Script : MonoBehaviour
 			//Play Conquest attack your ships
 			if(gameState.level == 3)
 			{
-				GameObject[] friendshipsLove = GameObject.FindGameObjectsWithTag ("Friend");
+				GameObject[] friendShips = GameObject.FindGameObjectsWithTag ("Friend");
 				// The friendly ship is redrawn per call, so spawnEnemy compares distances against
 				// different ships for each candidate field.
-				int dude = UnityEngine.Random.Range(0,friendshipsLove.Length);
-				if(friendshipsLove.Length > 0)
-					return distanceToEnemyTargetHelper(x,y,friendshipsLove[dude]);
+				int targetIndex = UnityEngine.Random.Range(0,friendShips.Length);
+				if(friendShips.Length > 0)
+					return distanceToEnemyTargetHelper(x,y,friendShips[targetIndex]);
 				else
 				if(basefieldsX != null)
 				{
@@ -454,22 +451,19 @@ public partial class kampf1Script : MonoBehaviour
 		}
 	}
 	
-	//End Overrides
-	
-	//New
 	public virtual GameObject createEnemy(int x, int y, int index)
 	{
 		// Placed with map value 5, then target, shield blocking and activation in this order, so
 		// the shield cells are set before the ship is active.
-		GameObject ghostShipDroneV1 = setObject(enemyShipTemplate[index],x,y,"Enemy",5,false);
-		setEnemyTarget(ghostShipDroneV1);
-		findNewTarget(ghostShipDroneV1);
+		GameObject enemy = setObject(enemyShipTemplate[index],x,y,"Enemy",5,false);
+		setEnemyTarget(enemy);
+		findNewTarget(enemy);
 		
-		setEnemyShieldBlockedFields(ghostShipDroneV1);
+		setEnemyShieldBlockedFields(enemy);
 
-		ghostShipDroneV1.active = true;
+		enemy.active = true;
 		
-		return ghostShipDroneV1;
+		return enemy;
 	}
 
 	public virtual void sendWaveMessage(string baseString, int messageIndex)
@@ -478,9 +472,9 @@ public partial class kampf1Script : MonoBehaviour
 			return;
 		// Message keys count up per faction; once translate returns the key unchanged there is no
 		// further text and the counter stops.
-		string tme = "l9message" + baseString + messageCounter[messageIndex];
-		string message = ts.translate("#" + tme);
-		if(message == tme) return;
+		string key = "l9message" + baseString + messageCounter[messageIndex];
+		string message = ts.translate("#" + key);
+		if(message == key) return;
 		messageCounter[messageIndex]++;
 		messageInterface.addMessage(message);
 		// Allows one wave message per wave; nextWave resets the flag.
@@ -490,8 +484,8 @@ public partial class kampf1Script : MonoBehaviour
 	
 	public virtual void sendEndMessage(string baseString)
 	{
-		string tme = "l9message" + baseString + "final";
-		string message = ts.translate("#" + tme);
+		string key = "l9message" + baseString + "final";
+		string message = ts.translate("#" + key);
 		messageInterface.addMessage(message);
 	}
 
@@ -522,18 +516,18 @@ public partial class kampf1Script : MonoBehaviour
 			mixint = 0;
 			// Fills mixarr with 1..7 then 9..12 (index 7 gives 9, index 10 gives 12), so 8 is
 			// never drawn as a replacement.
-			for(int extendedRandomForPictureID = 0; extendedRandomForPictureID < mixarr.Length; extendedRandomForPictureID++)
+			for(int i = 0; i < mixarr.Length; i++)
 			{
-				if(extendedRandomForPictureID < 7)
-					mixarr[extendedRandomForPictureID] = extendedRandomForPictureID + 1;
+				if(i < 7)
+					mixarr[i] = i + 1;
 				else
-					mixarr[extendedRandomForPictureID] = extendedRandomForPictureID + 2;
+					mixarr[i] = i + 2;
 				}
 			
 			
 			// Twenty random pair swaps; a pair may swap with itself, so the order is only loosely
 			// shuffled.
-			for(int extendedRandomForPictureID = 0; extendedRandomForPictureID < 20; extendedRandomForPictureID++)
+			for(int i = 0; i < 20; i++)
 			{
 				int rnd1 = UnityEngine.Random.Range(0,mixarr.Length);
 				int rnd2 = UnityEngine.Random.Range(0,mixarr.Length);
@@ -645,13 +639,13 @@ public partial class kampf1Script : MonoBehaviour
 		GameObject[] respawnField = GameObject.FindGameObjectsWithTag ("EnemySpawnField");
 		for(int f = 0; f < respawnField.Length;f++)
 		{
-			int way = getXPosFromGameObject(respawnField[f]);
-			int yay = getYPosFromGameObject(respawnField[f]);
-			if(fieldEmptyForAI(way,yay))
+			int fieldX = getXPosFromGameObject(respawnField[f]);
+			int fieldY = getYPosFromGameObject(respawnField[f]);
+			if(fieldEmptyForAI(fieldX,fieldY))
 			{
 				// Only the first empty spawn field gets an enemy per call.
 				int rnd = UnityEngine.Random.Range(0,enemyShipTemplate.Length);
-				createEnemy(way,yay,rnd);
+				createEnemy(fieldX,fieldY,rnd);
 				break;
 			}
 		}

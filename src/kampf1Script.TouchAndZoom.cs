@@ -14,12 +14,12 @@ public partial class kampf1Script : MonoBehaviour {
       if (touchDeltaOld < touchDeltaNew) {
         // Shrinking orthographicSize zooms in when fingers spread. The step scales with ln(size):
         // at 20 and 60 fps, 20*ln(20)/60 ≈ 1.0 per frame.
-        currentZoomLevel = currentZoomLevel - Mathf.Log((float)currentZoomLevel) * Time.deltaTime*20;
+        currentZoomLevel = currentZoomLevel - Mathf.Log(currentZoomLevel) * Time.deltaTime*20;
         // Pinch zoom is held to 10..50, so cameraZoom 3 (size 60) is reached only through
         // setCameraZoom.
         if (currentZoomLevel < 10) currentZoomLevel = 10;
       } else {
-        currentZoomLevel = currentZoomLevel + Mathf.Log((float)currentZoomLevel) * Time.deltaTime*20;
+        currentZoomLevel = currentZoomLevel + Mathf.Log(currentZoomLevel) * Time.deltaTime*20;
         if (currentZoomLevel > 50) currentZoomLevel = 50;
       }
       // The size is applied before adjustCameraZoom so the zoom buttons match the level just set.

@@ -5,8 +5,8 @@ public partial class kampf1Script : UnityEngine.MonoBehaviour
         int unitX = getXPosFromGameObject(unit);
         int unitY = getYPosFromGameObject(unit);
         int i = default(int);
-        int counter = default(int);
-        int YPOS = default(int);
+        int fieldX = default(int);
+        int fieldY = default(int);
         ShipScript shipTemp = (ShipScript)unit.GetComponent(typeof(ShipScript));
         // The start cell is freed only when it still shows an occupant; after a wait the start
         // cell was never left, so it is kept.
@@ -16,9 +16,9 @@ public partial class kampf1Script : UnityEngine.MonoBehaviour
             UnityEngine.GameObject[] repairFields = UnityEngine.GameObject.FindGameObjectsWithTag("EnemySpawnField");
             for (i = 0; i < repairFields.Length; i++)
             {
-                counter = getXPosFromGameObject(repairFields[i]);
-                YPOS = getYPosFromGameObject(repairFields[i]);
-                if (counter == unitX && YPOS == unitY)
+                fieldX = getXPosFromGameObject(repairFields[i]);
+                fieldY = getYPosFromGameObject(repairFields[i]);
+                if (fieldX == unitX && fieldY == unitY)
                 {
                     messageInterface.clearMessages();
                     messageInterface.addMessage(ts.translate("#endmessagel41"));
@@ -44,9 +44,9 @@ public partial class kampf1Script : UnityEngine.MonoBehaviour
             UnityEngine.GameObject[] triggers = UnityEngine.GameObject.FindGameObjectsWithTag("TriggerField");
             for (i = 0; i < triggers.Length; i++)
             {
-                counter = getXPosFromGameObject(triggers[i]);
-                YPOS = getYPosFromGameObject(triggers[i]);
-                if (counter == unitX && YPOS == unitY)
+                fieldX = getXPosFromGameObject(triggers[i]);
+                fieldY = getYPosFromGameObject(triggers[i]);
+                if (fieldX == unitX && fieldY == unitY)
                 {
                     // Reaching a trigger whose parent is tagged FinalGoal ends the level, four
                     // seconds later.
@@ -432,15 +432,15 @@ public partial class kampf1Script : UnityEngine.MonoBehaviour
         {
             UnityEngine.GameObject[] fields = UnityEngine.GameObject.FindGameObjectsWithTag("Friend");
             int i = default(int);
-            int counter = default(int);
-            int YPOS = default(int);
+            int fieldX = default(int);
+            int fieldY = default(int);
             for (i = 0; i < fields.Length; i++)
             {
                 // Child objects tagged Friend are skipped; only top-level units are selectable.
                 if (fields[i].transform.parent) continue;
-                counter = getXPosFromGameObject(fields[i]);
-                YPOS = getYPosFromGameObject(fields[i]);
-                if (counter == cursorX && YPOS == cursorY)
+                fieldX = getXPosFromGameObject(fields[i]);
+                fieldY = getYPosFromGameObject(fields[i]);
+                if (fieldX == cursorX && fieldY == cursorY)
                 {
                     // A pending place marker is built first, then the click still selects or
                     // toggles the unit.
@@ -475,14 +475,14 @@ public partial class kampf1Script : UnityEngine.MonoBehaviour
         {
             UnityEngine.GameObject[] enemies = UnityEngine.GameObject.FindGameObjectsWithTag("Enemy");
             int i = default(int);
-            int counter = default(int);
-            int YPOS = default(int);
+            int fieldX = default(int);
+            int fieldY = default(int);
             for (i = 0; i < enemies.Length; i++)
             {
                 if (enemies[i].transform.parent) continue;
-                counter = getXPosFromGameObject(enemies[i]);
-                YPOS = getYPosFromGameObject(enemies[i]);
-                if (counter == cursorX && YPOS == cursorY)
+                fieldX = getXPosFromGameObject(enemies[i]);
+                fieldY = getYPosFromGameObject(enemies[i]);
+                if (fieldX == cursorX && fieldY == cursorY)
                 {
                     checkOutEnemy(enemies[i]);
                     return;

@@ -417,13 +417,13 @@ public partial class kampf1Script : MonoBehaviour {
   {
     // Values below 1 mean nothing is being placed. buildObjects is indexed with placeMarker-1.
     if (placeMarker<1) return;
-    ShipScript baseScript = buildObjects[(placeMarker-1)].GetComponent<ShipScript>();
+    ShipScript shipScript = buildObjects[(placeMarker-1)].GetComponent<ShipScript>();
     menuSoundPlayer.PlayOneShot(soundEffektCancelBuild ,PlayerPrefs.GetFloat("soundVolume" ,0.8f));
     
     switchBuildPlateMarkup();
     // The refund is the price scaled by the difficulty multiplier, truncated to an int. Example:
     // price 300 at multiplier 1.5 refunds 450.
-    money = (int)(money + baseScript.price * gameState.difficultyMultiplier[gameState.difficulty]);
+    money = (int)(money + shipScript.price * gameState.difficultyMultiplier[gameState.difficulty]);
     uilayout.updateMoney(money);
     placeMarker = -1;
     uilayout.enableAllDocButtons();
@@ -442,10 +442,10 @@ public partial class kampf1Script : MonoBehaviour {
 		// placeMarker is still needed as the index here, so it may only be set to -1 afterwards.
 		// Type 1 is written into gameMap for the new cell, and the object is created inactive.
 		GameObject b = setObject(buildObjects[(placeMarker-1)], xPos, yPos, "Friend", 1, false);
-		ShipScript baseScript = b.GetComponent<ShipScript>();
-		if (baseScript)
+		ShipScript shipScript = b.GetComponent<ShipScript>();
+		if (shipScript)
 		{
-			baseScript.setDestroyedCallback(this.unitDestroyed);
+			shipScript.setDestroyedCallback(this.unitDestroyed);
 			// The unit count goes up only when the prefab has a ShipScript. Only then is the
 			// destroyed callback registered as well.
 			curUnitCount++;
@@ -723,9 +723,9 @@ public partial class kampf1Script : MonoBehaviour {
 				//adjecent x position and y position
 				int adjecentX = -1;
 				int adjecentY = -1;
-				//smaller x, y
-				int smallerX_ = -1;
-				int smallerY_ = -1;
+				//closest free x, y
+				int closestFreeX = -1;
+				int closestFreeY = -1;
 
         int currentX = tx;
         int currentY = ty;
@@ -753,18 +753,18 @@ public partial class kampf1Script : MonoBehaviour {
 						if (currentDist<shortestDist)
 						{
 							shortestDist = currentDist;
-							smallerX_ = currentX;
-							smallerY_ = currentY;
+							closestFreeX = currentX;
+							closestFreeY = currentY;
 						}
 					}
 				}
 
 				//If there is a free adjecent field, set the destination to this field, otherwise set it to
 				//the closest adjecent field, period.
-				if (smallerX_>-1)
+				if (closestFreeX>-1)
 				{
-					tx = smallerX_;
-					ty = smallerY_;
+					tx = closestFreeX;
+					ty = closestFreeY;
 				}
 				else
 				{
