@@ -1,7 +1,5 @@
 using System;
-using UnityScript.Lang;
 using UnityEngine;
-using Boo.Lang;
 
 /// <summary>
 /// Enemy unit on the hex-like grid: moves field to field, turns in 60-degree steps, jumps, fires
@@ -162,18 +160,13 @@ public class EnemyScript : MonoBehaviour
     /// </summary>
     public virtual void rotateTo(int planeX, int planeY, Action<int, int, int, int, GameObject> callback)
     {
-        startHeading = base.transform.rotation;
-        targetHeading = Quaternion.LookRotation(new Vector3(planeX, base.transform.position.y, planeY) - base.transform.position, Vector3.up);
+        startHeading = transform.rotation;
+        targetHeading = Quaternion.LookRotation(new Vector3(planeX, transform.position.y, planeY) - transform.position, Vector3.up);
         // Snaps the heading to a multiple of 60 degrees so the unit faces a grid direction; e.g. a
         // 95 degree bearing becomes 120.
-        var num = Mathf.RoundToInt(targetHeading.eulerAngles.y / 60f);
-        var num2 = num * 60;
-        var vector4 = targetHeading.eulerAngles;
-        float num3;
-        vector4.y = num3 = num2;
-        var vector5 = vector4;
-        Vector3 eulerAngles;
-        targetHeading.eulerAngles = eulerAngles = vector5;
+        var snappedAngles = targetHeading.eulerAngles;
+        snappedAngles.y = Mathf.RoundToInt(targetHeading.eulerAngles.y / 60f) * 60;
+        targetHeading.eulerAngles = snappedAngles;
         flyStart = Time.time;
         arrivalCallback = callback;
         rotating = true;
@@ -192,18 +185,13 @@ public class EnemyScript : MonoBehaviour
         lastX = startX;
         lastY = startY;
         // The target keeps the current height, so movement stays in the map plane.
-        target = new Vector3(planeX, base.transform.position.y, planeY);
+        target = new Vector3(planeX, transform.position.y, planeY);
         arrivalCallback = callback;
-        startHeading = base.transform.rotation;
-        targetHeading = Quaternion.LookRotation(new Vector3(planeX, base.transform.position.y, planeY) - base.transform.position, Vector3.up);
-        var num = Mathf.RoundToInt(targetHeading.eulerAngles.y / 60f);
-        var num2 = num * 60;
-        var vector4 = targetHeading.eulerAngles;
-        float num3;
-        vector4.y = num3 = num2;
-        var vector5 = vector4;
-        Vector3 eulerAngles;
-        targetHeading.eulerAngles = eulerAngles = vector5;
+        startHeading = transform.rotation;
+        targetHeading = Quaternion.LookRotation(new Vector3(planeX, transform.position.y, planeY) - transform.position, Vector3.up);
+        var snappedAngles = targetHeading.eulerAngles;
+        snappedAngles.y = Mathf.RoundToInt(targetHeading.eulerAngles.y / 60f) * 60;
+        targetHeading.eulerAngles = snappedAngles;
         flyStart = Time.time;
         flying = true;
         rotating = false;
@@ -223,19 +211,13 @@ public class EnemyScript : MonoBehaviour
         startMapY = startY;
         lastX = startX;
         lastY = startY;
-        target = new Vector3(planeX, base.transform.position.y, planeY);
+        target = new Vector3(planeX, transform.position.y, planeY);
         arrivalCallback = callback;
-        startHeading = base.transform.rotation;
-        targetHeading = Quaternion.LookRotation(new Vector3(planeX, base.transform.position.y, planeY) - base.transform.position, Vector3.up);
-        var num = Mathf.RoundToInt(targetHeading.eulerAngles.y / 60f);
-        AudioSource audioSource;
-        var num2 = num * 60;
-        var vector4 = targetHeading.eulerAngles;
-        float num3;
-        vector4.y = num3 = num2;
-        var vector5 = vector4;
-        Vector3 eulerAngles;
-        targetHeading.eulerAngles = eulerAngles = vector5;
+        startHeading = transform.rotation;
+        targetHeading = Quaternion.LookRotation(new Vector3(planeX, transform.position.y, planeY) - transform.position, Vector3.up);
+        var snappedAngles = targetHeading.eulerAngles;
+        snappedAngles.y = Mathf.RoundToInt(targetHeading.eulerAngles.y / 60f) * 60;
+        targetHeading.eulerAngles = snappedAngles;
         flyStart = Time.time;
         flying = true;
         rotating = false;
@@ -243,7 +225,7 @@ public class EnemyScript : MonoBehaviour
         if (linearDriveEffect)
         {
             linearDriveEffect.SetActiveRecursively(true);
-            audioSource = (AudioSource)linearDriveEffect.GetComponent(typeof(AudioSource));
+            var audioSource = (AudioSource)linearDriveEffect.GetComponent(typeof(AudioSource));
             if (audioSource)
                 audioSource.volume = PlayerPrefs.GetFloat("soundVolume", 0.8f) * 0.3f;
         }
@@ -261,11 +243,10 @@ public class EnemyScript : MonoBehaviour
     }
     public virtual void doDamage(float damageHull, float damageShield, GameObject enemy)
     {
-        var flag = true;
         // The health bar is created lazily on the first hit, so undamaged units show no bar.
         if (hitPointTemplate && hitPoint == null)
         {
-            hitPoint = (GameObject)Instantiate(hitPointTemplate, base.transform.position, Quaternion.Euler(0, 0, 0));
+            hitPoint = (GameObject)Instantiate(hitPointTemplate, transform.position, Quaternion.Euler(0, 0, 0));
             // Assumes the template holds two GUITextures, with the background first and the
             // foreground second.
             hitPointFor = (GUITexture)hitPoint.GetComponentsInChildren(typeof(GUITexture))[1];
@@ -280,7 +261,7 @@ public class EnemyScript : MonoBehaviour
         }
         // A unit waiting for attack targets the field the attacker started from, only on the first
         // hit.
-        if (!hasBeenAttacked && waitForAttack == flag)
+        if (!hasBeenAttacked && waitForAttack)
         {
             var shipScript = (ShipScript)enemy.GetComponent(typeof(ShipScript));
             if (shipScript)
@@ -317,7 +298,7 @@ public class EnemyScript : MonoBehaviour
                 // game object itself is not destroyed here.
                 if (unitDestroyed)
                     return;
-                var explosionObject = (GameObject)Instantiate(explosion, base.transform.position, Quaternion.Euler(0, 0, 0));
+                var explosionObject = (GameObject)Instantiate(explosion, transform.position, Quaternion.Euler(0, 0, 0));
                 var audioSource = (AudioSource)explosionObject.GetComponent(typeof(AudioSource));
                 if (audioSource)
                     audioSource.volume = PlayerPrefs.GetFloat("soundVolume", 0.8f);
@@ -432,41 +413,18 @@ public class EnemyScript : MonoBehaviour
             hitPoint.SetActiveRecursively(false);
         if (hitPointFor && hitPointBack && !isInvisible)
         {
-            float width;
             Rect pixelInset;
-            float height;
-            Rect pixelInset2;
-            float height2;
-            Rect pixelInset3;
-            float width2;
-            Rect pixelInset4;
-            float width3;
-            Rect pixelInset5;
             if (hitPoint)
             {
                 // Bar size grows as zoomLevel drops; e.g. zoom 1 and multiplier 1 gives a 40 by 4
                 // bar.
-                width = 20 * (3 - gameState.zoomLevel) * hitPointMultiplier;
                 pixelInset = hitPointBack.pixelInset;
-                float width4;
-                pixelInset.width = width4 = width;
-                var rect = pixelInset;
-                Rect pixelInset6;
-                hitPointBack.pixelInset = pixelInset6 = rect;
-                height = 2 * (3 - gameState.zoomLevel) * hitPointMultiplier;
-                pixelInset2 = hitPointBack.pixelInset;
-                float height3;
-                pixelInset2.height = height3 = height;
-                var rect2 = pixelInset2;
-                Rect pixelInset7;
-                hitPointBack.pixelInset = pixelInset7 = rect2;
-                height2 = 2 * (3 - gameState.zoomLevel) * hitPointMultiplier;
-                pixelInset3 = hitPointFor.pixelInset;
-                float height4;
-                pixelInset3.height = height4 = height2;
-                var rect3 = pixelInset3;
-                Rect pixelInset8;
-                hitPointFor.pixelInset = pixelInset8 = rect3;
+                pixelInset.width = 20 * (3 - gameState.zoomLevel) * hitPointMultiplier;
+                pixelInset.height = 2 * (3 - gameState.zoomLevel) * hitPointMultiplier;
+                hitPointBack.pixelInset = pixelInset;
+                pixelInset = hitPointFor.pixelInset;
+                pixelInset.height = 2 * (3 - gameState.zoomLevel) * hitPointMultiplier;
+                hitPointFor.pixelInset = pixelInset;
             }
             // Blue bar shows the shield fraction while any shield remains; after that the
             // green/red bar shows the hull fraction.
@@ -474,65 +432,37 @@ public class EnemyScript : MonoBehaviour
             {
                 hitPointFor.color = new Color(0, 0.3137255f, 0.47058824f, 1f);
                 hitPointBack.color = new Color(0, 0.03137255f, 0.43137255f, 1f);
-                width2 = hitPointBack.pixelInset.width * (shieldPoints / shieldMaxPoints);
-                pixelInset4 = hitPointFor.pixelInset;
-                float width5;
-                pixelInset4.width = width5 = width2;
-                var rect4 = pixelInset4;
-                Rect pixelInset9;
-                hitPointFor.pixelInset = pixelInset9 = rect4;
+                pixelInset = hitPointFor.pixelInset;
+                pixelInset.width = hitPointBack.pixelInset.width * (shieldPoints / shieldMaxPoints);
+                hitPointFor.pixelInset = pixelInset;
             }
             else
             {
                 hitPointFor.color = new Color(0, 0.32156864f, 0.039215688f, 1f);
                 hitPointBack.color = new Color(0.24705882f, 0, 0.007843138f, 1f);
-                width3 = hitPointBack.pixelInset.width * (hullPoints / hullMaxPoints);
-                pixelInset5 = hitPointFor.pixelInset;
-                float width6;
-                pixelInset5.width = width6 = width3;
-                var rect5 = pixelInset5;
-                Rect pixelInset10;
-                hitPointFor.pixelInset = pixelInset10 = rect5;
+                pixelInset = hitPointFor.pixelInset;
+                pixelInset.width = hitPointBack.pixelInset.width * (hullPoints / hullMaxPoints);
+                hitPointFor.pixelInset = pixelInset;
             }
         }
     }
     public virtual void Update()
     {
-        Vector3 vector;
-        float y;
-        Vector3 localScale;
-        Vector3 localScale2;
-        Vector3 localScale3;
-        Vector3 localScale4;
-        Vector3 localScale5;
-        Vector3 localScale6;
-        var vector2 = default(Vector3);
+        Vector3 toTarget;
         if (hitPoint && !isInvisible)
         {
-            vector = Camera.main.WorldToScreenPoint(base.transform.position);
+            var screenPos = Camera.main.WorldToScreenPoint(transform.position);
             // The bar is hidden while the unit is off screen.
-            if (vector.x > 0 && vector.x < Screen.width && vector.y > 0 && vector.y < Screen.height)
+            if (screenPos.x > 0 && screenPos.x < Screen.width && screenPos.y > 0 && screenPos.y < Screen.height)
             {
-                y = (3 - gameState.zoomLevel) * 10f;
-                localScale = hitPoint.transform.position;
-                float x4;
-                localScale.x = x4 = vector.x / Screen.width;
-                var vector4 = localScale;
-                Vector3 position3;
-                hitPoint.transform.position = position3 = vector4;
-                localScale2 = hitPoint.transform.position;
-                float y5;
-                localScale2.y = y5 = vector.y / Screen.height;
-                var vector5 = localScale2;
-                Vector3 position4;
-                hitPoint.transform.position = position4 = vector5;
-                localScale3 = hitPoint.transform.position;
-                float y6;
+                var hpOffset = (3 - gameState.zoomLevel) * 10f;
+                var position = hitPoint.transform.position;
+                position.x = screenPos.x / Screen.width;
+                position.y = screenPos.y / Screen.height;
+                hitPoint.transform.position = position;
                 // Raises the bar above the unit by an offset that grows as the view zooms in.
-                localScale3.y = y6 = hitPoint.transform.position.y + y / Screen.height;
-                var vector6 = localScale3;
-                Vector3 position5;
-                hitPoint.transform.position = position5 = vector6;
+                position.y = hitPoint.transform.position.y + hpOffset / Screen.height;
+                hitPoint.transform.position = position;
                 if (!hitPoint.active)
                     hitPoint.SetActiveRecursively(true);
             }
@@ -543,27 +473,19 @@ public class EnemyScript : MonoBehaviour
         }
         if (leavingScene)
         {
-            vector2 = leavingObject.transform.position - base.transform.position;
+            toTarget = leavingObject.transform.position - transform.position;
             // Within one unit of the exit object the ship and its bar are removed.
-            if (!(vector2.magnitude > 1))
+            if (!(toTarget.magnitude > 1))
             {
                 if (hitPoint)
                     Destroy(hitPoint);
                 Destroy(gameObject);
                 return;
             }
-            vector2.Normalize();
+            toTarget.Normalize();
             v = 10f;
-            base.transform.position = base.transform.position + (vector2 * v * Time.deltaTime);
-            localScale4 = base.transform.localScale;
-            localScale4.x = base.transform.localScale.x * (1f - (Time.deltaTime * 0.5f));
-            base.transform.localScale = localScale4;
-            localScale5 = base.transform.localScale;
-            localScale5.y = base.transform.localScale.y * (1f - (Time.deltaTime * 0.5f));
-            base.transform.localScale = localScale5;
-            localScale6 = base.transform.localScale;
-            localScale6.z = base.transform.localScale.z * (1f - (Time.deltaTime * 0.5f));
-            base.transform.localScale = localScale6;
+            transform.position = transform.position + (toTarget * v * Time.deltaTime);
+            transform.localScale = transform.localScale * (1f - Time.deltaTime * 0.5f);
             return;
         }
         if (gameState.gamePaused)
@@ -571,9 +493,9 @@ public class EnemyScript : MonoBehaviour
         if (rotating)
         {
             // The turn takes 2 / rotationSlerp seconds; with the default of 2 that is one second.
-            var num2 = (rotationSlerp / 2f) * (Time.time - flyStart);
-            base.transform.rotation = Quaternion.Slerp(startHeading, targetHeading, num2);
-            if (!(num2 < 1f))
+            var progress = (rotationSlerp / 2f) * (Time.time - flyStart);
+            transform.rotation = Quaternion.Slerp(startHeading, targetHeading, progress);
+            if (!(progress < 1f))
             {
                 rotating = false;
                 arrivalCallback(startMapX, startMapY, destMapX, destMapY, gameObject);
@@ -586,42 +508,42 @@ public class EnemyScript : MonoBehaviour
             {
                 if (!lookAtWeaponTarget || currentWeaponTarget == null)
                     if (!ownRotationAlgorithm)
-                        base.transform.rotation = Quaternion.Slerp(startHeading, targetHeading, rotationSlerp * (Time.time - flyStart));
-                vector2 = target - base.transform.position;
+                        transform.rotation = Quaternion.Slerp(startHeading, targetHeading, rotationSlerp * (Time.time - flyStart));
+                toTarget = target - transform.position;
                 if (!(v >= maxV))
                     v += a * Time.deltaTime;
                 if (jumping)
                     v = 10f * maxV;
                 // Arrival within 0.1 snaps to the target so that no residual offset builds up from
                 // field to field.
-                if (!(vector2.magnitude > 0.1f))
+                if (!(toTarget.magnitude > 0.1f))
                 {
                     flying = false;
                     jumping = false;
                     if (linearDriveEffect)
                         linearDriveEffect.SetActiveRecursively(false);
-                    base.transform.position = target;
+                    transform.position = target;
                     arrivalCallback(startMapX, startMapY, destMapX, destMapY, gameObject);
                     return;
                 }
-                var step = vector2;
+                var step = toTarget;
                 step.Normalize();
-                base.transform.position = base.transform.position + (step * v * Time.deltaTime);
+                transform.position = transform.position + (step * v * Time.deltaTime);
                 // If the step did not bring the unit closer, it overshot; it snaps back to the
                 // target rather than oscillating.
-                if (!((target - base.transform.position).magnitude < vector2.magnitude))
+                if (!((target - transform.position).magnitude < toTarget.magnitude))
                 {
                     flying = false;
                     jumping = false;
                     if (linearDriveEffect)
                         linearDriveEffect.SetActiveRecursively(false);
-                    base.transform.position = target;
+                    transform.position = target;
                     arrivalCallback(startMapX, startMapY, destMapX, destMapY, gameObject);
                     return;
                 }
             }
             if (lookAtWeaponTarget && currentWeaponTarget)
-                base.transform.LookAt(currentWeaponTarget.transform);
+                transform.LookAt(currentWeaponTarget.transform);
             // waitUntil of -1 means no wait is pending.
             if (!(waitUntil <= -1) && !(waitUntil >= Time.time))
             {
@@ -636,10 +558,10 @@ public class EnemyScript : MonoBehaviour
     }
     public virtual void checkThisEnemy(GameObject enemy)
     {
-        var flag = false;
+        var aggressorsOnly = false;
         // A unit still waiting for attack only aims at aggressor ships.
         if (waitForAttack && !hasBeenAttacked)
-            flag = true;
+            aggressorsOnly = true;
         WeaponPointScript weaponPointScript = default;
         for (int n = 0; n < weaponPoints.Length; n += 1)
         {
@@ -647,7 +569,7 @@ public class EnemyScript : MonoBehaviour
             if (weaponPointScript)
             {
                 ShipScript shipScript = default;
-                if (flag)
+                if (aggressorsOnly)
                 {
                     shipScript = (ShipScript)enemy.GetComponent(typeof(ShipScript));
                     if (shipScript && shipScript.isAggressor)

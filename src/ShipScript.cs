@@ -485,32 +485,18 @@ public class ShipScript : MonoBehaviour
         this.displayHP = false;
         if (this.hitPointFor && this.hitPointBack)
         {
-            float pixelInsetHPWidth;
             Rect pixelInset;
-            float pixelInsetHPHeight;
-            Rect pixelInset2;
-            float pixelInsetHPHeight2;
-            Rect pixelInset3;
-            float pixelInsetHPWidth2;
-            Rect pixelInset4;
-            float pixelInsetHPWidth3;
-            Rect pixelInset5;
             if (this.hitPoint)
             {
                 // Bars grow as zoomLevel drops, for example zoomLevel 1 gives a 40 px by 4 px bar
                 // at multiplier 1.
-                pixelInsetHPWidth = 20 * (3 - this.gameState.zoomLevel) * this.hitPointMultiplier;
                 pixelInset = this.hitPointBack.pixelInset;
-                pixelInset.width = pixelInsetHPWidth;
+                pixelInset.width = 20 * (3 - this.gameState.zoomLevel) * this.hitPointMultiplier;
+                pixelInset.height = 2 * (3 - this.gameState.zoomLevel) * this.hitPointMultiplier;
                 this.hitPointBack.pixelInset = pixelInset;
-                pixelInsetHPHeight = 2 * (3 - this.gameState.zoomLevel) * this.hitPointMultiplier;
-                pixelInset2 = this.hitPointBack.pixelInset;
-                pixelInset2.height = pixelInsetHPHeight;
-                this.hitPointBack.pixelInset = pixelInset2;
-                pixelInsetHPHeight2 = 2 * (3 - this.gameState.zoomLevel) * this.hitPointMultiplier;
-                pixelInset3 = this.hitPointFor.pixelInset;
-                pixelInset3.height = pixelInsetHPHeight2;
-                this.hitPointFor.pixelInset = pixelInset3;
+                pixelInset = this.hitPointFor.pixelInset;
+                pixelInset.height = 2 * (3 - this.gameState.zoomLevel) * this.hitPointMultiplier;
+                this.hitPointFor.pixelInset = pixelInset;
             }
 
             // Shows the shield while it holds and the hull only once it is gone. The bar appears
@@ -521,10 +507,9 @@ public class ShipScript : MonoBehaviour
                 this.hitPointBack.color = new Color(0, 0.03137255f, 0.43137255f, 1);
                 // The foreground width is the background width times the fill ratio, so 500 of
                 // 1000 points gives half width.
-                pixelInsetHPWidth2 = this.hitPointBack.pixelInset.width * (this.shieldPoints / this.shieldMaxPoints[this.shieldLevel - 1]);
-                pixelInset4 = this.hitPointFor.pixelInset;
-                pixelInset4.width = pixelInsetHPWidth2;
-                this.hitPointFor.pixelInset = pixelInset4;
+                pixelInset = this.hitPointFor.pixelInset;
+                pixelInset.width = this.hitPointBack.pixelInset.width * (this.shieldPoints / this.shieldMaxPoints[this.shieldLevel - 1]);
+                this.hitPointFor.pixelInset = pixelInset;
                 if (!(this.shieldPoints / this.shieldMaxPoints[this.shieldLevel - 1] >= 1f))
                 {
                     this.displayHP = true;
@@ -534,10 +519,9 @@ public class ShipScript : MonoBehaviour
             {
                 this.hitPointFor.color = new Color(0, 0.32156864f, 0.039215688f, 1);
                 this.hitPointBack.color = new Color(0.24705882f, 0, 0.007843138f, 1);
-                pixelInsetHPWidth3 = this.hitPointBack.pixelInset.width * (this.hullPoints / this.hullMaxPoints);
-                pixelInset5 = this.hitPointFor.pixelInset;
-                pixelInset5.width = pixelInsetHPWidth3;
-                this.hitPointFor.pixelInset = pixelInset5;
+                pixelInset = this.hitPointFor.pixelInset;
+                pixelInset.width = this.hitPointBack.pixelInset.width * (this.hullPoints / this.hullMaxPoints);
+                this.hitPointFor.pixelInset = pixelInset;
                 if (!(this.hullPoints / this.hullMaxPoints >= 1f))
                 {
                     this.displayHP = true;
@@ -558,22 +542,9 @@ public class ShipScript : MonoBehaviour
     /// </summary>
     public virtual void Update()
     {
-        Vector3 screenPos;
-        float value_x;
-        Vector3 position;
-        float value_y;
-        Vector3 position2;
-        float value_y2;
-        Vector3 position3;
-        Quaternion rotation;
-        Vector3 eulerAngles;
-        float value_z;
-        Quaternion rotation2;
-        Vector3 eulerAngles2;
-        float value_z2;
         if (this.hitPoint && this.displayHP)
         {
-            screenPos = Camera.main.WorldToScreenPoint(this.transform.position);
+            var screenPos = Camera.main.WorldToScreenPoint(this.transform.position);
             // The bar is drawn only while the ship projects inside the screen.
             if (!(screenPos.x <= 0) && !(screenPos.x >= Screen.width) && !(screenPos.y <= 0) && !(screenPos.y >= Screen.height))
             {
@@ -585,19 +556,13 @@ public class ShipScript : MonoBehaviour
 
                 // The bar's GUITexture position uses viewport units from 0 to 1, so the pixel
                 // values are divided by the screen size.
-                value_x = screenPos.x / Screen.width;
-                position = this.hitPoint.transform.position;
-                position.x = value_x;
+                var position = this.hitPoint.transform.position;
+                position.x = screenPos.x / Screen.width;
+                position.y = screenPos.y / Screen.height;
                 this.hitPoint.transform.position = position;
-                value_y = screenPos.y / Screen.height;
-                position2 = this.hitPoint.transform.position;
-                position2.y = value_y;
-                this.hitPoint.transform.position = position2;
                 // Lifts the bar above the ship by hpOffset pixels converted to viewport units.
-                value_y2 = this.hitPoint.transform.position.y + hpOffset / Screen.height;
-                position3 = this.hitPoint.transform.position;
-                position3.y = value_y2;
-                this.hitPoint.transform.position = position3;
+                position.y = this.hitPoint.transform.position.y + hpOffset / Screen.height;
+                this.hitPoint.transform.position = position;
                 if (!this.hitPoint.active)
                 {
                     this.hitPoint.SetActiveRecursively(true);
@@ -622,21 +587,19 @@ public class ShipScript : MonoBehaviour
                 // back to 0 at the end.
                 if (!(this.headingStartTime >= 0.5f))
                 {
-                    value_z = this.banking * (this.headingStartTime * 2f);
-                    rotation = this.transform.localRotation;
-                    eulerAngles = rotation.eulerAngles;
-                    eulerAngles.z = value_z;
+                    var rotation = this.transform.localRotation;
+                    var eulerAngles = rotation.eulerAngles;
+                    eulerAngles.z = this.banking * (this.headingStartTime * 2f);
                     rotation.eulerAngles = eulerAngles;
                     this.transform.localRotation = rotation;
                 }
                 else
                 {
-                    value_z2 = this.banking * (1f - (this.headingStartTime - 0.5f) * 2f);
-                    rotation2 = this.transform.localRotation;
-                    eulerAngles2 = rotation2.eulerAngles;
-                    eulerAngles2.z = value_z2;
-                    rotation2.eulerAngles = eulerAngles2;
-                    this.transform.localRotation = rotation2;
+                    var rotation = this.transform.localRotation;
+                    var eulerAngles = rotation.eulerAngles;
+                    eulerAngles.z = this.banking * (1f - (this.headingStartTime - 0.5f) * 2f);
+                    rotation.eulerAngles = eulerAngles;
+                    this.transform.localRotation = rotation;
                 }
             }
 
