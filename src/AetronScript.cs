@@ -14,11 +14,7 @@ public class AetronScript : MonoBehaviour
 	/// </summary>
 	public virtual void Update()
 	{
-		((Component)this).transform.Rotate(UnityEngine.Random.value * this.rotatespeed * Time.deltaTime, UnityEngine.Random.value * this.rotatespeed * Time.deltaTime, 0f);
-	}
-
-	public virtual void Main()
-	{
+		transform.Rotate(UnityEngine.Random.value * this.rotatespeed * Time.deltaTime, UnityEngine.Random.value * this.rotatespeed * Time.deltaTime, 0f);
 	}
 
 	private float rotatespeed;

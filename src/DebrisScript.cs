@@ -19,9 +19,9 @@ public class DebrisScript : MonoBehaviour
 	{
 		// Requires kampf1Script on the main camera; a missing GameState only disables the pause
 		// check.
-		this.gameState = (GameState)((Component)Camera.mainCamera).GetComponent(typeof(GameState));
-		this.originalPos = ((Component)this).transform.position;
-		this.initialSize = ((Component)this).transform.localScale;
+		this.gameState = (GameState)Camera.mainCamera.GetComponent(typeof(GameState));
+		this.originalPos = transform.position;
+		this.initialSize = transform.localScale;
 	}
 
 	public virtual void traktor(GameObject sourceIn)
@@ -38,22 +38,22 @@ public class DebrisScript : MonoBehaviour
 			return;
 		}
 		this.unitDestroyed = true;
-		if ((UnityEngine.Object)this.explosion)
+		if (this.explosion)
 		{
-			GameObject explosionObject = (GameObject)UnityEngine.Object.Instantiate(this.explosion, ((Component)this).transform.position, Quaternion.Euler(0f, 0f, 0f));
+			GameObject explosionObject = (GameObject)UnityEngine.Object.Instantiate(this.explosion, transform.position, Quaternion.Euler(0f, 0f, 0f));
 			AudioSource audioSource = (AudioSource)explosionObject.GetComponent(typeof(AudioSource));
-			if ((UnityEngine.Object)audioSource)
+			if (audioSource)
 			{
 				audioSource.volume = PlayerPrefs.GetFloat("soundVolume", 0.8f);
 			}
 		}
-		kampf1Script battleScript = (kampf1Script)((Component)Camera.mainCamera).GetComponent(typeof(kampf1Script));
-		battleScript.debrisDestroyed(((Component)this).gameObject);
+		kampf1Script battleScript = (kampf1Script)Camera.mainCamera.GetComponent(typeof(kampf1Script));
+		battleScript.debrisDestroyed(gameObject);
 	}
 
 	public virtual void Update()
 	{
-		if ((UnityEngine.Object)this.gameState && this.gameState.gamePaused)
+		if (this.gameState && this.gameState.gamePaused)
 		{
 			return;
 		}
@@ -61,8 +61,8 @@ public class DebrisScript : MonoBehaviour
 		// seconds, then shrinks and snaps to initialSize.
 		if (this.growing)
 		{
-			((Component)this).transform.localScale = ((Component)this).transform.localScale * (1f + 2f * Time.deltaTime);
-			if (((Component)this).transform.localScale.x / this.initialSize.x > 1.8f)
+			transform.localScale = transform.localScale * (1f + 2f * Time.deltaTime);
+			if (transform.localScale.x / this.initialSize.x > 1.8f)
 			{
 				this.shrinking = true;
 				this.growing = false;
@@ -70,10 +70,10 @@ public class DebrisScript : MonoBehaviour
 		}
 		if (this.shrinking)
 		{
-			((Component)this).transform.localScale = ((Component)this).transform.localScale / (1f + 2f * Time.deltaTime);
-			if (((Component)this).transform.localScale.x / this.initialSize.x <= 1f)
+			transform.localScale = transform.localScale / (1f + 2f * Time.deltaTime);
+			if (transform.localScale.x / this.initialSize.x <= 1f)
 			{
-				((Component)this).transform.localScale = this.initialSize;
+				transform.localScale = this.initialSize;
 				this.shrinking = false;
 			}
 		}
@@ -92,23 +92,23 @@ public class DebrisScript : MonoBehaviour
 		else if (!this.source)
 		{
 			// If the beam source is gone mid-beam, the debris counts as recovered at once.
-			kampf1Script battleScript = (kampf1Script)((Component)Camera.mainCamera).GetComponent(typeof(kampf1Script));
-			battleScript.debrisRecovered(((Component)this).gameObject, this.originalPos, this.moneyWorth);
+			kampf1Script battleScript = (kampf1Script)Camera.mainCamera.GetComponent(typeof(kampf1Script));
+			battleScript.debrisRecovered(gameObject, this.originalPos, this.moneyWorth);
 		}
 		else
 		{
-			Vector3 direction = this.source.transform.position - ((Component)this).transform.position;
+			Vector3 direction = this.source.transform.position - transform.position;
 			// Within one unit of the source the debris is recovered; otherwise it moves toward the
 			// source at v units per second.
 			if (direction.magnitude <= 1f)
 			{
-				kampf1Script battleScript = (kampf1Script)((Component)Camera.mainCamera).GetComponent(typeof(kampf1Script));
-				battleScript.debrisRecovered(((Component)this).gameObject, this.originalPos, this.moneyWorth);
+				kampf1Script battleScript = (kampf1Script)Camera.mainCamera.GetComponent(typeof(kampf1Script));
+				battleScript.debrisRecovered(gameObject, this.originalPos, this.moneyWorth);
 			}
 			else
 			{
 				direction.Normalize();
-				((Component)this).transform.position = ((Component)this).transform.position + direction * this.v * Time.deltaTime;
+				transform.position = transform.position + direction * this.v * Time.deltaTime;
 			}
 		}
 	}
@@ -121,7 +121,7 @@ public class DebrisScript : MonoBehaviour
 		{
 			return;
 		}
-		this.hullPoints = (int)((float)this.hullPoints - damageHull);
+		this.hullPoints = (int)(this.hullPoints - damageHull);
 		if (this.hullPoints < 0)
 		{
 			this.destroyThis();
@@ -134,14 +134,10 @@ public class DebrisScript : MonoBehaviour
 		// shrinking.
 		if (!this.growing)
 		{
-			((Component)this).transform.localScale = this.initialSize;
+			transform.localScale = this.initialSize;
 			this.growing = true;
 			this.shrinking = false;
 		}
-	}
-
-	public virtual void Main()
-	{
 	}
 
 	public int hullPoints;

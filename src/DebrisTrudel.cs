@@ -12,27 +12,23 @@ public class DebrisTrudel : MonoBehaviour
 	public virtual void Awake()
 	{
 		// Without a main camera there is no GameState, so pausing does not stop the spin.
-		if ((UnityEngine.Object)Camera.mainCamera)
+		if (Camera.mainCamera)
 		{
-			this.gameState = (GameState)((Component)Camera.mainCamera).GetComponent(typeof(GameState));
+			this.gameState = (GameState)Camera.mainCamera.GetComponent(typeof(GameState));
 		}
 		// Integer Random.Range excludes its maximum, so Y spin is -10 to 9 degrees per second and
 		// tilt is -30 to 29.
 		this.speed = new Vector3(0f, (float)UnityEngine.Random.Range(-10, 10), 0f);
-		((Component)this).transform.Rotate((float)UnityEngine.Random.Range(-30, 30), 0f, (float)UnityEngine.Random.Range(-30, 30));
+		transform.Rotate((float)UnityEngine.Random.Range(-30, 30), 0f, (float)UnityEngine.Random.Range(-30, 30));
 	}
 
 	public virtual void Update()
 	{
-		if ((UnityEngine.Object)this.gameState && this.gameState.gamePaused)
+		if (this.gameState && this.gameState.gamePaused)
 		{
 			return;
 		}
-		((Component)this).transform.Rotate(this.speed.x * Time.deltaTime, this.speed.y * Time.deltaTime, this.speed.z * Time.deltaTime);
-	}
-
-	public virtual void Main()
-	{
+		transform.Rotate(this.speed.x * Time.deltaTime, this.speed.y * Time.deltaTime, this.speed.z * Time.deltaTime);
 	}
 
 	private Vector3 speed;

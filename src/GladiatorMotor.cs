@@ -1,8 +1,5 @@
 using System;
-
-using UnityScript.Lang;
 using UnityEngine;
-using Boo.Lang;
 
 /// <summary>
 /// Drives a ShipScript ship toward its target with acceleration and braking scaled by engineLevel.
@@ -45,16 +42,16 @@ public class GladiatorMotor : MonoBehaviour
             StopThrust();
         else if (shipScript.flying)
         {
-            var vector = shipScript.target - transform.position;
+            var toTarget = shipScript.target - transform.position;
             if (!(gameState.framerate >= gameState.minFramerate))
                 StopThrust();
             else
                 StartThrust();
             // Braking distance v squared over 2a; e.g. v 3, a 0.8, engineLevel 1 gives about 5.6.
-            var num = v * v / (2f * a * shipScript.engineLevel);
+            var brakingDistance = v * v / (2f * a * shipScript.engineLevel);
             // Brakes only on the last leg, so the ship does not slow down at intermediate
             // waypoints.
-            if (!(vector.magnitude > num) && shipScript.target == shipScript.finalTarget)
+            if (!(toTarget.magnitude > brakingDistance) && shipScript.target == shipScript.finalTarget)
             {
                 v -= a * Time.deltaTime * shipScript.engineLevel;
                 if (!(v >= 0))
@@ -73,17 +70,17 @@ public class GladiatorMotor : MonoBehaviour
                 if (!(v <= maxV / shipScript.slowDownValue))
                     v = maxV / shipScript.slowDownValue;
             }
-            if (!(vector.magnitude > 0.1f))
+            if (!(toTarget.magnitude > 0.1f))
             {
                 if (shipScript.target == shipScript.finalTarget)
                     StopThrust();
                 shipScript.destinationReached(false);
                 return;
             }
-            var position = vector;
-            position.Normalize();
-            transform.position = transform.position + (position * v * Time.deltaTime);
-            if (!((shipScript.target - transform.position).magnitude < vector.magnitude))
+            var direction = toTarget;
+            direction.Normalize();
+            transform.position = transform.position + (direction * v * Time.deltaTime);
+            if (!((shipScript.target - transform.position).magnitude < toTarget.magnitude))
             {
                 if (shipScript.target == shipScript.finalTarget)
                     StopThrust();

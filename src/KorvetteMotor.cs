@@ -22,7 +22,7 @@ public class KorvetteMotor : MonoBehaviour
     /// Turns off all six engine flame objects; safe to call every frame because it only changes
     /// active ones.
     /// </summary>
-    new public virtual void StopThrust()
+    public virtual void StopThrust()
     {
         if (Triebwerk1.active)
             Triebwerk1.SetActiveRecursively(false);
@@ -38,7 +38,7 @@ public class KorvetteMotor : MonoBehaviour
             Triebwerk6.SetActiveRecursively(false);
     }
 
-    new public virtual void StartThrust()
+    public virtual void StartThrust()
     {
         // Flames stay off while the framerate is below the minimum, even when Update asks for
         // thrust.
@@ -59,7 +59,7 @@ public class KorvetteMotor : MonoBehaviour
             Triebwerk6.SetActiveRecursively(true);
     }
 
-    new public virtual void Awake()
+    public virtual void Awake()
     {
         shipScript = (ShipScript)GetComponent(typeof(ShipScript));
         // Flames start hidden; gameState is fetched after this call, and StopThrust does not use
@@ -68,7 +68,7 @@ public class KorvetteMotor : MonoBehaviour
         gameState = (GameState)Camera.mainCamera.GetComponent(typeof(GameState));
     }
 
-    new public virtual void Update()
+    public virtual void Update()
     {
         if (gameState.gamePaused)
         {
@@ -135,6 +135,4 @@ public class KorvetteMotor : MonoBehaviour
             }
         }
     }
-
-    public static void Main() { }
 }

@@ -17,7 +17,7 @@ public class LagerhalleScript : MonoBehaviour
     private int botsBlinkCounter = 10;
     private float botsBlinkTimer;
 
-    new public virtual void towerBlown()
+    public virtual void towerBlown()
     {
         blownTowers++;
         // Roof and door open only from the second destroyed tower on; null roof or door is
@@ -28,12 +28,12 @@ public class LagerhalleScript : MonoBehaviour
             openDoor = true;
     }
 
-    new public virtual void trigger()
+    public virtual void trigger()
     {
         botsAway = true;
     }
 
-    new public virtual void activateBot()
+    public virtual void activateBot()
     {
         // No robot is released while the blink sequence runs.
         if (botsAway)
@@ -53,7 +53,7 @@ public class LagerhalleScript : MonoBehaviour
         }
     }
 
-    new public virtual void Update()
+    public virtual void Update()
     {
         int i;
         if (openDoor)
@@ -84,6 +84,4 @@ public class LagerhalleScript : MonoBehaviour
             }
         }
     }
-
-    public static void Main() { }
 }

@@ -18,7 +18,7 @@ public class LightningJetMotorScript : MonoBehaviour
     /// <summary>
     /// Hides every flame of all three levels; only active objects are touched.
     /// </summary>
-    new public virtual void StopThrust()
+    public virtual void StopThrust()
     {
         int i;
         for (i = 0; i < TriebwerkLevel1.Length; i++)
@@ -38,7 +38,7 @@ public class LightningJetMotorScript : MonoBehaviour
     /// Shows only the flame set of the current engine level and hides the others; any level other
     /// than 1 or 2 uses the level 3 set. Nothing is shown while framerate is below the minimum.
     /// </summary>
-    new public virtual void StartThrust()
+    public virtual void StartThrust()
     {
         if (gameState.framerate < gameState.minFramerate)
             return;
@@ -88,14 +88,14 @@ public class LightningJetMotorScript : MonoBehaviour
         }
     }
 
-    new public virtual void Awake()
+    public virtual void Awake()
     {
         shipScript = (ShipScript)GetComponent(typeof(ShipScript));
         StopThrust();
         gameState = (GameState)Camera.mainCamera.GetComponent(typeof(GameState));
     }
 
-    new public virtual void Update()
+    public virtual void Update()
     {
         if (gameState.gamePaused)
         {
@@ -165,6 +165,4 @@ public class LightningJetMotorScript : MonoBehaviour
             }
         }
     }
-
-    public static void Main() { }
 }

@@ -15,28 +15,28 @@ public class PosbiMarkerScript : MonoBehaviour
 
 	public virtual void Awake()
 	{
-		lineRenderer = (LineRenderer)((Component)this).GetComponent(typeof(LineRenderer));
-		lineRenderer.SetPosition(0, ((Component)this).transform.position);
+		lineRenderer = (LineRenderer)GetComponent(typeof(LineRenderer));
+		lineRenderer.SetPosition(0, transform.position);
 		lineRenderer.SetPosition(1, source.transform.position);
 	}
 
 	public virtual void Update()
 	{
 		blinkTime += Time.deltaTime;
-		if (!(blinkTime <= (float)0.3))
+		if (!(blinkTime <= 0.3f))
 		{
-			blinkTime = (float)0;
-			if (((Renderer)lineRenderer).enabled)
+			blinkTime = 0f;
+			if (lineRenderer.enabled)
 			{
-				((Renderer)lineRenderer).enabled = false;
+				lineRenderer.enabled = false;
 			}
 			else
 			{
-				((Renderer)lineRenderer).enabled = true;
+				lineRenderer.enabled = true;
 			}
 		}
 		// Only the near end follows this object, raised 5 units. The source end stays where it was
 		// set in Awake.
-		lineRenderer.SetPosition(0, ((Component)this).transform.position + new Vector3((float)0, (float)5, (float)0));
+		lineRenderer.SetPosition(0, transform.position + new Vector3(0f, 5f, 0f));
 	}
 }

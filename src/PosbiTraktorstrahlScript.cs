@@ -1,6 +1,5 @@
 using System;
 using UnityEngine;
-using UnityScript.Lang;
 
 /// <summary>
 /// Scrolling beam from source to target. After a win, it retracts and pulls all enemies into the
@@ -23,7 +22,7 @@ public class PosbiTraktorstrahlScript : MonoBehaviour
 
 	private float totalDeltaTime;
 
-	private float finalTime = (float)2;
+	private float finalTime = 2f;
 
 	private float winDelay;
 
@@ -33,36 +32,36 @@ public class PosbiTraktorstrahlScript : MonoBehaviour
 
 	public virtual void Awake()
 	{
-		lineRenderer = (LineRenderer)((Component)this).GetComponent(typeof(LineRenderer));
+		lineRenderer = (LineRenderer)GetComponent(typeof(LineRenderer));
 		lineRenderer.SetPosition(0, attackSource.transform.position);
 		lineRenderer.SetPosition(1, attackTarget.transform.position);
-		((Renderer)lineRenderer).enabled = true;
+		lineRenderer.enabled = true;
 		gameState = (GameState)Camera.mainCamera.GetComponent(typeof(GameState));
 	}
 
 	public virtual void Update()
 	{
-		if ((UnityEngine.Object)attackSource && (UnityEngine.Object)attackTarget)
+		if (attackSource && attackTarget)
 		{
 			offset -= Time.deltaTime;
 			// The texture offset scrolls back to 0 after -20, so the float never grows without
 			// bound.
 			if (!(offset >= -20))
 			{
-				offset = (float)0;
+				offset = 0f;
 			}
-			((Component)this).renderer.material.SetTextureOffset("_MainTex", new Vector2(offset, (float)0));
+			renderer.material.SetTextureOffset("_MainTex", new Vector2(offset, 0f));
 			if (gameState.winning)
 			{
 				winDelay += Time.deltaTime;
 				// The beam starts retracting only 5 s after winning begins.
-				if (!(winDelay <= (float)5))
+				if (!(winDelay <= 5f))
 				{
 					deltaBeam += Time.deltaTime;
 					totalDeltaTime += Time.deltaTime;
-					if (!(deltaBeam <= (float)1))
+					if (!(deltaBeam <= 1f))
 					{
-						deltaBeam = (float)1;
+						deltaBeam = 1f;
 					}
 					// deltaBeam is clamped to 1, so the beam end travels from the target to the
 					// source in 1 s.
@@ -74,7 +73,7 @@ public class PosbiTraktorstrahlScript : MonoBehaviour
 						// Each enemy moves a fraction of the way per frame, at most a tenth. After
 						// finalTime of 2 s, the enemies, posbiMain and the vanish effect are
 						// switched.
-						enemies[i].transform.position = Vector3.Lerp(enemies[i].transform.position, attackSource.transform.position, deltaBeam / (float)10);
+						enemies[i].transform.position = Vector3.Lerp(enemies[i].transform.position, attackSource.transform.position, deltaBeam / 10f);
 						if (!(totalDeltaTime <= finalTime))
 						{
 							if (enemies[i].active)

@@ -19,7 +19,7 @@ public class PosbiTransformkanoneScript : MonoBehaviour
 
 	public virtual void Start()
 	{
-		((Component)this).renderer.material = new Material(material);
+		renderer.material = new Material(material);
 	}
 
 	public virtual void Update()
@@ -27,14 +27,14 @@ public class PosbiTransformkanoneScript : MonoBehaviour
 		textureTimer += Time.deltaTime;
 		if (!(textureTimer <= textureTime))
 		{
-			textureTimer = (float)0;
+			textureTimer = 0f;
 			textureIndex++;
 			// Wraps back to the first texture. An empty textures array would throw on indexing.
 			if (textureIndex >= textures.Length)
 			{
 				textureIndex = 0;
 			}
-			((Component)this).renderer.material.mainTexture = textures[textureIndex];
+			renderer.material.mainTexture = textures[textureIndex];
 		}
 	}
 }

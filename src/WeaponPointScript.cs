@@ -453,8 +453,8 @@ public class WeaponPointScript : MonoBehaviour
 
         for (int i = 0; i < alternateFirePoints.Length; i++)
         {
-            Light z = (Light)alternateFirePoints[i].GetComponent(typeof(Light));
-            z.enabled = false;
+            Light firePointLight = (Light)alternateFirePoints[i].GetComponent(typeof(Light));
+            firePointLight.enabled = false;
         }
 
         // When both scripts are present on the master object, the EnemyScript type wins because it
@@ -474,7 +474,7 @@ public class WeaponPointScript : MonoBehaviour
             maxAngle = 360;
     }
 
-    public virtual void setLookAtEnenmy(GameObject target)
+    public virtual void setLookAtEnemy(GameObject target)
     {
         rotateToEnemy = target;
     }
@@ -744,8 +744,8 @@ public class WeaponPointScript : MonoBehaviour
             // stays invisible on attack.
             if (enemyScript && enemyScript.isInvisible && !enemyScript.stayInvisibleOnAttack)
             {
-                ShipScript w = (ShipScript)currentClosestEnemy.GetComponent(typeof(ShipScript));
-                if(w && w.laurinDetector)
+                ShipScript targetShip = (ShipScript)currentClosestEnemy.GetComponent(typeof(ShipScript));
+                if(targetShip && targetShip.laurinDetector)
                     enemyScript.setInvisible(false);
             }
         }

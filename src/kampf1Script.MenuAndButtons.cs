@@ -870,8 +870,4 @@ public partial class kampf1Script : MonoBehaviour
             }
         }
     }
-
-    public virtual void Main()
-    {
-    }
 }
