@@ -606,6 +606,4 @@ public class MainMenuScript : MonoBehaviour {
 		}
 	}
 
-
-	public virtual void Main() {	}
 }

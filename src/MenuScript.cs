@@ -1,6 +1,5 @@
 using System;
 using UnityEngine;
-using UnityScript.Lang;
 
 /// <summary>
 /// Chapter selection screen. Chapter N sits at camera x = (N - 1) * 40, and the Next and Prev
@@ -23,7 +22,7 @@ public class MenuScript : MonoBehaviour
 
 	public Texture levelPrev;
 
-	public float levelButtonScale = (float)1;
+	public float levelButtonScale = 1f;
 
 	public Texture lockTexture;
 
@@ -39,7 +38,7 @@ public class MenuScript : MonoBehaviour
 
 	private bool cameraMovingNext;
 
-	private float moveSpeed = (float)60;
+	private float moveSpeed = 60f;
 
 	private GameState gameState;
 
@@ -55,11 +54,11 @@ public class MenuScript : MonoBehaviour
 
 	public GameObject[] rotateTarget;
 
-	private float rotateDeltaY = (float)10;
+	private float rotateDeltaY = 10f;
 
-	private float maxY = (float)60;
+	private float maxY = 60f;
 
-	private float minY = -(float)60;
+	private float minY = -60f;
 
 	public GUISkin menuSkin;
 
@@ -81,15 +80,15 @@ public class MenuScript : MonoBehaviour
 		gameState = (GameState)Camera.mainCamera.GetComponent(typeof(GameState));
 		// Puts the camera straight on the saved chapter. For example, chapter 3 gives x = 80.
 		int positionX = (level - 1) * 40;
-		Vector3 position = ((Component)this).transform.position;
+		Vector3 position = transform.position;
 		position.x = positionX;
-		((Component)this).transform.position = position;
+		transform.position = position;
 		int i;
 		// Reactivates the rotating models. Null slots are skipped here, but Update indexes every
 		// slot with no null check, so no slot may be null.
 		for (i = 0; i < rotateTarget.Length; i++)
 		{
-			if ((UnityEngine.Object)rotateTarget[i])
+			if (rotateTarget[i])
 			{
 				rotateTarget[i].SetActiveRecursively(true);
 			}
@@ -97,8 +96,8 @@ public class MenuScript : MonoBehaviour
 		ts = (translateScript)Camera.mainCamera.GetComponent(typeof(translateScript));
 		mainMenu = (MainMenuScript)Camera.mainCamera.GetComponent(typeof(MainMenuScript));
 		((TextMesh)kapitelText.GetComponent(typeof(TextMesh))).text = ts.translate("#Kapitel" + level);
-		Time.timeScale = (float)1;
-		if ((UnityEngine.Object)testing)
+		Time.timeScale = 1f;
+		if (testing)
 		{
 			testing.active = false;
 		}
@@ -112,7 +111,7 @@ public class MenuScript : MonoBehaviour
 		if (PlayerPrefs.GetInt("testing", 0) == 1)
 		{
 			allLevelAvailable = true;
-			if ((UnityEngine.Object)testing)
+			if (testing)
 			{
 				testing.active = true;
 			}
@@ -134,16 +133,16 @@ public class MenuScript : MonoBehaviour
 		Vector3 position;
 		if (cameraMovingNext)
 		{
-			position = ((Component)this).transform.position;
-			position.x = ((Component)this).transform.position.x + Time.deltaTime * moveSpeed;
-			((Component)this).transform.position = position;
+			position = transform.position;
+			position.x = transform.position.x + Time.deltaTime * moveSpeed;
+			transform.position = position;
 			// Snaps to the target so a large frame step cannot overshoot. The chapter title is
 			// restored only once the camera stops.
-			if (((Component)this).transform.position.x >= cameraTargetX)
+			if (transform.position.x >= cameraTargetX)
 			{
-				position = ((Component)this).transform.position;
+				position = transform.position;
 				position.x = cameraTargetX;
-				((Component)this).transform.position = position;
+				transform.position = position;
 				cameraMovingNext = false;
 				((TextMesh)kapitelText.GetComponent(typeof(TextMesh))).text = ts.translate("#Kapitel" + level);
 			}
@@ -151,25 +150,25 @@ public class MenuScript : MonoBehaviour
 			// passes x = 340, it jumps to -20 and settles on 0, the chapter 1 position.
 			if (level == 1)
 			{
-				if (((Component)this).transform.position.x > 340f)
+				if (transform.position.x > 340f)
 				{
-					cameraTargetX = (float)0;
-					position = ((Component)this).transform.position;
-					position.x = (float)(-20);
-					((Component)this).transform.position = position;
+					cameraTargetX = 0f;
+					position = transform.position;
+					position.x = -20;
+					transform.position = position;
 				}
 			}
 		}
 		else if (cameraMovingPrev)
 		{
-			position = ((Component)this).transform.position;
-			position.x = ((Component)this).transform.position.x - Time.deltaTime * moveSpeed;
-			((Component)this).transform.position = position;
-			if (((Component)this).transform.position.x <= cameraTargetX)
+			position = transform.position;
+			position.x = transform.position.x - Time.deltaTime * moveSpeed;
+			transform.position = position;
+			if (transform.position.x <= cameraTargetX)
 			{
-				position = ((Component)this).transform.position;
+				position = transform.position;
 				position.x = cameraTargetX;
-				((Component)this).transform.position = position;
+				transform.position = position;
 				cameraMovingPrev = false;
 				((TextMesh)kapitelText.GetComponent(typeof(TextMesh))).text = ts.translate("#Kapitel" + level);
 			}
@@ -185,9 +184,9 @@ public class MenuScript : MonoBehaviour
 			}
 			// eulerAngles.y is reported in 0..360. Values below 180 stand for the positive swing,
 			// and values above 180 stand for the negative swing, so minY = -60 is tested as 300.
-			if (rotateDeltaY > (float)0)
+			if (rotateDeltaY > 0f)
 			{
-				if (rotateTarget[0].transform.eulerAngles.y < (float)180)
+				if (rotateTarget[0].transform.eulerAngles.y < 180f)
 				{
 					if (rotateTarget[0].transform.eulerAngles.y > maxY)
 					{
@@ -195,11 +194,11 @@ public class MenuScript : MonoBehaviour
 					}
 				}
 			}
-			if (rotateDeltaY < (float)0)
+			if (rotateDeltaY < 0f)
 			{
-				if (rotateTarget[0].transform.eulerAngles.y > (float)180)
+				if (rotateTarget[0].transform.eulerAngles.y > 180f)
 				{
-					if (rotateTarget[0].transform.eulerAngles.y < (float)360 + minY)
+					if (rotateTarget[0].transform.eulerAngles.y < 360f + minY)
 					{
 						reverse = true;
 					}
@@ -228,49 +227,49 @@ public class MenuScript : MonoBehaviour
 		int height = Screen.height;
 		// Uniform scale against a 1024x768 reference, using the smaller axis ratio so the layout
 		// fits. For example, 1280x720 gives min(1.25, 0.9375) = 0.9375.
-		float scale = (float)width / (float)1024;
-		float scaleY = (float)height / (float)768;
+		float scale = width / 1024f;
+		float scaleY = height / 768f;
 		if (!(scaleY >= scale))
 		{
 			scale = scaleY;
 		}
-		float margin = (float)10 * scale;
-		float buttonWidth = (float)emptyButton.width * scale * 0.5f;
-		float buttonHeight = (float)emptyButton.height * scale * 0.8f;
-		float buttonCount = (float)5;
+		float margin = 10f * scale;
+		float buttonWidth = emptyButton.width * scale * 0.5f;
+		float buttonHeight = emptyButton.height * scale * 0.8f;
+		float buttonCount = 5f;
 		// Sized for five button rows and six margins, although only one button is placed.
-		float menuHeight = buttonCount * buttonHeight + (buttonCount + (float)1) * margin;
-		float menuWidth = buttonWidth + (float)2 * margin;
-		float menuLeft = ((float)Screen.width - menuWidth) / (float)2;
-		float menuTop = ((float)Screen.height - menuHeight) / (float)2;
+		float menuHeight = buttonCount * buttonHeight + (buttonCount + 1f) * margin;
+		float menuWidth = buttonWidth + 2f * margin;
+		float menuLeft = (Screen.width - menuWidth) / 2f;
+		float menuTop = (Screen.height - menuHeight) / 2f;
 		GUI.skin = menuSkin;
 		GUI.skin.button.font = fs.getFontsButtonBig();
 		GUI.skin.label.font = fs.getFontsLabelBig();
-		float logoWidth = (float)logoTexture.width;
-		float logoHeight = (float)logoTexture.height;
+		float logoWidth = logoTexture.width;
+		float logoHeight = logoTexture.height;
 		// The logo fills half the screen width. The integer division drops the half pixel on odd
 		// widths.
 		float logoScale = (float)(Screen.width / 2) / logoWidth;
-		GUI.DrawTexture(new Rect(((float)Screen.width - logoWidth * logoScale) / (float)2, 0f, logoWidth * logoScale, logoHeight * logoScale), logoTexture, ScaleMode.ScaleToFit, true, 0f);
+		GUI.DrawTexture(new Rect((Screen.width - logoWidth * logoScale) / 2f, 0f, logoWidth * logoScale, logoHeight * logoScale), logoTexture, ScaleMode.ScaleToFit, true, 0f);
 		kapitelText.SetActiveRecursively(true);
 		GUI.skin.button.normal.background = null;
 		// After Start is pressed, only the loading label is shown, so no further clicks can start
 		// a second load.
 		if (levelLoading)
 		{
-			GUI.Label(new Rect((float)Screen.width - (float)200 * scale, (float)Screen.height - (float)30 * scale, 200f, 30f), ts.translate("#loading"));
+			GUI.Label(new Rect(Screen.width - 200f * scale, Screen.height - 30f * scale, 200f, 30f), ts.translate("#loading"));
 		}
 		else
 		{
 			// An invisible button is laid under the texture drawn right after it, which gives an
 			// image-only button. The same pattern is used for Next and Prev.
-			if (GUI.Button(new Rect((float)Screen.width - (float)menuButton.width * scale, 0f, (float)menuButton.width * scale, (float)menuButton.height * scale), string.Empty))
+			if (GUI.Button(new Rect(Screen.width - menuButton.width * scale, 0f, menuButton.width * scale, menuButton.height * scale), string.Empty))
 			{
 				mainMenu.playClick();
 				mainMenu.showMenuNow();
 				kapitelText.SetActiveRecursively(false);
 			}
-			GUI.DrawTexture(new Rect((float)Screen.width - (float)menuButton.width * scale, 0f, (float)menuButton.width * scale, (float)menuButton.height * scale), menuButton, ScaleMode.StretchToFill, true, 0f);
+			GUI.DrawTexture(new Rect(Screen.width - menuButton.width * scale, 0f, menuButton.width * scale, menuButton.height * scale), menuButton, ScaleMode.StretchToFill, true, 0f);
 			// Navigation and Start are hidden while the camera moves, so level and camera position
 			// cannot drift apart.
 			if (!cameraMovingPrev)
@@ -281,10 +280,10 @@ public class MenuScript : MonoBehaviour
 					float lockScale;
 					if (bHighScoreAvailable)
 					{
-						scoreWidth = (float)300 * scale;
-						float iconSize = (float)32 * scale;
-						float padding = (float)10 * scale;
-						float scoreHeight = (float)2 * padding + iconSize;
+						scoreWidth = 300f * scale;
+						float iconSize = 32f * scale;
+						float padding = 10f * scale;
+						float scoreHeight = 2f * padding + iconSize;
 						// Difficulty is 1-based. Values of 0 or below, and values beyond the
 						// texture array, draw no icon.
 						if (statistik.getHighScoreDifficulty() > 0)
@@ -296,16 +295,16 @@ public class MenuScript : MonoBehaviour
 						}
 						GUI.skin.label.font = fs.getFontsLabelSmall();
 						GUI.skin.label.alignment = TextAnchor.UpperLeft;
-						GUI.Label(new Rect((float)2 * padding + iconSize, padding, scoreWidth - (float)2 * padding + iconSize, iconSize + (float)2 * padding), statistik.getHighScorePlayer() + ": " + statistik.getHighScorePunkte().ToString());
-						GUI.Label(new Rect((float)2 * padding + iconSize, iconSize + padding, scoreWidth - (float)2 * padding + iconSize, iconSize + (float)2 * padding), statistik.getHighScoreTime());
+						GUI.Label(new Rect(2f * padding + iconSize, padding, scoreWidth - 2f * padding + iconSize, iconSize + 2f * padding), statistik.getHighScorePlayer() + ": " + statistik.getHighScorePunkte().ToString());
+						GUI.Label(new Rect(2f * padding + iconSize, iconSize + padding, scoreWidth - 2f * padding + iconSize, iconSize + 2f * padding), statistik.getHighScoreTime());
 						GUI.skin.label.font = fs.getFontsLabelBig();
 						GUI.skin.label.alignment = TextAnchor.MiddleCenter;
 					}
-					if (GUI.Button(new Rect((float)Screen.width - (float)levelNext.width * scale * 0.8f, (float)Screen.height - (float)levelNext.height * scale, (float)levelNext.width * scale, (float)levelNext.height * scale), string.Empty))
+					if (GUI.Button(new Rect(Screen.width - levelNext.width * scale * 0.8f, Screen.height - levelNext.height * scale, levelNext.width * scale, levelNext.height * scale), string.Empty))
 					{
 						mainMenu.playClick();
 						level++;
-						cameraTargetX = ((Component)this).transform.position.x + (float)40;
+						cameraTargetX = transform.position.x + 40f;
 						cameraMovingNext = true;
 						((TextMesh)kapitelText.GetComponent(typeof(TextMesh))).text = string.Empty;
 						// The wrap is applied after cameraTargetX is set, so the camera still
@@ -317,20 +316,20 @@ public class MenuScript : MonoBehaviour
 						}
 						bHighScoreAvailable = statistik.isHighScoreAvailable(level);
 					}
-					GUI.DrawTexture(new Rect((float)Screen.width - (float)levelNext.width * scale * 0.8f, (float)Screen.height - (float)levelNext.height * scale, (float)levelNext.width * scale, (float)levelNext.height * scale), levelNext, ScaleMode.StretchToFill, true, 0f);
+					GUI.DrawTexture(new Rect(Screen.width - levelNext.width * scale * 0.8f, Screen.height - levelNext.height * scale, levelNext.width * scale, levelNext.height * scale), levelNext, ScaleMode.StretchToFill, true, 0f);
 					// The Prev button is hidden on chapter 1, so level never drops below 1.
 					if (level > 1)
 					{
-						if (GUI.Button(new Rect(0f - (float)levelNext.width * scale * 0.2f, (float)Screen.height - (float)levelPrev.height * scale, (float)levelPrev.width * scale, (float)levelPrev.height * scale), string.Empty))
+						if (GUI.Button(new Rect(0f - levelNext.width * scale * 0.2f, Screen.height - levelPrev.height * scale, levelPrev.width * scale, levelPrev.height * scale), string.Empty))
 						{
 							mainMenu.playClick();
 							level--;
-							cameraTargetX = ((Component)this).transform.position.x - (float)40;
+							cameraTargetX = transform.position.x - 40f;
 							cameraMovingPrev = true;
 							((TextMesh)kapitelText.GetComponent(typeof(TextMesh))).text = string.Empty;
 							bHighScoreAvailable = statistik.isHighScoreAvailable(level);
 						}
-						GUI.DrawTexture(new Rect(0f - (float)levelNext.width * scale * 0.2f, (float)Screen.height - (float)levelPrev.height * scale, (float)levelPrev.width * scale, (float)levelPrev.height * scale), levelPrev, ScaleMode.StretchToFill, true, 0f);
+						GUI.DrawTexture(new Rect(0f - levelNext.width * scale * 0.2f, Screen.height - levelPrev.height * scale, levelPrev.width * scale, levelPrev.height * scale), levelPrev, ScaleMode.StretchToFill, true, 0f);
 					}
 					// This scale only affects the lock icon drawn below. The button sizes were
 					// already computed.
@@ -339,7 +338,7 @@ public class MenuScript : MonoBehaviour
 					// "levelavailable" holds the highest unlocked chapter, with a default of 1.
 					if (PlayerPrefs.GetInt("levelavailable", 1) >= level || allLevelAvailable)
 					{
-						if (GUI.Button(new Rect(((float)Screen.width - buttonWidth) / (float)2, (float)Screen.height - buttonHeight - margin, buttonWidth, buttonHeight), ts.translate("#start")))
+						if (GUI.Button(new Rect((Screen.width - buttonWidth) / 2f, Screen.height - buttonHeight - margin, buttonWidth, buttonHeight), ts.translate("#start")))
 						{
 							mainMenu.playClick();
 							// Saved before loading so that Awake reopens this chapter when the
@@ -382,9 +381,9 @@ public class MenuScript : MonoBehaviour
 					else
 					{
 						lockScale = 1.5f;
-						GUI.DrawTexture(new Rect(((float)Screen.width - buttonWidth) / (float)2, (float)Screen.height - buttonHeight - margin, buttonWidth, buttonHeight), emptyButton, ScaleMode.ScaleToFit, true, 0f);
-						GUI.Label(new Rect(((float)Screen.width - buttonWidth) / (float)2, (float)Screen.height - buttonHeight - margin * (float)2, buttonWidth, buttonHeight), ts.translate("#locked"));
-						GUI.DrawTexture(new Rect(((float)Screen.width - (float)lockTexture.width * scale * lockScale) / (float)2, (float)Screen.height - (float)lockTexture.height * scale * lockScale, (float)lockTexture.width * scale * lockScale, (float)lockTexture.height * scale * lockScale), lockTexture, ScaleMode.ScaleToFit, true, 0f);
+						GUI.DrawTexture(new Rect((Screen.width - buttonWidth) / 2f, Screen.height - buttonHeight - margin, buttonWidth, buttonHeight), emptyButton, ScaleMode.ScaleToFit, true, 0f);
+						GUI.Label(new Rect((Screen.width - buttonWidth) / 2f, Screen.height - buttonHeight - margin * 2f, buttonWidth, buttonHeight), ts.translate("#locked"));
+						GUI.DrawTexture(new Rect((Screen.width - lockTexture.width * scale * lockScale) / 2f, Screen.height - lockTexture.height * scale * lockScale, lockTexture.width * scale * lockScale, lockTexture.height * scale * lockScale), lockTexture, ScaleMode.ScaleToFit, true, 0f);
 					}
 				}
 			}

@@ -76,7 +76,7 @@ public class StatistikScript : MonoBehaviour
 	public virtual void storeScore()
 	{
             int currentDataCount;
-            currentDataCount=(int)UnityEngine.PlayerPrefs.GetInt("savedDataCount"+version+gameState.level,0);
+            currentDataCount=UnityEngine.PlayerPrefs.GetInt("savedDataCount"+version+gameState.level,0);
             currentDataCount = currentDataCount+1;
             UnityEngine.PlayerPrefs.SetInt("savedDataCount"+version+gameState.level,currentDataCount);
             string str;
@@ -169,7 +169,7 @@ public class StatistikScript : MonoBehaviour
 			int slot;
 			slot=0;
 			int currentDataCount;
-			currentDataCount=(int)UnityEngine.PlayerPrefs.GetInt("savedDataCount"+version+level1index,0);
+			currentDataCount=UnityEngine.PlayerPrefs.GetInt("savedDataCount"+version+level1index,0);
 			this.scoreLineTimeStamp= new string[currentDataCount];
             this.scoreLinePunkte = new int[currentDataCount];
             this.scoreLineDifficulty = new int[currentDataCount];
@@ -484,7 +484,7 @@ public class StatistikScript : MonoBehaviour
 			{
 				if(UnityEngine.GUI.Button(
 					new Rect(
-						((float)0), 
+						0f, 
 						UnityEngine.Screen.height-levelPrev.height*ratio, 
 						levelPrev.width*ratio, 
 						levelPrev.height*ratio

@@ -26,11 +26,19 @@ public class kampfHelp : MonoBehaviour {
     Time.timeScale = 1;
     fs= (FontManagerScript)Camera.mainCamera.GetComponent(typeof(FontManagerScript));
 }
-  public virtual Texture getTexture (int index) {GUITexture tex= null;GameObject[] gos= (GameObject[])GameObject.FindGameObjectsWithTag("HelpTexture");for (int  i = 0;i < (gos).Length; i++){GameObject go= (GameObject)gos[i];if (((UnityEngine.Object)(go)).name.Equals("h" + index.ToString()))
+  public virtual Texture getTexture (int index) {
+    GUITexture tex= null;
+    GameObject[] gos= GameObject.FindGameObjectsWithTag("HelpTexture");
+    for (int i = 0; i < gos.Length; i++)
+    {
+      GameObject go= gos[i];
+      if (go.name.Equals("h" + index.ToString()))
       {
         tex= (GUITexture)go.GetComponent(typeof(GUITexture));
         return tex.texture;
-      }}if ((gos).Length > 0)
+      }
+    }
+    if (gos.Length > 0)
     {
       tex= (GUITexture)gos[0].GetComponent(typeof(GUITexture));
       return tex.texture;
@@ -44,7 +52,7 @@ public class kampfHelp : MonoBehaviour {
     if (h < scale) scale= h;
     if (levelLoading)
     {
-      GUI.Label(new Rect((float)(Screen.width - 200), (float)(Screen.height - 30), (float)200, (float)30), ts.translate("#loading"));
+      GUI.Label(new Rect(Screen.width - 200, Screen.height - 30, 200, 30), ts.translate("#loading"));
       return;
     }
     float menubuttonheight= menuButton.height * scale;
@@ -56,7 +64,7 @@ public class kampfHelp : MonoBehaviour {
     float labelwidth= ((float)Screen.width - menuBarDistance - ((nextbuttonwidth * 2) + iconSize));
     GUI.skin.label.font= fs.getFontsLabelBig();
     GUI.skin.label.alignment= TextAnchor.UpperCenter;
-    GUI.skin.button.normal.background= (Texture2D)null;
+    GUI.skin.button.normal.background= null;
     string txt = ts.translate("#helppage" + page + ".t");
     int offset= 1;
     GUI.DrawTexture(new Rect(nextbuttonwidth - menuBarDistance, (-1 * (menubuttonheight + ((menuBarDistance / 3) * 2))) / 2, iconSize + (2 * menuBarDistance + labelwidth), menubuttonheight + ((menuBarDistance / 3) * 2)), background, ScaleMode.StretchToFill, true, 0);
