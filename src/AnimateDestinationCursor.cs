@@ -13,24 +13,16 @@ public class AnimateDestinationCursor : MonoBehaviour
 	{
 		// Each axis shrinks by speed units per second; with speed 1, a unit-scale cursor is gone
 		// after one second.
-		Vector3 scale = ((Component)this).transform.localScale;
-		scale.x = ((Component)this).transform.localScale.x - Time.deltaTime * this.speed;
-		((Component)this).transform.localScale = scale;
-		scale = ((Component)this).transform.localScale;
-		scale.y = ((Component)this).transform.localScale.y - Time.deltaTime * this.speed;
-		((Component)this).transform.localScale = scale;
-		scale = ((Component)this).transform.localScale;
-		scale.z = ((Component)this).transform.localScale.z - Time.deltaTime * this.speed;
-		((Component)this).transform.localScale = scale;
+		Vector3 scale = transform.localScale;
+		scale.x = transform.localScale.x - Time.deltaTime * this.speed;
+		scale.y = transform.localScale.y - Time.deltaTime * this.speed;
+		scale.z = transform.localScale.z - Time.deltaTime * this.speed;
+		transform.localScale = scale;
 		// Only x is tested, so removal relies on a uniform starting scale.
-		if (((Component)this).transform.localScale.x < 0f)
+		if (transform.localScale.x < 0f)
 		{
-			UnityEngine.Object.Destroy(((Component)this).gameObject);
+			UnityEngine.Object.Destroy(gameObject);
 		}
-	}
-
-	public virtual void Main()
-	{
 	}
 
 	public float speed;

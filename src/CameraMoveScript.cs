@@ -15,11 +15,11 @@ public class CameraMoveScript : MonoBehaviour
 		{
 			return;
 		}
-		this.position = ((Component)this).transform.position;
+		this.position = transform.position;
 		this.currentSize = Camera.mainCamera.orthographicSize;
-		this.destinations = (Vector3[])new UnityScript.Lang.Array(10).ToBuiltin(typeof(Vector3));
-		this.size = (float[])new UnityScript.Lang.Array(10).ToBuiltin(typeof(float));
-		this.speed = (float[])new UnityScript.Lang.Array(10).ToBuiltin(typeof(float));
+		this.destinations = new Vector3[10];
+		this.size = new float[10];
+		this.speed = new float[10];
 		for (int i = 0; i < this.destinations.Length; i++)
 		{
 			this.destinations[i] = Vector3.zero;
@@ -55,15 +55,15 @@ public class CameraMoveScript : MonoBehaviour
 			// The start position and size are captured on the first frame of each move.
 			if (this.deltaTime == 0f)
 			{
-				this.position = ((Component)this).transform.position;
+				this.position = transform.position;
 				this.currentSize = Camera.mainCamera.orthographicSize;
 			}
 			// deltaTime is progress from 0 to 1 here; speed 0.5 takes two seconds per move.
 			this.deltaTime = this.deltaTime + Time.deltaTime * this.speed[0];
-			((Component)this).transform.position = Vector3.Lerp(this.position, this.destinations[0], this.deltaTime);
+			transform.position = Vector3.Lerp(this.position, this.destinations[0], this.deltaTime);
 			Camera.mainCamera.orthographicSize = this.currentSize - (this.currentSize - this.size[0]) * this.deltaTime;
 			// On arrival the queue shifts down one slot and the last slot is cleared.
-			if ((double)this.deltaTime >= 1.0)
+			if (this.deltaTime >= 1f)
 			{
 				this.deltaTime = 0f;
 				this.position = this.destinations[0];
@@ -77,10 +77,6 @@ public class CameraMoveScript : MonoBehaviour
 				this.destinations[this.destinations.Length - 1] = Vector3.zero;
 			}
 		}
-	}
-
-	public virtual void Main()
-	{
 	}
 
 	private Vector3 position;

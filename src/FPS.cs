@@ -1,7 +1,5 @@
 using System;
-using UnityScript.Lang;
 using UnityEngine;
-using Boo.Lang;
 
 /// <summary>
 /// Shows the averaged frame rate, only in testing mode or when alwayson is set.
@@ -35,9 +33,9 @@ public class FPS : MonoBehaviour
         // timeScale.
         accum += Time.timeScale / Time.deltaTime;
         frames += 1;
-        if (!(timeleft > 0))
+        if (timeleft <= 0)
         {
-            guiText.text = Boo.Lang.Runtime.RuntimeServices.op_Addition(string.Empty, (accum / frames).ToString("f2"));
+            guiText.text = (accum / frames).ToString("f2");
             timeleft = updateInterval;
             accum = 0;
             frames = 0;

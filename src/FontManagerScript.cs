@@ -1,7 +1,5 @@
 using System;
-using UnityScript.Lang;
 using UnityEngine;
-using Boo.Lang;
 
 [Serializable]
 public class FontManagerScript : MonoBehaviour
@@ -10,9 +8,6 @@ public class FontManagerScript : MonoBehaviour
     private Font fontsButtonBig;
     private Font fontsLabelSmall;
     private Font fontsLabelBig;
-    public FontManagerScript()
-    {
-    }
     public virtual Font getFontsButtonSmall()
     {
         if (fontsButtonSmall == null)
@@ -41,27 +36,27 @@ public class FontManagerScript : MonoBehaviour
     {
         // Uses the smaller of the width and height ratios against 1024x768, so fonts fit the
         // tighter axis; e.g. 1280x720 gives 0.9375.
-        var num = Screen.width / 1024f;
-        var num2 = Screen.height / 768f;
-        if (!(num2 >= num))
-            num = num2;
+        var scale = Screen.width / 1024f;
+        var scaleY = Screen.height / 768f;
+        if (scaleY < scale)
+            scale = scaleY;
         // Bands: below 0.5, 0.5 to 0.8, above 1.5, and otherwise 0.8 to 1.5, where labels use a
         // smaller font than buttons.
-        if (!(num >= 0.5f))
+        if (scale < 0.5f)
         {
             fontsButtonSmall = (Font)Resources.Load("arial12");
             fontsButtonBig = (Font)Resources.Load("arial16");
             fontsLabelSmall = fontsButtonSmall;
             fontsLabelBig = fontsButtonBig;
         }
-        else if (!(num >= 0.8f))
+        else if (scale < 0.8f)
         {
             fontsButtonSmall = (Font)Resources.Load("arial16");
             fontsButtonBig = (Font)Resources.Load("arial24");
             fontsLabelSmall = fontsButtonSmall;
             fontsLabelBig = fontsButtonBig;
         }
-        else if (!(num <= 1.5f))
+        else if (scale > 1.5f)
         {
             fontsButtonSmall = (Font)Resources.Load("arial48");
             fontsButtonBig = (Font)Resources.Load("arial64");

@@ -19,7 +19,7 @@ public partial class MessageScript : MonoBehaviour
 
 	public bool repeatMessage;
 
-	public Color textColor = new Color(1, 1, 1, (float)1);
+	public Color textColor = new Color(1, 1, 1, 1f);
 
 	public bool dimOut;
 
@@ -78,7 +78,7 @@ public partial class MessageScript : MonoBehaviour
 		uilayout = (UILayout)Camera.mainCamera.GetComponent(typeof(UILayout));
 		gameState = (GameState)Camera.mainCamera.GetComponent(typeof(GameState));
 		ts = (translateScript)Camera.mainCamera.GetComponent(typeof(translateScript));
-		messageSoundPlayer = (AudioSource)((Component)this).GetComponent(typeof(AudioSource));
+		messageSoundPlayer = (AudioSource)GetComponent(typeof(AudioSource));
 	}
 
 	/// <summary>
@@ -112,7 +112,7 @@ public partial class MessageScript : MonoBehaviour
 			int comma = speaker.IndexOf(",");
 			// With no ",seconds" part the wait is 30. A wait of 0 sets the speaker picture
 			// permanently instead of temporarily.
-			float waitTime = (float)30;
+			float waitTime = 30f;
 			if (comma > 0)
 			{
 				waitTime = UnityBuiltins.parseFloat(speaker.Substring(comma + 1));
@@ -125,14 +125,14 @@ public partial class MessageScript : MonoBehaviour
 				// message's time.
 				currentDialogTimer = waitTime;
 			}
-			if ((UnityEngine.Object)uilayout)
+			if (uilayout)
 			{
 				int i;
 				for (i = 0; i < speakerName.Length; i++)
 				{
 					if (speaker.Equals(speakerName[i]))
 					{
-						if (waitTime == (float)0)
+						if (waitTime == 0f)
 						{
 							uilayout.setCommander(speakerPicture[i]);
 						}
@@ -147,7 +147,7 @@ public partial class MessageScript : MonoBehaviour
 		}
 		// While a dialog runs and a headline exists, the text replaces the headline instead of
 		// entering the scrolling queue.
-		if ((UnityEngine.Object)headLine && currentDialog != string.Empty)
+		if (headLine && currentDialog != string.Empty)
 		{
 			TextMesh textMesh = (TextMesh)headLine.GetComponent(typeof(TextMesh));
 			textMesh.text = newMessage;
@@ -287,7 +287,7 @@ public partial class MessageScript : MonoBehaviour
 
 	public virtual void FixedUpdate()
 	{
-		if (!((UnityEngine.Object)gameState && gameState.gamePaused))
+		if (!(gameState && gameState.gamePaused))
 		{
 			messageUpdate();
 			if (currentDialog != string.Empty)
@@ -295,7 +295,7 @@ public partial class MessageScript : MonoBehaviour
 				// The timer is decremented with deltaTime inside FixedUpdate, so it counts in
 				// fixed-step seconds.
 				currentDialogTimer -= Time.deltaTime;
-				if (!(currentDialogTimer > (float)0))
+				if (!(currentDialogTimer > 0f))
 				{
 					currentDialogIndex++;
 					// The key is the dialog prefix, then the level, then the index. The translator
@@ -329,7 +329,7 @@ public partial class MessageScript : MonoBehaviour
 						// skipped while one is still playing.
 						if (ts.getCurrentLanguage() == 1)
 						{
-							if (!messageSoundPlayer.isPlaying && soundMessages.Length > currentDialogIndex + currentDialogIndexSoundOffset && (bool)(UnityEngine.Object)soundMessages[currentDialogIndex + currentDialogIndexSoundOffset])
+							if (!messageSoundPlayer.isPlaying && soundMessages.Length > currentDialogIndex + currentDialogIndexSoundOffset && soundMessages[currentDialogIndex + currentDialogIndexSoundOffset])
 							{
 								// Volume is the stored value plus 0.2, with a default of 1.0
 								// total.
@@ -338,7 +338,7 @@ public partial class MessageScript : MonoBehaviour
 								messageSoundPlayer.Play();
 							}
 						}
-						else if (!messageSoundPlayer.isPlaying && soundMessagesEn.Length > currentDialogIndex + currentDialogIndexSoundOffset && (bool)(UnityEngine.Object)soundMessagesEn[currentDialogIndex + currentDialogIndexSoundOffset])
+						else if (!messageSoundPlayer.isPlaying && soundMessagesEn.Length > currentDialogIndex + currentDialogIndexSoundOffset && soundMessagesEn[currentDialogIndex + currentDialogIndexSoundOffset])
 						{
 							messageSoundPlayer.volume = PlayerPrefs.GetFloat("soundVolume", 0.8f) + 0.2f;
 							messageSoundPlayer.clip = soundMessagesEn[currentDialogIndex + currentDialogIndexSoundOffset];

@@ -1,7 +1,5 @@
 using System;
-using Boo.Lang.Runtime;
 using UnityEngine;
-using UnityScript.Lang;
 
 
     [Serializable]
@@ -117,8 +115,7 @@ using UnityScript.Lang;
             {
                 int minutes = (int) (timeGone / 60);
                 int seconds = (int) (timeGone - minutes * 60);
-                uitoptime.text = RuntimeServices.op_Addition(RuntimeServices.op_Addition(string.Format("{0:00}", minutes), ":"), string.Format("{0:00}",
-                    seconds));
+                uitoptime.text = string.Format("{0:00}", minutes) + ":" + string.Format("{0:00}", seconds);
             }
         }
 
@@ -214,53 +211,41 @@ using UnityScript.Lang;
         /// </summary>
         public virtual void  positionToScreen(GameObject o, GameObject oRef, float targetX, float targetY)
         {
-            Vector2 a = MessageCamera.WorldToScreenPoint(oRef.transform.position);
-            Vector2 b = new Vector2(targetX, targetY);
-            int c = 0;
+            Vector2 current = MessageCamera.WorldToScreenPoint(oRef.transform.position);
+            Vector2 target = new Vector2(targetX, targetY);
+            int passes = 0;
             // Each pass moves o at most 0.1 per axis, so a far target can still be missed when the
             // cap is reached.
-            while (Vector2.Distance(a, b) > 1)
+            while (Vector2.Distance(current, target) > 1)
             {
-                if (!(a.x >= b.x))
+                if (!(current.x >= target.x))
                 {
-                    float d;
-                    Vector3 g;
-                    d = o.transform.position.x + 0.1f;
-                    g = o.transform.position;
-                    g.x = d;
-                    o.transform.position = g;
+                    Vector3 position = o.transform.position;
+                    position.x = o.transform.position.x + 0.1f;
+                    o.transform.position = position;
                 }
-                if (!(a.x <= b.x))
+                if (!(current.x <= target.x))
                 {
-                    float r;
-                    Vector3 s;
-                    r = o.transform.position.x - 0.1f;
-                    s = o.transform.position;
-                    s.x = r;
-                    o.transform.position = s;
+                    Vector3 position = o.transform.position;
+                    position.x = o.transform.position.x - 0.1f;
+                    o.transform.position = position;
                 }
-                if (!(a.y >= b.y))
+                if (!(current.y >= target.y))
                 {
-                    float v;
-                    Vector3 w;
-                    v = o.transform.position.y + 0.1f;
-                    w = o.transform.position;
-                    w.y = v;
-                    o.transform.position = w;
+                    Vector3 position = o.transform.position;
+                    position.y = o.transform.position.y + 0.1f;
+                    o.transform.position = position;
                 }
-                if (!(a.y <= b.y))
+                if (!(current.y <= target.y))
                 {
-                    float x;
-                    Vector3 y;
-                    x = o.transform.position.y - 0.1f;
-                    y = o.transform.position;
-                    y.y = x;
-                    o.transform.position = y;
+                    Vector3 position = o.transform.position;
+                    position.y = o.transform.position.y - 0.1f;
+                    o.transform.position = position;
                 }
-                a = MessageCamera.WorldToScreenPoint(oRef.transform.position);
+                current = MessageCamera.WorldToScreenPoint(oRef.transform.position);
                 // Stops after 100 passes, leaving o where it is, so a step too coarse for the
                 // camera cannot hang the frame.
-                if (++c > 100)
+                if (++passes > 100)
                     return;
             }
         }
@@ -581,7 +566,7 @@ using UnityScript.Lang;
         /// </summary>
         public virtual void  updateUnitcount(int c, int max, bool bEnabled)
         {
-            docUnitcount.text = RuntimeServices.op_Addition(RuntimeServices.op_Addition(c.ToString(), "/"), max.ToString());
+            docUnitcount.text = c.ToString() + "/" + max.ToString();
             if (c < max)
                 docUnitcount.material.color = new Color(1, 1, 1, 1.0f);
             else
@@ -705,11 +690,11 @@ using UnityScript.Lang;
             }
         }
 
-        public virtual void  setBackButtonTexture(int num)
+        public virtual void  setBackButtonTexture(int textureNumber)
         {
             if (!backButton)
                 return;
-            if (num == 1)
+            if (textureNumber == 1)
                 backButton.texture = backButtonT1;
             else
                 backButton.texture = backButtonT2;
@@ -918,9 +903,5 @@ using UnityScript.Lang;
                     }
                 }
             }
-        }
-
-        public void Main()
-        {
         }
     }

@@ -1,7 +1,5 @@
 [System.Serializable]
 public class WischScript : UnityEngine.MonoBehaviour {
-    public WischScript() {
-    }
     public virtual void Update() {
         UnityEngine.Vector3 position = transform.position;
         // Slides right at one unit per second and destroys itself once x passes 1.

@@ -18,8 +18,6 @@ public class hexScript : UnityEngine.MonoBehaviour {
     private float autodestructTime;
     private int textureIndex;
     private float textureTimer;
-    public hexScript() {
-    }
     public virtual void Start() {
         UnityEngine.BoxCollider boxCollider = null;
         // Each field gets its own copy of the material so changing one field's colour does not

@@ -17,27 +17,27 @@ public class translateScript : MonoBehaviour {
         TextAsset txtasset= (TextAsset)Resources.Load(language, typeof(TextAsset));
         StringReader thisStreamReader= new StringReader(txtasset.text);
         string key= string.Empty;
-        string op= string.Empty;
-        for (string aBuffer = thisStreamReader.ReadLine();(aBuffer != null);aBuffer = thisStreamReader.ReadLine())
+        string entry= string.Empty;
+        for (string line = thisStreamReader.ReadLine();line != null;line = thisStreamReader.ReadLine())
         {
-          if (aBuffer.StartsWith("#"))
+          if (line.StartsWith("#"))
           {
-            if (((op).Length > 0))
+            if (entry.Length > 0)
             {
-              if (english) stringTableEnglish.Add(key, op); else stringTable.Add(key, op);
+              if (english) stringTableEnglish.Add(key, entry); else stringTable.Add(key, entry);
             }
-            op= string.Empty;
-            key= aBuffer;
+            entry= string.Empty;
+            key= line;
           } else
           {
-            if (((op).Length > 0)) op= op + "\n";
-            op= op + aBuffer;
-            op= op.Replace("<CR>", "\n");
+            if (entry.Length > 0) entry= entry + "\n";
+            entry= entry + line;
+            entry= entry.Replace("<CR>", "\n");
           }
         }
-        if (((op).Length > 0))
+        if (entry.Length > 0)
         {
-          if (english) stringTableEnglish.Add(key, op); else stringTable.Add(key, op);
+          if (english) stringTableEnglish.Add(key, entry); else stringTable.Add(key, entry);
         }
         thisStreamReader.Close();
       }

@@ -5,17 +5,6 @@ using System.Globalization;
 
 namespace UnityScript.Lang
 {
-    /// <summary>The UnityScript dynamic array.</summary>
-    public class Array
-    {
-        readonly int length;
-
-        public Array(int length) { this.length = length; }
-
-        /// <summary>A typed array of the same length, holding the type's default values.</summary>
-        public System.Array ToBuiltin(Type type) { return System.Array.CreateInstance(type, length); }
-    }
-
     public static class Extensions
     {
         public static int get_length(System.Array array) { return array.Length; }
