@@ -1,6 +1,5 @@
 using System;
 using UnityEngine;
-using UnityScript.Lang;
 
 [Serializable]
 public class Ast_GetRandomTexture : MonoBehaviour
@@ -8,15 +7,11 @@ public class Ast_GetRandomTexture : MonoBehaviour
 	public virtual void Awake()
 	{
 		// Picks an index from 0 to length-1; an empty array throws.
-		this.rndNr = UnityEngine.Random.Range(0, Extensions.get_length(this.textures));
-		((Component)this).renderer.material.mainTexture = this.textures[(int)this.rndNr];
+		this.rndNr = UnityEngine.Random.Range(0, this.textures.Length);
+		renderer.material.mainTexture = this.textures[(int)this.rndNr];
 	}
 
 	public virtual void Update()
-	{
-	}
-
-	public virtual void Main()
 	{
 	}
 

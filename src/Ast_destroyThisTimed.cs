@@ -14,14 +14,10 @@ public class Ast_destroyThisTimed : MonoBehaviour
 	/// </summary>
 	public virtual void Start()
 	{
-		UnityEngine.Object.Destroy(((Component)this).gameObject, this.destroyTime);
+		UnityEngine.Object.Destroy(gameObject, this.destroyTime);
 	}
 
 	public virtual void Update()
-	{
-	}
-
-	public virtual void Main()
 	{
 	}
 

@@ -14,11 +14,7 @@ public class Ast_moveThis : MonoBehaviour
 	/// </summary>
 	public virtual void Update()
 	{
-		((Component)this).transform.Translate(new Vector3(this.translationSpeedX, this.translationSpeedY, this.translationSpeedZ) * Time.deltaTime);
-	}
-
-	public virtual void Main()
-	{
+		transform.Translate(new Vector3(this.translationSpeedX, this.translationSpeedY, this.translationSpeedZ) * Time.deltaTime);
 	}
 
 	public float translationSpeedX;

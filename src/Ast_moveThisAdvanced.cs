@@ -54,15 +54,11 @@ public class Ast_moveThisAdvanced : MonoBehaviour
 		this.translationSpeedY = Mathf.Lerp(this.translationSpeedY, this.dampeningTargetAtNextSecond, this.dampeningTime);
 		this.dampeningTargetAtNextSecond = this.translationSpeedZ * this.dampening;
 		this.translationSpeedZ = Mathf.Lerp(this.translationSpeedZ, this.dampeningTargetAtNextSecond, this.dampeningTime);
-		((Component)this).transform.Translate(new Vector3(this.translationSpeedX, this.translationSpeedY, this.translationSpeedZ) * Time.deltaTime, Space.World);
+		transform.Translate(new Vector3(this.translationSpeedX, this.translationSpeedY, this.translationSpeedZ) * Time.deltaTime, Space.World);
 		// gravityAdd grows without limit and ignores dampening: with -10, after 2 seconds the
 		// object falls at 20 units per second.
 		this.gravityAdd += this.gravity * Time.deltaTime;
-		((Component)this).transform.Translate(new Vector3(0f, this.gravityAdd, 0f) * Time.deltaTime, Space.World);
-	}
-
-	public virtual void Main()
-	{
+		transform.Translate(new Vector3(0f, this.gravityAdd, 0f) * Time.deltaTime, Space.World);
 	}
 
 	public float translationSpeedX;

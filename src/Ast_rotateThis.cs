@@ -15,11 +15,7 @@ public class Ast_rotateThis : MonoBehaviour
 	/// </summary>
 	public virtual void Update()
 	{
-		((Component)this).transform.Rotate(new Vector3(this.rotationSpeedX, this.rotationSpeedY, this.rotationSpeedZ) * Time.deltaTime, Space.Self);
-	}
-
-	public virtual void Main()
-	{
+		transform.Rotate(new Vector3(this.rotationSpeedX, this.rotationSpeedY, this.rotationSpeedZ) * Time.deltaTime, Space.Self);
 	}
 
 	public float rotationSpeedX;

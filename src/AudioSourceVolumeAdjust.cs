@@ -11,16 +11,12 @@ public class AudioSourceVolumeAdjust : MonoBehaviour
 
 	public virtual void Awake()
 	{
-		AudioSource audioSource = (AudioSource)((Component)this).GetComponent(typeof(AudioSource));
-		if ((UnityEngine.Object)audioSource)
+		AudioSource audioSource = (AudioSource)GetComponent(typeof(AudioSource));
+		if (audioSource)
 		{
 			// The saved volume defaults to 0.8 and is divided by damping, so damping 2 gives 0.4.
 			audioSource.volume = PlayerPrefs.GetFloat("soundVolume", 0.8f) / this.damping;
 		}
-	}
-
-	public virtual void Main()
-	{
 	}
 
 	public float damping;

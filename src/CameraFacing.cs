@@ -15,11 +15,7 @@ public class CameraFacing : MonoBehaviour
 	/// </summary>
 	public virtual void Update()
 	{
-		((Component)this).transform.eulerAngles = this.mainCam.transform.eulerAngles;
-	}
-
-	public virtual void Main()
-	{
+		transform.eulerAngles = this.mainCam.transform.eulerAngles;
 	}
 
 	private GameObject mainCam;

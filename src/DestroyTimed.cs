@@ -10,12 +10,8 @@ public class DestroyTimed : MonoBehaviour
 		this.timeGone += Time.deltaTime;
 		if (this.timeGone > this.destroytime)
 		{
-			UnityEngine.Object.Destroy(((Component)this).gameObject);
+			UnityEngine.Object.Destroy(gameObject);
 		}
-	}
-
-	public virtual void Main()
-	{
 	}
 
 	public float destroytime;

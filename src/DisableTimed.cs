@@ -10,12 +10,8 @@ public class DisableTimed : MonoBehaviour
 		// Needs no flag: once the object is inactive, Update stops running.
 		if (this.timeGone > this.disabletime)
 		{
-			((Component)this).gameObject.SetActiveRecursively(false);
+			gameObject.SetActiveRecursively(false);
 		}
-	}
-
-	public virtual void Main()
-	{
 	}
 
 	public float disabletime;

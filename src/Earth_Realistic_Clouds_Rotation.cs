@@ -14,11 +14,7 @@ public class Earth_Realistic_Clouds_Rotation : MonoBehaviour
 	/// </summary>
 	public virtual void Update()
 	{
-		((Component)this).transform.Rotate(new Vector3(0f, -1f, 0f) * Time.deltaTime * (float)this.Clouds_Rotation_Speed);
-	}
-
-	public virtual void Main()
-	{
+		transform.Rotate(new Vector3(0f, -1f, 0f) * Time.deltaTime * this.Clouds_Rotation_Speed);
 	}
 
 	public int Clouds_Rotation_Speed;

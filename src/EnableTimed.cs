@@ -10,13 +10,9 @@ public class EnableTimed : MonoBehaviour
 		// Activates the object and its children once after enabletime; activated prevents repeats.
 		if (this.timeGone > this.enabletime && !this.activated)
 		{
-			((Component)this).gameObject.SetActiveRecursively(true);
+			gameObject.SetActiveRecursively(true);
 			this.activated = true;
 		}
-	}
-
-	public virtual void Main()
-	{
 	}
 
 	public float enabletime;

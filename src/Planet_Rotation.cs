@@ -14,11 +14,7 @@ public class Planet_Rotation : MonoBehaviour
 	/// </summary>
 	public virtual void Update()
 	{
-		((Component)this).transform.Rotate(new Vector3(0f, -1f, 0f) * Time.deltaTime * (float)this.Earth_Rotation_Speed);
-	}
-
-	public virtual void Main()
-	{
+		transform.Rotate(new Vector3(0f, -1f, 0f) * Time.deltaTime * this.Earth_Rotation_Speed);
 	}
 
 	public int Earth_Rotation_Speed;

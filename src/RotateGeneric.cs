@@ -7,7 +7,7 @@ using UnityEngine;
 [Serializable]
 public class RotateGeneric : MonoBehaviour
 {
-	public Vector3 speed = new Vector3((float)0, (float)1, (float)0);
+	public Vector3 speed = new Vector3(0f, 1f, 0f);
 
 	public bool honorPause = true;
 
@@ -16,7 +16,7 @@ public class RotateGeneric : MonoBehaviour
 	public virtual void Awake()
 	{
 		// Works without a main camera. In that case pause is never checked.
-		if ((UnityEngine.Object)Camera.mainCamera)
+		if (Camera.mainCamera)
 		{
 			gameState = (GameState)Camera.mainCamera.GetComponent(typeof(GameState));
 		}
@@ -24,7 +24,7 @@ public class RotateGeneric : MonoBehaviour
 
 	public virtual void Update()
 	{
-		if ((UnityEngine.Object)gameState)
+		if (gameState)
 		{
 			if (gameState.gamePaused)
 			{
@@ -34,6 +34,6 @@ public class RotateGeneric : MonoBehaviour
 				}
 			}
 		}
-		((Component)this).transform.Rotate(speed.x * Time.deltaTime, speed.y * Time.deltaTime, speed.z * Time.deltaTime);
+		transform.Rotate(speed.x * Time.deltaTime, speed.y * Time.deltaTime, speed.z * Time.deltaTime);
 	}
 }

@@ -7,10 +7,10 @@ public class RotateObjectScript : MonoBehaviour
 	/// <summary>
 	/// Turns in degrees per second around local Y, ignoring pause.
 	/// </summary>
-	public float speed = (float)3;
+	public float speed = 3f;
 
 	public virtual void Update()
 	{
-		((Component)this).transform.Rotate((float)0, speed * Time.deltaTime, (float)0);
+		transform.Rotate(0f, speed * Time.deltaTime, 0f);
 	}
 }

@@ -94,28 +94,28 @@ public class kampf1IntroScript : MonoBehaviour
         GUI.skin = this.menuSkin;
         // Uniform scale against a 1024x768 reference, taking the smaller axis so buttons fit; e.g.
         // 1280x720 gives min(1.25, 0.9375) = 0.9375.
-        float num = (float)Screen.width / 1024f;
-        float num2 = (float)Screen.height / 768f;
-        if (num2 < num)
+        float scale = Screen.width / 1024f;
+        float scaleY = Screen.height / 768f;
+        if (scaleY < scale)
         {
-            num = num2;
+            scale = scaleY;
         }
-        int num3 = this.logoTexture.width;
-        int num4 = this.logoTexture.height;
+        int logoWidth = this.logoTexture.width;
+        int logoHeight = this.logoTexture.height;
         // The logo ignores that scale and always spans half the screen width; e.g. a 512-wide logo
         // on a 1280 screen gets factor 1.25 and is centred at x = 320.
-        float num5 = (float)(Screen.width / 2) / (float)num3;
-        GUI.DrawTexture(new Rect((float)(Screen.width - num3 * num5) / 2f, 0f, (float)num3 * num5, (float)num4 * num5), this.logoTexture, ScaleMode.ScaleToFit, true, 0f);
+        float logoScale = (float)(Screen.width / 2) / logoWidth;
+        GUI.DrawTexture(new Rect((Screen.width - logoWidth * logoScale) / 2f, 0f, logoWidth * logoScale, logoHeight * logoScale), this.logoTexture, ScaleMode.ScaleToFit, true, 0f);
         if (this.levelLoading)
         {
-            GUI.Label(new Rect((float)Screen.width - 200f * num, (float)Screen.height - 30f * num, 200f, 30f), this.ts.translate("#loading"));
+            GUI.Label(new Rect(Screen.width - 200f * scale, Screen.height - 30f * scale, 200f, 30f), this.ts.translate("#loading"));
         }
         else
         {
             // Clears the skin's button background so only the texture drawn afterwards is visible;
             // the empty-label button just captures the click.
             GUI.skin.button.normal.background = null;
-            if (GUI.Button(new Rect((float)Screen.width - (float)this.levelNext.width * num, (float)Screen.height - (float)this.levelNext.height * num, (float)this.levelNext.width * num, (float)this.levelNext.height * num), string.Empty))
+            if (GUI.Button(new Rect(Screen.width - this.levelNext.width * scale, Screen.height - this.levelNext.height * scale, this.levelNext.width * scale, this.levelNext.height * scale), string.Empty))
             {
                 // Set before loading so later OnGUI calls show the loading label instead of a
                 // second clickable button.
@@ -123,13 +123,13 @@ public class kampf1IntroScript : MonoBehaviour
                 Application.LoadLevel("kampf1Intro2");
                 this.mainMenu.playClick();
             }
-            GUI.DrawTexture(new Rect((float)Screen.width - (float)this.levelNext.width * num, (float)Screen.height - (float)this.levelNext.height * num, (float)this.levelNext.width * num, (float)this.levelNext.height * num), this.levelNext, ScaleMode.StretchToFill, true, 0f);
-            if (GUI.Button(new Rect((float)Screen.width - (float)this.menuButton.width * num, 0f, (float)this.menuButton.width * num, (float)this.menuButton.height * num), string.Empty))
+            GUI.DrawTexture(new Rect(Screen.width - this.levelNext.width * scale, Screen.height - this.levelNext.height * scale, this.levelNext.width * scale, this.levelNext.height * scale), this.levelNext, ScaleMode.StretchToFill, true, 0f);
+            if (GUI.Button(new Rect(Screen.width - this.menuButton.width * scale, 0f, this.menuButton.width * scale, this.menuButton.height * scale), string.Empty))
             {
                 this.mainMenu.playClick();
                 this.mainMenu.showMenuNow();
             }
-            GUI.DrawTexture(new Rect((float)Screen.width - (float)this.menuButton.width * num, 0f, (float)this.menuButton.width * num, (float)this.menuButton.height * num), this.menuButton, ScaleMode.StretchToFill, true, 0f);
+            GUI.DrawTexture(new Rect(Screen.width - this.menuButton.width * scale, 0f, this.menuButton.width * scale, this.menuButton.height * scale), this.menuButton, ScaleMode.StretchToFill, true, 0f);
         }
     }
 }

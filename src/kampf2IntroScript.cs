@@ -100,23 +100,23 @@ public class kampf2IntroScript : MonoBehaviour
 	/// </summary>
 	public virtual void hyperJumpPhase2()
 	{
-		(Camera.main.transform as Transform).position = new Vector3((float)493, (float)500, (float)684);
-		Camera.main.orthographicSize = (float)30;
+		Camera.main.transform.position = new Vector3(493f, 500f, 684f);
+		Camera.main.orthographicSize = 30f;
 		// Starts at 1, so element 0 is neither made kinematic nor reparented.
-		for (int i = 1; i < Extensions.get_length((Array)hyperJumpObjects); i++)
+		for (int i = 1; i < hyperJumpObjects.Length; i++)
 		{
 			Rigidbody rigidbody = (Rigidbody)hyperJumpObjects[i].GetComponent(typeof(Rigidbody));
-			if ((bool)(UnityEngine.Object)rigidbody)
+			if (rigidbody)
 			{
 				rigidbody.isKinematic = true;
 			}
-			(hyperJumpObjects[i].transform as Transform).parent = (goodHope.transform as Transform);
+			hyperJumpObjects[i].transform.parent = goodHope.transform;
 		}
 		doHyperJump1 = false;
 		doHyperJump2 = true;
-		hyperJumpTimer = (float)0;
+		hyperJumpTimer = 0f;
 		hyperJumpSequence = 0;
-		(goodHope.transform as Transform).position = (hyperJumpTarget.transform as Transform).position;
+		goodHope.transform.position = hyperJumpTarget.transform.position;
 		hyperJumpTarget.SetActiveRecursively(true);
 		// Turning the sound off and on again restarts it for the arrival.
 		hyperJumpSound.SetActiveRecursively(false);
@@ -127,7 +127,7 @@ public class kampf2IntroScript : MonoBehaviour
 	{
 		// Runs when targetwaypoint has moved past the end of waypointtime, e.g. with four entries
 		// the fourth expiry sets it to 4 and loads "kampf2".
-		if (targetwaypoint >= Extensions.get_length((Array)waypointtime))
+		if (targetwaypoint >= waypointtime.Length)
 		{
 			levelLoading = true;
 			Application.LoadLevel("kampf2");
@@ -139,17 +139,17 @@ public class kampf2IntroScript : MonoBehaviour
 			if (targetwaypoint == 3)
 			{
 				int i = 0;
-				for (; i < Extensions.get_length((Array)explosionen); i++)
+				for (; i < explosionen.Length; i++)
 				{
 					explosionen[i].active = true;
-					UnityEngine.Object.Instantiate((UnityEngine.Object)explosionTemplate, (explosionen[i].transform as Transform).position, Quaternion.Euler((float)0, (float)0, (float)0));
+					UnityEngine.Object.Instantiate(explosionTemplate, explosionen[i].transform.position, Quaternion.Euler(0f, 0f, 0f));
 				}
 				megaExplosion.SetActiveRecursively(true);
 				goodHope.SetActiveRecursively(true);
 				Shader shader = Shader.Find("Mobile/Transparent/Vertex Color");
-				if ((bool)(UnityEngine.Object)shader)
+				if (shader)
 				{
-					(aetron.renderer as Renderer).material.shader = shader;
+					aetron.renderer.material.shader = shader;
 				}
 				disableAetron = true;
 			}
@@ -160,7 +160,7 @@ public class kampf2IntroScript : MonoBehaviour
 				doHyperJump1 = true;
 				hyperJumpSound.SetActiveRecursively(true);
 				hyperJumpEffect1.SetActiveRecursively(true);
-				for (int j = 0; j < Extensions.get_length((Array)traktorStrahl); j++)
+				for (int j = 0; j < traktorStrahl.Length; j++)
 				{
 					traktorStrahl[j].SetActiveRecursively(false);
 				}
@@ -185,7 +185,7 @@ public class kampf2IntroScript : MonoBehaviour
 				bMove = false;
 				bTap = false;
 				touchPos = touch.position;
-				touchDeltaPos = new Vector2((float)0, (float)0);
+				touchDeltaPos = new Vector2(0f, 0f);
 				moveCount = 0;
 			}
 			else if (touch.phase == TouchPhase.Moved)
@@ -219,26 +219,26 @@ public class kampf2IntroScript : MonoBehaviour
 		// skipped.
 		if (explosiontimer > 0.3f && targetwaypoint < 3)
 		{
-			explosiontimer = (float)0;
+			explosiontimer = 0f;
 			// Range(1, 3) on ints returns 1 or 2, so this is a 50% chance every 0.3 s.
 			if (UnityEngine.Random.Range(1, 3) >= 2)
 			{
-				int index = UnityEngine.Random.Range(0, Extensions.get_length((Array)explosionen));
+				int index = UnityEngine.Random.Range(0, explosionen.Length);
 				if (!explosionen[index].active)
 				{
 					explosionen[index].active = true;
-					UnityEngine.Object.Instantiate((UnityEngine.Object)explosionTemplate, (explosionen[index].transform as Transform).position, Quaternion.Euler((float)0, (float)0, (float)0));
+					UnityEngine.Object.Instantiate(explosionTemplate, explosionen[index].transform.position, Quaternion.Euler(0f, 0f, 0f));
 					Shader glowShader = Shader.Find("Self-Illumin/Bumped Diffuse");
 					Shader plainShader = Shader.Find("Bumped Diffuse");
-					if ((bool)(UnityEngine.Object)glowShader && (bool)(UnityEngine.Object)plainShader)
+					if (glowShader && plainShader)
 					{
 						if (UnityEngine.Random.Range(1, 3) >= 2)
 						{
-							(aetron.renderer as Renderer).material.shader = glowShader;
+							aetron.renderer.material.shader = glowShader;
 						}
 						else
 						{
-							(aetron.renderer as Renderer).material.shader = plainShader;
+							aetron.renderer.material.shader = plainShader;
 						}
 					}
 				}
@@ -264,8 +264,8 @@ public class kampf2IntroScript : MonoBehaviour
 				// off, and after 17 the scene moves to phase 2 (about 1.7 s).
 				if (hyperJumpTimer > 0.1f)
 				{
-					hyperJumpTimer = (float)0;
-					for (int i = 0; i < Extensions.get_length((Array)hyperJumpObjects); i++)
+					hyperJumpTimer = 0f;
+					for (int i = 0; i < hyperJumpObjects.Length; i++)
 					{
 						if (hyperJumpObjects[i].active)
 						{
@@ -280,7 +280,7 @@ public class kampf2IntroScript : MonoBehaviour
 					if (hyperJumpSequence > 15)
 					{
 						int j = 0;
-						for (; j < Extensions.get_length((Array)hyperJumpObjects); j++)
+						for (; j < hyperJumpObjects.Length; j++)
 						{
 							hyperJumpObjects[j].SetActiveRecursively(false);
 						}
@@ -296,8 +296,8 @@ public class kampf2IntroScript : MonoBehaviour
 				hyperJumpTimer += Time.deltaTime;
 				if (hyperJumpTimer > 0.1f)
 				{
-					hyperJumpTimer = (float)0;
-					for (int k = 0; k < Extensions.get_length((Array)hyperJumpObjects); k++)
+					hyperJumpTimer = 0f;
+					for (int k = 0; k < hyperJumpObjects.Length; k++)
 					{
 						if (hyperJumpObjects[k].active)
 						{
@@ -313,13 +313,13 @@ public class kampf2IntroScript : MonoBehaviour
 					if (hyperJumpSequence > 15)
 					{
 						int l = 0;
-						for (; l < Extensions.get_length((Array)hyperJumpObjects); l++)
+						for (; l < hyperJumpObjects.Length; l++)
 						{
 							hyperJumpObjects[l].SetActiveRecursively(true);
 						}
 						doHyperJump2 = false;
 					}
-					for (int m = 0; m < Extensions.get_length((Array)ausfaelle); m++)
+					for (int m = 0; m < ausfaelle.Length; m++)
 					{
 						ausfaelle[m].SetActiveRecursively(false);
 					}
@@ -330,10 +330,10 @@ public class kampf2IntroScript : MonoBehaviour
 			// time lets it advance, so the level then loads only through the button.
 			if (waypointtime[targetwaypoint] <= 0.0 || !(waypointtimer < waypointtime[targetwaypoint]))
 			{
-				waypointtimer = (float)0;
+				waypointtimer = 0f;
 				// Advancing past the last entry makes updateMessage load the level; the index is
 				// never read again because levelLoading leads to a scene change.
-				if (targetwaypoint < Extensions.get_length((Array)waypointtime) && !(waypointtime[targetwaypoint] <= 0.0))
+				if (targetwaypoint < waypointtime.Length && !(waypointtime[targetwaypoint] <= 0.0))
 				{
 					targetwaypoint++;
 					updateMessage();
@@ -344,15 +344,15 @@ public class kampf2IntroScript : MonoBehaviour
 
 	public virtual void Awake()
 	{
-		mainMenu = (MainMenuScript)(Camera.mainCamera as Camera).GetComponent(typeof(MainMenuScript));
-		ts = (translateScript)(this.gameObject as GameObject).GetComponent(typeof(translateScript));
+		mainMenu = (MainMenuScript)Camera.mainCamera.GetComponent(typeof(MainMenuScript));
+		ts = (translateScript)this.gameObject.GetComponent(typeof(translateScript));
 		targetwaypoint = 0;
-		waypointtimer = (float)0;
+		waypointtimer = 0f;
 		// Runs waypoint 0's effects; with targetwaypoint 0 nothing happens unless waypointtime is
 		// empty, which loads the level at once.
 		updateMessage();
 		Time.timeScale = 1f;
-		messageInterface.setDialog("#introtextl", (float)0, 0);
+		messageInterface.setDialog("#introtextl", 0f, 0);
 	}
 
 	public virtual void OnGUI()
@@ -362,39 +362,35 @@ public class kampf2IntroScript : MonoBehaviour
 			GUI.skin = menuSkin;
 			// The GUI is laid out for 1024x768 and scaled by the smaller ratio so it keeps its
 			// aspect, e.g. 2048x1152 gives min(2, 1.5) = 1.5.
-			float scale = (float)Screen.width / 1024f;
-			float scaleHeight = (float)Screen.height / 768f;
+			float scale = Screen.width / 1024f;
+			float scaleHeight = Screen.height / 768f;
 			if (scaleHeight < scale)
 			{
 				scale = scaleHeight;
 			}
 			if (levelLoading)
 			{
-				GUI.Label(new Rect((float)Screen.width - 200f * scale, (float)Screen.height - 30f * scale, (float)200, (float)30), ts.translate("#loading"));
+				GUI.Label(new Rect(Screen.width - 200f * scale, Screen.height - 30f * scale, 200f, 30f), ts.translate("#loading"));
 			}
 			else
 			{
-				(GUI.skin.button as GUIStyle).normal.background = (null as Texture2D);
+				GUI.skin.button.normal.background = null;
 				// The empty-label button is invisible; the texture drawn after it supplies the
 				// look.
-				if (GUI.Button(new Rect((float)Screen.width - (levelNext as Texture).width * scale, (float)Screen.height - (levelNext as Texture).height * scale, (levelNext as Texture).width * scale, (levelNext as Texture).height * scale), string.Empty))
+				if (GUI.Button(new Rect(Screen.width - levelNext.width * scale, Screen.height - levelNext.height * scale, levelNext.width * scale, levelNext.height * scale), string.Empty))
 				{
 					levelLoading = true;
 					Application.LoadLevel("kampf2");
 					mainMenu.playClick();
 				}
-				GUI.DrawTexture(new Rect((float)Screen.width - (levelNext as Texture).width * scale, (float)Screen.height - (levelNext as Texture).height * scale, (levelNext as Texture).width * scale, (levelNext as Texture).height * scale), levelNext);
-				if (GUI.Button(new Rect((float)Screen.width - (menuButton as Texture).width * scale, (float)0, (menuButton as Texture).width * scale, (menuButton as Texture).height * scale), string.Empty))
+				GUI.DrawTexture(new Rect(Screen.width - levelNext.width * scale, Screen.height - levelNext.height * scale, levelNext.width * scale, levelNext.height * scale), levelNext);
+				if (GUI.Button(new Rect(Screen.width - menuButton.width * scale, 0f, menuButton.width * scale, menuButton.height * scale), string.Empty))
 				{
 					mainMenu.playClick();
 					mainMenu.showMenuNow();
 				}
-				GUI.DrawTexture(new Rect((float)Screen.width - (menuButton as Texture).width * scale, (float)0, (menuButton as Texture).width * scale, (menuButton as Texture).height * scale), menuButton);
+				GUI.DrawTexture(new Rect(Screen.width - menuButton.width * scale, 0f, menuButton.width * scale, menuButton.height * scale), menuButton);
 			}
 		}
-	}
-
-	public virtual void Main()
-	{
 	}
 }

@@ -32,52 +32,48 @@ public class kampf2IntroTraktorstrahl : MonoBehaviour
 
 	public virtual void Awake()
 	{
-		lineRenderer = (LineRenderer)(this.gameObject as GameObject).GetComponent(typeof(LineRenderer));
-		lineRenderer.SetPosition(0, (weapon.transform as Transform).position);
-		lineRenderer.SetPosition(1, (weapon.transform as Transform).position);
-		(lineRenderer as Renderer).enabled = true;
-		beamActiveTime = (float)0;
+		lineRenderer = (LineRenderer)this.gameObject.GetComponent(typeof(LineRenderer));
+		lineRenderer.SetPosition(0, weapon.transform.position);
+		lineRenderer.SetPosition(1, weapon.transform.position);
+		lineRenderer.enabled = true;
+		beamActiveTime = 0f;
 		hitPoint = beamTarget();
 	}
 
 	public virtual Vector3 beamTarget()
 	{
-		return (attackTarget.transform as Transform).position;
+		return attackTarget.transform.position;
 	}
 
 	public virtual void Update()
 	{
 		hitPoint = beamTarget();
 		beamActiveTime += Time.deltaTime;
-		lineRenderer.SetPosition(0, (weapon.transform as Transform).position);
+		lineRenderer.SetPosition(0, weapon.transform.position);
 		// Scrolling the texture offset makes the beam look like it is flowing.
 		offset -= Time.deltaTime;
-		((this.gameObject as GameObject).renderer as Renderer).material.SetTextureOffset("_MainTex", new Vector2(offset, (float)0));
+		this.gameObject.renderer.material.SetTextureOffset("_MainTex", new Vector2(offset, 0f));
 		if (!(beamActiveTime > animateTime))
 		{
 			// For the first animateTime seconds the beam end moves from the weapon to the target,
 			// e.g. halfway after 0.1 s with the default 0.2.
-			lineRenderer.SetPosition(1, Vector3.Lerp((weapon.transform as Transform).position, hitPoint, beamActiveTime / animateTime));
+			lineRenderer.SetPosition(1, Vector3.Lerp(weapon.transform.position, hitPoint, beamActiveTime / animateTime));
 			return;
 		}
 		lineRenderer.SetPosition(1, hitPoint);
-		Vector3 pull = (attackTarget.transform as Transform).position - (weapon.transform as Transform).position;
+		Vector3 pull = attackTarget.transform.position - weapon.transform.position;
 		// Pulls the target at 10 units per second; inside 8 units it stops moving and its
 		// rigidbody is made kinematic so physics cannot drift it away.
 		if (!(pull.magnitude <= 8.0))
 		{
 			pull.Normalize();
-			(attackTarget.transform as Transform).position = (attackTarget.transform as Transform).position - pull * 10f * Time.deltaTime;
+			attackTarget.transform.position = attackTarget.transform.position - pull * 10f * Time.deltaTime;
 			return;
 		}
 		Rigidbody rigidbody = (Rigidbody)attackTarget.GetComponent(typeof(Rigidbody));
-		if ((bool)(UnityEngine.Object)rigidbody)
+		if (rigidbody)
 		{
 			rigidbody.isKinematic = true;
 		}
-	}
-
-	public virtual void Main()
-	{
 	}
 }

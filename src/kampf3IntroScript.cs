@@ -63,7 +63,7 @@ public class kampf3IntroScript : MonoBehaviour
 
 	public virtual void StopThrust()
 	{
-		for (int i = 0; i < Extensions.get_length((Array)triebwerke); i++)
+		for (int i = 0; i < triebwerke.Length; i++)
 		{
 			if (triebwerke[i].active)
 			{
@@ -74,7 +74,7 @@ public class kampf3IntroScript : MonoBehaviour
 
 	public virtual void StartThrust()
 	{
-		for (int i = 0; i < Extensions.get_length((Array)triebwerke); i++)
+		for (int i = 0; i < triebwerke.Length; i++)
 		{
 			if (!triebwerke[i].active)
 			{
@@ -85,8 +85,8 @@ public class kampf3IntroScript : MonoBehaviour
 
 	public virtual void resetGoodHope()
 	{
-		goodHope.rigidbody.velocity = new Vector3((float)0, (float)0, (float)0);
-		goodHope.rigidbody.angularVelocity = new Vector3((float)0, (float)0, (float)0);
+		goodHope.rigidbody.velocity = new Vector3(0f, 0f, 0f);
+		goodHope.rigidbody.angularVelocity = new Vector3(0f, 0f, 0f);
 	}
 
 	public virtual void Update()
@@ -108,7 +108,7 @@ public class kampf3IntroScript : MonoBehaviour
 			{
 				if (goodHopeFlying)
 				{
-					Vector3 toVenus = venus.transform.position - (this.transform as Transform).position;
+					Vector3 toVenus = venus.transform.position - this.transform.position;
 					// Stopping distance v²/(2a); e.g. at maxV 8 and acceleration 1 this is 32
 					// units, so braking starts once venus is that close.
 					float brakingDistance = v * v / (2f * acceleration);
@@ -117,7 +117,7 @@ public class kampf3IntroScript : MonoBehaviour
 						v -= acceleration * Time.deltaTime;
 						if (v < 0.0)
 						{
-							v = (float)0;
+							v = 0f;
 						}
 					}
 					else if (!(v >= maxV))
@@ -126,20 +126,20 @@ public class kampf3IntroScript : MonoBehaviour
 					}
 					// The turn happens once: after it local y is 180, so the check fails on later
 					// frames.
-					if (toVenus.magnitude < initialDifference / 2f && (this.transform as Transform).localRotation.eulerAngles.y < 180.0)
+					if (toVenus.magnitude < initialDifference / 2f && this.transform.localRotation.eulerAngles.y < 180.0)
 					{
 						int turnAngle = 180;
-						Quaternion localRotation = (this.transform as Transform).localRotation;
+						Quaternion localRotation = this.transform.localRotation;
 						Vector3 euler = localRotation.eulerAngles;
-						euler.y = (float)turnAngle;
+						euler.y = turnAngle;
 						localRotation.eulerAngles = euler;
-						(this.transform as Transform).localRotation = localRotation;
+						this.transform.localRotation = localRotation;
 						int rollAngle = 240;
-						Quaternion localRotation2 = (this.transform as Transform).localRotation;
+						Quaternion localRotation2 = this.transform.localRotation;
 						Vector3 euler2 = localRotation2.eulerAngles;
-						euler2.z = (float)rollAngle;
+						euler2.z = rollAngle;
 						localRotation2.eulerAngles = euler2;
-						(this.transform as Transform).localRotation = localRotation2;
+						this.transform.localRotation = localRotation2;
 						resetGoodHope();
 						StopThrust();
 					}
@@ -151,38 +151,38 @@ public class kampf3IntroScript : MonoBehaviour
 						goodHopelanding = true;
 						flightLight.active = false;
 						planetLight.active = true;
-						(this.transform as Transform).position = new Vector3((float)140, (float)40, (float)(-80));
+						this.transform.position = new Vector3(140f, 40f, -80f);
 						Camera.mainCamera.orthographic = true;
-						Camera.mainCamera.orthographicSize = (float)30;
-						Vector3 cameraAngles = new Vector3((float)40, (float)0, (float)0);
-						Quaternion localRotation3 = (this.transform as Transform).localRotation;
+						Camera.mainCamera.orthographicSize = 30f;
+						Vector3 cameraAngles = new Vector3(40f, 0f, 0f);
+						Quaternion localRotation3 = this.transform.localRotation;
 						localRotation3.eulerAngles = cameraAngles;
-						(this.transform as Transform).localRotation = localRotation3;
+						this.transform.localRotation = localRotation3;
 						// The ship is detached so the camera setup no longer carries it while it
 						// descends.
 						goodHope.transform.parent = null;
-						Vector3 shipAngles = new Vector3((float)0, (float)0, (float)0);
-						Quaternion localRotation4 = (goodHope.transform as Transform).localRotation;
+						Vector3 shipAngles = new Vector3(0f, 0f, 0f);
+						Quaternion localRotation4 = goodHope.transform.localRotation;
 						localRotation4.eulerAngles = shipAngles;
-						(goodHope.transform as Transform).localRotation = localRotation4;
-						(goodHope.transform as Transform).position = new Vector3((float)150, (float)45, (float)(-35));
+						goodHope.transform.localRotation = localRotation4;
+						goodHope.transform.position = new Vector3(150f, 45f, -35f);
 						shadow.active = true;
 						resetGoodHope();
 						return;
 					}
 					Vector3 direction = toVenus;
 					direction.Normalize();
-					(this.transform as Transform).position = (this.transform as Transform).position + direction * v * Time.deltaTime;
+					this.transform.position = this.transform.position + direction * v * Time.deltaTime;
 				}
 				if (goodHopelanding)
 				{
-					float y = (goodHope.transform as Transform).position.y - landingSpeed * Time.deltaTime;
-					Vector3 shipPosition = (goodHope.transform as Transform).position;
+					float y = goodHope.transform.position.y - landingSpeed * Time.deltaTime;
+					Vector3 shipPosition = goodHope.transform.position;
 					shipPosition.y = y;
-					(goodHope.transform as Transform).position = shipPosition;
+					goodHope.transform.position = shipPosition;
 					// The wait30 check keeps this from restarting the countdown; landing ends
 					// below y = 2, about 24 s from y = 45 at 1.8 per second.
-					if ((goodHope.transform as Transform).position.y < 2.0 && wait30 == 0.0)
+					if (goodHope.transform.position.y < 2.0 && wait30 == 0.0)
 					{
 						goodHopelanding = false;
 						wait30 = 1f;
@@ -194,11 +194,11 @@ public class kampf3IntroScript : MonoBehaviour
 
 	public virtual void Awake()
 	{
-		mainMenu = (MainMenuScript)(Camera.mainCamera as Camera).GetComponent(typeof(MainMenuScript));
-		ts = (translateScript)(this.gameObject as GameObject).GetComponent(typeof(translateScript));
+		mainMenu = (MainMenuScript)Camera.mainCamera.GetComponent(typeof(MainMenuScript));
+		ts = (translateScript)this.gameObject.GetComponent(typeof(translateScript));
 		Time.timeScale = 1f;
-		initialDifference = (venus.transform.position - (this.transform as Transform).position).magnitude;
-		messageInterface.setDialog("#introtextl", (float)0, 0);
+		initialDifference = (venus.transform.position - this.transform.position).magnitude;
+		messageInterface.setDialog("#introtextl", 0f, 0);
 		StartThrust();
 	}
 
@@ -207,37 +207,33 @@ public class kampf3IntroScript : MonoBehaviour
 		if (!mainMenu.mainMenuActive())
 		{
 			GUI.skin = menuSkin;
-			float scale = (float)Screen.width / 1024f;
-			float scaleHeight = (float)Screen.height / 768f;
+			float scale = Screen.width / 1024f;
+			float scaleHeight = Screen.height / 768f;
 			if (scaleHeight < scale)
 			{
 				scale = scaleHeight;
 			}
 			if (levelLoading)
 			{
-				GUI.Label(new Rect((float)Screen.width - 200f * scale, (float)Screen.height - 30f * scale, (float)200, (float)30), ts.translate("#loading"));
+				GUI.Label(new Rect(Screen.width - 200f * scale, Screen.height - 30f * scale, 200f, 30f), ts.translate("#loading"));
 			}
 			else
 			{
-				(GUI.skin.button as GUIStyle).normal.background = (null as Texture2D);
-				if (GUI.Button(new Rect((float)Screen.width - (levelNext as Texture).width * scale, (float)Screen.height - (levelNext as Texture).height * scale, (levelNext as Texture).width * scale, (levelNext as Texture).height * scale), string.Empty))
+				GUI.skin.button.normal.background = null;
+				if (GUI.Button(new Rect(Screen.width - levelNext.width * scale, Screen.height - levelNext.height * scale, levelNext.width * scale, levelNext.height * scale), string.Empty))
 				{
 					levelLoading = true;
 					Application.LoadLevel("kampf3");
 					mainMenu.playClick();
 				}
-				GUI.DrawTexture(new Rect((float)Screen.width - (levelNext as Texture).width * scale, (float)Screen.height - (levelNext as Texture).height * scale, (levelNext as Texture).width * scale, (levelNext as Texture).height * scale), levelNext);
-				if (GUI.Button(new Rect((float)Screen.width - (menuButton as Texture).width * scale, (float)0, (menuButton as Texture).width * scale, (menuButton as Texture).height * scale), string.Empty))
+				GUI.DrawTexture(new Rect(Screen.width - levelNext.width * scale, Screen.height - levelNext.height * scale, levelNext.width * scale, levelNext.height * scale), levelNext);
+				if (GUI.Button(new Rect(Screen.width - menuButton.width * scale, 0f, menuButton.width * scale, menuButton.height * scale), string.Empty))
 				{
 					mainMenu.playClick();
 					mainMenu.showMenuNow();
 				}
-				GUI.DrawTexture(new Rect((float)Screen.width - (menuButton as Texture).width * scale, (float)0, (menuButton as Texture).width * scale, (menuButton as Texture).height * scale), menuButton);
+				GUI.DrawTexture(new Rect(Screen.width - menuButton.width * scale, 0f, menuButton.width * scale, menuButton.height * scale), menuButton);
 			}
 		}
-	}
-
-	public virtual void Main()
-	{
 	}
 }

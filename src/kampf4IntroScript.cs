@@ -60,7 +60,7 @@ public class kampf4IntroScript : MonoBehaviour
 
 	public virtual void StopThrust()
 	{
-		for (int i = 0; i < Extensions.get_length((Array)triebwerke); i++)
+		for (int i = 0; i < triebwerke.Length; i++)
 		{
 			if (triebwerke[i].active)
 			{
@@ -71,7 +71,7 @@ public class kampf4IntroScript : MonoBehaviour
 
 	public virtual void StartThrust()
 	{
-		for (int i = 0; i < Extensions.get_length((Array)triebwerke); i++)
+		for (int i = 0; i < triebwerke.Length; i++)
 		{
 			if (!triebwerke[i].active)
 			{
@@ -82,8 +82,8 @@ public class kampf4IntroScript : MonoBehaviour
 
 	public virtual void resetGoodHope()
 	{
-		goodHope.rigidbody.velocity = new Vector3((float)0, (float)0, (float)0);
-		goodHope.rigidbody.angularVelocity = new Vector3((float)0, (float)0, (float)0);
+		goodHope.rigidbody.velocity = new Vector3(0f, 0f, 0f);
+		goodHope.rigidbody.angularVelocity = new Vector3(0f, 0f, 0f);
 	}
 
 	public virtual void Update()
@@ -94,31 +94,31 @@ public class kampf4IntroScript : MonoBehaviour
 			Vector3 direction = default(Vector3);
 			if (phase == 0)
 			{
-				toTarget = merkur.transform.position - (this.transform as Transform).position;
+				toTarget = merkur.transform.position - this.transform.position;
 				if (!(v >= maxV))
 				{
 					v += acceleration * Time.deltaTime;
 				}
 				// Happens once, because the local y of 180 stops the check from passing again; the
 				// sun is turned too so the lighting matches the new heading.
-				if (toTarget.magnitude < initialDifference / 2f && (this.transform as Transform).localRotation.eulerAngles.y < 180.0)
+				if (toTarget.magnitude < initialDifference / 2f && this.transform.localRotation.eulerAngles.y < 180.0)
 				{
 					int turnAngle = 180;
-					Quaternion localRotation3 = (this.transform as Transform).localRotation;
+					Quaternion localRotation3 = this.transform.localRotation;
 					Vector3 euler3 = localRotation3.eulerAngles;
-					euler3.y = (float)turnAngle;
+					euler3.y = turnAngle;
 					localRotation3.eulerAngles = euler3;
-					(this.transform as Transform).localRotation = localRotation3;
+					this.transform.localRotation = localRotation3;
 					int rollAngle = 240;
-					Quaternion localRotation4 = (this.transform as Transform).localRotation;
+					Quaternion localRotation4 = this.transform.localRotation;
 					Vector3 euler4 = localRotation4.eulerAngles;
-					euler4.z = (float)rollAngle;
+					euler4.z = rollAngle;
 					localRotation4.eulerAngles = euler4;
-					(this.transform as Transform).localRotation = localRotation4;
+					this.transform.localRotation = localRotation4;
 					int sunAngle = 180;
 					Quaternion localRotation5 = sun.transform.localRotation;
 					Vector3 euler5 = localRotation5.eulerAngles;
-					euler5.y = (float)sunAngle;
+					euler5.y = sunAngle;
 					localRotation5.eulerAngles = euler5;
 					sun.transform.localRotation = localRotation5;
 					wisch.SetActiveRecursively(true);
@@ -127,7 +127,7 @@ public class kampf4IntroScript : MonoBehaviour
 				}
 				direction = toTarget;
 				direction.Normalize();
-				(this.transform as Transform).position = (this.transform as Transform).position + direction * v * Time.deltaTime;
+				this.transform.position = this.transform.position + direction * v * Time.deltaTime;
 				// Within 50 units the scene switches to phase 1 and resets the ship to a slow 2
 				// units per second.
 				if (!(toTarget.magnitude > 50.0))
@@ -135,17 +135,17 @@ public class kampf4IntroScript : MonoBehaviour
 					phase = 1;
 					StartThrust();
 					Camera.mainCamera.orthographic = true;
-					Camera.mainCamera.orthographicSize = (float)30;
-					Vector3 cameraAngles = new Vector3((float)310, (float)120, (float)0);
-					Quaternion localRotation = (this.transform as Transform).localRotation;
+					Camera.mainCamera.orthographicSize = 30f;
+					Vector3 cameraAngles = new Vector3(310f, 120f, 0f);
+					Quaternion localRotation = this.transform.localRotation;
 					localRotation.eulerAngles = cameraAngles;
-					(this.transform as Transform).localRotation = localRotation;
-					Vector3 shipAngles = new Vector3((float)320, (float)0, (float)0);
-					Quaternion localRotation2 = (goodHope.transform as Transform).localRotation;
+					this.transform.localRotation = localRotation;
+					Vector3 shipAngles = new Vector3(320f, 0f, 0f);
+					Quaternion localRotation2 = goodHope.transform.localRotation;
 					localRotation2.eulerAngles = shipAngles;
-					(goodHope.transform as Transform).localRotation = localRotation2;
+					goodHope.transform.localRotation = localRotation2;
 					posbiFlotte.SetActiveRecursively(true);
-					(goodHope.transform as Transform).localPosition = new Vector3((float)(-35), (float)(-25), (float)30);
+					goodHope.transform.localPosition = new Vector3(-35f, -25f, 30f);
 					v = 2f;
 					resetGoodHope();
 					return;
@@ -177,11 +177,11 @@ public class kampf4IntroScript : MonoBehaviour
 
 	public virtual void Awake()
 	{
-		mainMenu = (MainMenuScript)(Camera.mainCamera as Camera).GetComponent(typeof(MainMenuScript));
-		ts = (translateScript)(this.gameObject as GameObject).GetComponent(typeof(translateScript));
+		mainMenu = (MainMenuScript)Camera.mainCamera.GetComponent(typeof(MainMenuScript));
+		ts = (translateScript)this.gameObject.GetComponent(typeof(translateScript));
 		Time.timeScale = 1f;
-		initialDifference = (merkur.transform.position - (this.transform as Transform).position).magnitude;
-		messageInterface.setDialog("#introtextl", (float)0, 0);
+		initialDifference = (merkur.transform.position - this.transform.position).magnitude;
+		messageInterface.setDialog("#introtextl", 0f, 0);
 		StartThrust();
 	}
 
@@ -190,37 +190,33 @@ public class kampf4IntroScript : MonoBehaviour
 		if (!mainMenu.mainMenuActive())
 		{
 			GUI.skin = menuSkin;
-			float scale = (float)Screen.width / 1024f;
-			float scaleHeight = (float)Screen.height / 768f;
+			float scale = Screen.width / 1024f;
+			float scaleHeight = Screen.height / 768f;
 			if (scaleHeight < scale)
 			{
 				scale = scaleHeight;
 			}
 			if (levelLoading)
 			{
-				GUI.Label(new Rect((float)Screen.width - 200f * scale, (float)Screen.height - 30f * scale, (float)200, (float)30), ts.translate("#loading"));
+				GUI.Label(new Rect(Screen.width - 200f * scale, Screen.height - 30f * scale, 200f, 30f), ts.translate("#loading"));
 			}
 			else
 			{
-				(GUI.skin.button as GUIStyle).normal.background = (null as Texture2D);
-				if (GUI.Button(new Rect((float)Screen.width - (levelNext as Texture).width * scale, (float)Screen.height - (levelNext as Texture).height * scale, (levelNext as Texture).width * scale, (levelNext as Texture).height * scale), string.Empty))
+				GUI.skin.button.normal.background = null;
+				if (GUI.Button(new Rect(Screen.width - levelNext.width * scale, Screen.height - levelNext.height * scale, levelNext.width * scale, levelNext.height * scale), string.Empty))
 				{
 					levelLoading = true;
 					Application.LoadLevel("kampf4");
 					mainMenu.playClick();
 				}
-				GUI.DrawTexture(new Rect((float)Screen.width - (levelNext as Texture).width * scale, (float)Screen.height - (levelNext as Texture).height * scale, (levelNext as Texture).width * scale, (levelNext as Texture).height * scale), levelNext);
-				if (GUI.Button(new Rect((float)Screen.width - (menuButton as Texture).width * scale, (float)0, (menuButton as Texture).width * scale, (menuButton as Texture).height * scale), string.Empty))
+				GUI.DrawTexture(new Rect(Screen.width - levelNext.width * scale, Screen.height - levelNext.height * scale, levelNext.width * scale, levelNext.height * scale), levelNext);
+				if (GUI.Button(new Rect(Screen.width - menuButton.width * scale, 0f, menuButton.width * scale, menuButton.height * scale), string.Empty))
 				{
 					mainMenu.playClick();
 					mainMenu.showMenuNow();
 				}
-				GUI.DrawTexture(new Rect((float)Screen.width - (menuButton as Texture).width * scale, (float)0, (menuButton as Texture).width * scale, (menuButton as Texture).height * scale), menuButton);
+				GUI.DrawTexture(new Rect(Screen.width - menuButton.width * scale, 0f, menuButton.width * scale, menuButton.height * scale), menuButton);
 			}
 		}
-	}
-
-	public virtual void Main()
-	{
 	}
 }
