@@ -1,6 +1,5 @@
 // Stand-in for the UnityScript and Boo runtime libraries that ship with the Unity 3 engine (not the
 // real libraries): only the helpers the converted scripts call.
-using System;
 using System.Globalization;
 
 namespace UnityScript.Lang
@@ -24,6 +23,5 @@ namespace Boo.Lang.Runtime
     public static class RuntimeServices
     {
         public static string op_Addition(string left, string right) { return left + right; }
-        public static string op_Addition(string left, object right) { return left + right; }
     }
 }
